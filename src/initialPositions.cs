@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+
+//Saves the current pose of the patient as a named initial position, which can be loaded again later
+public class initialPositions : MonoBehaviour {
+
+    public List<patientPosition> patientPositions; //list of the presets in the current standard
+    public string newPosName; //variable string given when saving a position
+
+    public GameObject initialPositionsObject;
+
+    patient currentPatient; //the model who is being rotated
+    patientPosition PatientPosition; //where the information of a current Patient pose is kept before it is saved.
+    topPatient patientParent; //used to move the whole pelvis if the player wants to
+
+    void Start()
+    {
+        PatientPosition = GetComponent<patientPosition>();
+        // currentPatient is cached here but read again on each save, in case the patient was
+        // swapped.
+        currentPatient = GetComponent<patientControl>().currentPatient;
+
+        patientParent = GetComponent<patientControl>().patientParent;
+    }
+
+    void Update()
+    {
+
+        // Only in the editor, the pelvis offset and rotation are mirrored every frame into the
+        // working position component.
+        if (Application.isEditor)
+        {
+            PatientPosition.position = patientParent.patientOffset;
+            PatientPosition.zRot = patientParent.patientRotation;
+            for (int i = 0; i < currentPatient.limbs.Length; i++)
+            {
+            }
+        }
+    }
+
+    //This is called by the player and saves the current pose of the patient's body to the positions object, used when saving the scene as well
+    public void saveInitialPosition(string title)
+    {
+        currentPatient = GetComponent<patientControl>().currentPatient;
+
+        // A new component is added to the shared object for each save. It is not removed when the
+        // entry is deleted from the list.
+        patientPosition pos = initialPositionsObject.AddComponent<patientPosition>();
+
+        // Setting name on a component renames its GameObject, so all saved positions share the
+        // last name given.
+        pos.name = title;
+        Debug.Log("Saved initial Position");
+        patientPositions.Add(pos);
+    }
+
+    //deletes the position on a list, doesn't currently delete where it is saved within the object
+    public void deleteInitialPosition(int index)
+    {
+        // The index must be within the list, or RemoveAt throws.
+        patientPositions.RemoveAt(index);
+    }
+
+}

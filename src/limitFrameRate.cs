@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class limitFrameRate : MonoBehaviour
+{
+    public int maxFrames = 10;
+
+    void Awake()
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Each release raises mAs by one step; holding uses masHold.
+/// </summary>
+public class masUp : controllerButton
+{
+    xRayControls xRay;
+    // Use this for initialization
+    void Start ()
+    {
+        xRay = machinePart.GetComponent<xRayControls>();
+    }
+	
+	public override void onClickUp ()
+    {
+        xRay.masAdd(1);
+    }
+
+    public override void onClickHold()
+    {
+        xRay.masHold(1);
+    }
+}

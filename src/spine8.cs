@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class spine8 : MonoBehaviour
+{
+    /// <summary>
+    /// Copies inputTransform's change in rotation, scaled per axis, onto this transform.
+    /// </summary>
+    public Transform inputTransform;
+    public float xMulti = 1;
+    public float yMulti = 1;
+    public float zMulti = 1;
+
+    Vector3 origRot;
+    Vector3 origInputRot;
+
+    void Awake()
+    {
+        origInputRot = inputTransform.localRotation.eulerAngles;
+        origRot = transform.localRotation.eulerAngles;
+    }
+
+    void Update()
+    {
+        float newX = (inputTransform.localRotation.eulerAngles.x - origInputRot.x);
+        // Maps the difference to about -180..180 so small backward bends don't scale as near 360.
+        if (newX > 180f)
+        {
+            newX -= 360;
+        }
+
+        newX = newX * xMulti + origRot.x;
+
+        float newY = (inputTransform.localRotation.eulerAngles.y - origInputRot.y);
+        if (newY > 180f)
+        {
+            newY -= 360;
+        }
+        newY = newY * yMulti + origRot.y;
+
+        // Z isn't wrapped, so it only scales correctly when the difference stays in 0..180.
+        float newZ = (inputTransform.localRotation.eulerAngles.z - origInputRot.z) * zMulti + origRot.z;
+
+        transform.localRotation = Quaternion.Euler(newX, newY, newZ);
+    }
+}

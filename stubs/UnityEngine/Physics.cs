@@ -1,0 +1,160 @@
+// Stand-in for UnityEngine's physics: colliders as world boxes, raycasts against them, trigger messages, rigidbodies moved by their velocity.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        // world box: from the object's renderer, else a unit cube under the transform
+        public virtual Bounds bounds
+        {
+            get { Renderer r = GetComponent<Renderer>(); return r ? r.bounds : Physics.Box(transform, Vector3.zero, Vector3.one); }
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        public override Bounds bounds { get { return Physics.Box(transform, center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                float r = radius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
+                return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * r));
+            }
+        }
+    }
+
+    public class CharacterController : Collider { }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool isKinematic, useGravity = true;
+
+        // ForceMode.Force with mass 1 over Unity's default fixed step of 0.02 s
+        public void AddForce(Vector3 force) { velocity += force * 0.02f; }
+
+        // moves non-kinematic bodies of active objects by their velocities (no gravity, no collisions)
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody rb in FindObjectsOfType<Rigidbody>())
+            {
+                if (rb.isKinematic) continue;
+                Transform t = rb.transform;
+                t.position += rb.velocity * dt;
+                float w = rb.angularVelocity.magnitude;
+                if (w > 0) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity / w) * t.rotation;
+            }
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public float distance;
+        public Vector3 point, normal;
+        public Transform transform
+        {
+            get
+            {
+                if (!collider) return null;
+                Rigidbody rb = collider.attachedRigidbody;
+                return rb ? rb.transform : collider.transform;
+            }
+        }
+    }
+
+    public static class Physics
+    {
+        const int DefaultRaycastLayers = ~(1 << 2);
+        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        public static bool Raycast(Ray ray) { return Raycast(ray, out _, float.PositiveInfinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), out _, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
+
+        // nearest enabled collider whose world box the ray enters (a box holding the origin is not hit, as in Unity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            hitInfo = default(RaycastHit);
+            foreach (Collider c in Live())
+            {
+                if ((layerMask & 1 << c.gameObject.layer) == 0 || c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
+                Bounds b = c.bounds;
+                if (!b.IntersectRay(ray, out float d) || d < 0 || d > maxDistance || hitInfo.collider != null && d >= hitInfo.distance) continue;
+                Vector3 p = ray.GetPoint(d), q = p - b.center, e = b.extents, dir = ray.direction;
+                float rx = Ratio(q.x, e.x), ry = Ratio(q.y, e.y), rz = Ratio(q.z, e.z);
+                Vector3 n = rx >= ry && rx >= rz ? new Vector3(-MathF.Sign(dir.x), 0, 0) : ry >= rz ? new Vector3(0, -MathF.Sign(dir.y), 0) : new Vector3(0, 0, -MathF.Sign(dir.z));
+                hitInfo = new RaycastHit { collider = c, distance = d, point = p, normal = n };
+            }
+            return hitInfo.collider != null;
+        }
+        static float Ratio(float q, float e) { return e > 0 ? MathF.Abs(q) / e : float.PositiveInfinity; }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+        {
+            if (ignore) ignored.Add(Key(collider1, collider2)); else ignored.Remove(Key(collider1, collider2));
+        }
+        public static void SyncTransforms() { }
+
+        static (Collider, Collider) Key(Collider a, Collider b) { return a.id < b.id ? (a, b) : (b, a); }
+        static List<Collider> Live()
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled) list.Add(c);
+            return list;
+        }
+
+        internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
+        {
+            Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(t.TransformPoint(center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f))));
+            return b;
+        }
+
+        // OnTriggerEnter/Stay/Exit for pairs of enabled colliders whose boxes overlap, where one has a rigidbody or is a trigger
+        internal static void StepTriggers()
+        {
+            List<Collider> cs = Live();
+            Bounds[] bs = cs.ConvertAll(c => c.bounds).ToArray();
+            Rigidbody[] rbs = cs.ConvertAll(c => c.attachedRigidbody).ToArray();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < cs.Count; i++)
+                for (int j = i + 1; j < cs.Count; j++)
+                {
+                    Collider a = cs[i], b = cs[j];
+                    if (a.gameObject == b.gameObject || rbs[i] != null && rbs[i] == rbs[j]) continue;
+                    if (rbs[i] == null && rbs[j] == null && !a.isTrigger && !b.isTrigger) continue;
+                    if (!ignored.Contains(Key(a, b)) && bs[i].Intersects(bs[j])) now.Add(Key(a, b));
+                }
+            foreach ((Collider, Collider) p in touching) if (!now.Contains(p)) Send(p, "OnTriggerExit");
+            foreach ((Collider, Collider) p in now) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+            touching = now;
+        }
+        static void Send((Collider a, Collider b) p, string message)
+        {
+            if (p.a && p.a.gameObject.activeInHierarchy) p.a.gameObject.SendMessage(message, p.b, SendMessageOptions.DontRequireReceiver);
+            if (p.b && p.b.gameObject.activeInHierarchy) p.b.gameObject.SendMessage(message, p.a, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using Xunit;
+
+public class XRayConsoleTests : EngineTest
+{
+    [Fact]
+    public void ClickStepsByOneAndHoldMovesAfterHalfASecond()
+    {
+        GameObject console = new GameObject("console");
+        xRaySettings settings = console.AddComponent<xRaySettings>();
+        xRayControls controls = console.AddComponent<xRayControls>();
+        controls.xRay = settings;
+        settings.kvp = 119; settings.mas = 1;
+        Frames(1);
+        controls.kvpAdd(1); controls.kvpAdd(1); controls.masAdd(-1);
+        Assert.Equal(120f, settings.kvp);
+        Assert.Equal(1f, settings.mas);
+
+        settings.kvp = 60;
+        Input.SetMouseButton(0, true);
+        const float dt = 0.125f;
+        for (int i = 0; i < 3; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
+        Assert.Equal(60f, settings.kvp);
+        for (int i = 0; i < 9; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
+        Assert.Equal(69f, settings.kvp, 3);
+        Input.SetKey(KeyCode.LeftShift, true);
+        for (int i = 0; i < 8; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
+        Assert.Equal(109f, settings.kvp, 3);
+        for (int i = 0; i < 8; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
+        Assert.Equal(120f, settings.kvp);
+
+        Input.SetMouseButton(0, false);
+        EngineHost.Frame(dt);
+        controls.masAdd(1);
+        Assert.Equal(2f, settings.mas);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+}

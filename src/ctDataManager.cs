@@ -182,7 +182,7 @@ public class ctDataManager : MonoBehaviour
             scanoGram = new Texture2D(16, 16);
         }
 
-        ctImageFunctions.createScanogram(loadedSet.sliceTextures, scanoGram);
+        ctImageFunctions.createScanogram(loadedSet.sliceTextures, scanoGram, false);
 
         scanoGramImage.texture = scanoGram;
     }

@@ -67,7 +67,7 @@ public class ctDataManagerGroups : MonoBehaviour
             scanoGram = new Texture2D(16, 16);
         }
 
-        ctImageFunctions.createScanogram(currentGroup.sliceTextures, scanoGram);
+        ctImageFunctions.createScanogram(currentGroup.sliceTextures, scanoGram, false);
 
         scanoGramImage.texture = scanoGram;
     }

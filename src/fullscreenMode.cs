@@ -4,12 +4,12 @@ public class fullscreenMode : MonoBehaviour
 {
     string arg = "-exclusiveMode";
 
-    public ResolutionController resC;
+    public Quavoro.Rendering.ResolutionManager resC;
 
     private void OnApplicationQuit()
     {
         // resC must be assigned, or this throws during quit.
-        resC.ClearSaveData();
+        resC.ClearUnityResPrefs();
     }
 
     /// <summary>

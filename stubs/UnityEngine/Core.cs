@@ -282,8 +282,18 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value, Vector3.up); } }
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+            set
+            {
+                // the shortest turn from the x axis onto value, as Unity's FromToRotation
+                Vector3 axis = Vector3.Cross(Vector3.right, value);
+                rotation = axis.sqrMagnitude > 1e-12f ? Quaternion.AngleAxis(Vector3.Angle(Vector3.right, value), axis)
+                    : Vector3.Dot(Vector3.right, value) >= 0 ? Quaternion.identity : Quaternion.AngleAxis(180, Vector3.up);
+            }
+        }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }

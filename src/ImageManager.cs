@@ -1,0 +1,4 @@
+// Imported by standardsManager; holds no types.
+namespace ImageManager
+{
+}

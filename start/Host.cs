@@ -104,6 +104,7 @@ public static class Host
         bool ui = IsUI(go);
         if (ui && !PointerHost.Usable(go)) return false;
         EventSystem.hostPointerOverUI = ui;
+        if (!ui) PointAt(go.transform.position);
         Input.SetMouseButton(0, true);
         if (ui) PointerHost.Down(go); else go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
         EngineHost.Frame(Step);
@@ -125,6 +126,19 @@ public static class Host
     }
 
     public static bool Click(GameObject go) { return Hold(go, Step); }
+
+    // puts the pointer over a world point, as seen by the main camera or else the first camera that sees it
+    public static void PointAt(Vector3 world)
+    {
+        foreach (Camera c in new[] { Camera.main }.Concat(UnityEngine.Object.FindObjectsOfType<Camera>()))
+        {
+            if (c == null || !c.enabled) continue;
+            Vector3 v = c.WorldToViewportPoint(world);
+            if (v.z <= 0 || v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) continue;
+            Input.mousePosition = new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
+            return;
+        }
+    }
 
     public static bool Set(GameObject go, string value)
     {

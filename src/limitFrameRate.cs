@@ -6,5 +6,6 @@ public class limitFrameRate : MonoBehaviour
 
     void Awake()
     {
+        Application.targetFrameRate = maxFrames;
     }
 }

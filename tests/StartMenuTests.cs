@@ -1,0 +1,109 @@
+using System.Diagnostics;
+using System.IO;
+using Quavoro.Logging;
+using Quavoro.Rendering;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class StartMenuTests : EngineTest
+{
+    readonly StringWriter screen = new StringWriter();
+
+    public StartMenuTests()
+    {
+        Scenes.Register();
+    }
+
+    void Open()
+    {
+        SceneManager.LoadScene(0);
+        Frames(2);
+    }
+
+    static string TextAt(string path) { return Host.Find(path).GetComponent<Text>().text; }
+
+    [Fact]
+    public void S1_MenuShowsEditionAndNoModuleUnlicensed()
+    {
+        Open();
+        Assert.Equal("Institution Edition", TextAt("Canvas/Menu/LicenseText"));
+        foreach (string b in new[] { "XRay", "CT", "CArm", "Deactivate" })
+            Assert.False(Host.Find("Canvas/Menu/" + b).activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void S2_AboutPanelShowsLicenceAndYear()
+    {
+        Open();
+        Host.Execute("click Canvas/Menu/About", screen);
+        Assert.Equal("Version: \n\nLicense Type: Institution Edition\nLicence ID: ", TextAt("Canvas/About/Licence"));
+        Assert.Contains("Copyright " + System.DateTime.Now.Year, screen.ToString());
+    }
+
+    [Fact]
+    public void S3_HiddenModuleButtonRefusesTheClick()
+    {
+        Open();
+        Host.Execute("click Canvas/Menu/XRay", screen);
+        Assert.Contains("refused: Canvas/Menu/XRay", screen.ToString());
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void S4_EscapeQuitsAndClearsPrefs()
+    {
+        Open();
+        PlayerPrefs.SetString("Screenmanager Resolution Width", "800");
+        Assert.False(Host.Execute("key escape", screen));
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Equal("", PlayerPrefs.GetString("Screenmanager Resolution Width"));
+    }
+
+    [Fact]
+    public void S5_FullscreenToggleAndDpiScale()
+    {
+        CanvasScaler overlay = Build.Canvas("Overlay", true).GetComponent<CanvasScaler>();
+        Object.DontDestroyOnLoad(overlay);
+        Screen.dpi = 144;
+        Open();
+        Assert.Equal(1.5f, Host.Find("Canvas").GetComponent<CanvasScaler>().scaleFactor, 3);
+        Assert.Equal(1f, overlay.scaleFactor);
+
+        ResolutionManager.Instance.ToggleFullscreen();
+        Frames(4);
+        Assert.Equal((1536, 864, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
+        ResolutionManager.Instance.ToggleFullscreen();
+        Frames(1);
+        Assert.Equal((1920, 1080, FullScreenMode.MaximizedWindow), (Screen.width, Screen.height, Screen.fullScreenMode));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void S6_DebugOptionShowsTheLogBox()
+    {
+        Open();
+        Log.Instance.LogText("hidden");
+        Assert.False(Host.Find("Canvas/LogBox").activeSelf);
+
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Scenes).Assembly.Location + "\" -Debug")
+        { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        start.Environment["HOME"] = Path.GetDirectoryName(dataDir);
+        using (Process p = Process.Start(start))
+        {
+            p.StandardInput.WriteLine("quit");
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Contains("Canvas/LogBox/Text:", output);
+        }
+    }
+
+    [Fact]
+    public void S7_FrameRateCappedAtMaxFrames()
+    {
+        Open();
+        Assert.Equal(Host.Find("limitFrameRate").GetComponent<limitFrameRate>().maxFrames, Application.targetFrameRate);
+    }
+}

@@ -327,7 +327,8 @@ namespace UnityEngine
             if (v == null || depth > 8) return v;
             if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
+            if (v is Delegate d) return Rebind(d, map);
+            if (t.IsPrimitive || t.IsEnum || v is string) return v;
             if (v is Array a)
             {
                 Array r = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -349,6 +350,21 @@ namespace UnityEngine
                 return r;
             }
             return v;
+        }
+
+        // a listener on a copied object calls into the copy, as Unity remaps a prefab's persistent calls
+        static Delegate Rebind(Delegate d, Dictionary<Object, Object> map)
+        {
+            object t = d.Target;
+            if (t is Object o) t = map.TryGetValue(o, out Object m) ? m : o;
+            else if (t != null && t.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false))
+            {
+                t = memberwise.Invoke(t, null);
+                foreach (FieldInfo f in t.GetType().GetFields())
+                    if (f.GetValue(t) is Object fo) f.SetValue(t, map.TryGetValue(fo, out Object fm) ? fm : fo);
+                    else if (f.GetValue(t) is Delegate fd) f.SetValue(t, Rebind(fd, map));
+            }
+            return t == d.Target ? d : Delegate.CreateDelegate(d.GetType(), t, d.Method);
         }
 
         // Unity's serialization defaults for a component added as the engine loads it

@@ -897,6 +897,11 @@ public class ctSettingsManager : MonoBehaviour {
     }
 
     void stopScan() {
+        StopCoroutine("takeScanE");
+        exposureSound.Stop();
+        radiationGlow.SetColor("_EmissionColor", Color.black);
+        scanningPanel.SetActive(false);
+        takingScan = false;
     }
 
     /// <summary>

@@ -86,6 +86,7 @@ public class goldCT : showGold
                 settings.ctScans[i].maxImages = standard.maxImages[i];
                 settings.ctScans[i].reverseImages = standard.reverseImages[i];
                 settings.ctScans[i].instructions = standard.instructions[i];
+                settings.ctScans[i].comments = standard.comments[i];
             }
 
             // The scan is deferred to Update, which waits for the panel move to finish.

@@ -145,6 +145,7 @@ public static partial class Scenes
         Build.Button(scan, "TakeScan", manager.takeScan, "Scan");
         manager.scanningPanel = Build.Panel(ui, "Scanning", false);
         Build.Text(manager.scanningPanel.transform, "Text", "Scanning...");
+        Build.Button(manager.scanningPanel.transform, "Stop", manager.stopTopogram, "Stop");
 
         // the slice viewer
         GameObject monitor = Build.Panel(ui, "Viewer");

@@ -43,8 +43,8 @@ public class heartRate : MonoBehaviour
             if (updateTimer > 1.5f) { rate = Random.Range(60, 68); updateTimer = 0; }
             rateText.text = rate.ToString();
             rateText2.text = rate.ToString();
-            // Advances by beats at the current rate: at 60 bpm, one pulse per second.
-            heartRateTimer += Time.deltaTime * (60 / rate);
+            // Advances by beats at the current rate: rate/60 pulses a second, one at 60 bpm.
+            heartRateTimer += Time.deltaTime * (rate / 60);
             if (heartRateTimer > numPulsesInImage)
             {
                 heartRateTimer = 0;

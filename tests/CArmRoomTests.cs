@@ -1,0 +1,251 @@
+using System;
+using System.IO;
+using Quavoro.Score;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class CArmRoomTests : EngineTest
+{
+    readonly StringWriter screen = new StringWriter();
+    cArmSettings arm;
+    takeCArmXray cxray;
+
+    public CArmRoomTests() { Scenes.Register(); }
+
+    // the start menu, then the room directly (behind the licence check)
+    void Open()
+    {
+        SceneManager.LoadScene(0);
+        Frames(2);
+        SceneManager.LoadScene(3);
+        Frames(2);
+        arm = cArmSettings.Instance();
+        cxray = arm.GetComponent<takeCArmXray>();
+    }
+
+    void Do(string command) { Host.Execute(command, screen); }
+
+    static string TextAt(string path) { return Host.Find(path).GetComponent<Text>().text; }
+
+    // saves the current setup as a standard and loads it, as the tutorial does with the chosen one
+    void SaveAndLoadStandard()
+    {
+        standardsManager.standardFile = Path.Combine(dataDir, "standard.dat");
+        cArmStandard standard = (cArmStandard)technicalStandard.Instance;
+        standard.save();
+        standard.load();
+    }
+
+    static void Fill(RenderTexture rt, Color c)
+    {
+        Texture2D t = new Texture2D(2, 2);
+        t.SetPixels(new[] { c, c, c, c });
+        Graphics.Blit(t, rt);
+    }
+
+    static Color Pixel(RenderTexture rt)
+    {
+        RenderTexture.active = rt;
+        Texture2D t = new Texture2D(1, 1);
+        t.ReadPixels(new Rect(0, 0, 1, 1), 0, 0);
+        return t.GetPixel(0, 0);
+    }
+
+    [Fact]
+    public void A1_PrepExposeModeAndZoom()
+    {
+        Open();
+        modes.mode = 0;
+        SaveAndLoadStandard();
+        takeXray xray = cxray.xRayScript;
+        Renderer prepLed = Host.Find("CArmPanel/PrepLed").GetComponent<Renderer>();
+
+        // prep takes the whole timeToPrep (0.8 s), with the LED lit once ready
+        Do("click CArmPanel/Prep");
+        Do("wait 0.7");
+        Assert.Equal(1, xray.prepStage);
+        Do("wait 0.15");
+        Assert.Equal(2, xray.prepStage);
+        Assert.Equal(Color.green, prepLed.material.color);
+
+        // a single pulse after xRayLength, then back to stage 0 with the score shown
+        Fill(xray.xRayTex4, Color.white);
+        Do("click CArmPanel/Expose");
+        Assert.True(cxray.cArmGoing);
+        Do("wait 0.4");
+        Assert.Equal(Color.white, Pixel(xray.xRayTex4));
+        Do("wait 0.15");
+        Assert.False(cxray.cArmGoing);
+        Assert.Equal(0, xray.prepStage);
+        Assert.Equal(Color.black, Pixel(xray.xRayTex4));
+        Assert.Contains("ScorePanel/Score: 100", screen.ToString());
+
+        // continuous screening until the expose button is pressed again
+        Do("click CArmPanel/Screen");
+        Assert.Equal(1, arm.mode);
+        Do("click CArmPanel/Prep");
+        Do("wait 0.85");
+        Do("click CArmPanel/Expose");
+        Do("wait 1");
+        Assert.True(cxray.cArmGoing);
+        Fill(xray.xRayTex4, Color.white);
+        Do("wait 0.02");
+        Assert.Equal(Color.black, Pixel(xray.xRayTex4));
+        Assert.Equal(Color.red, Host.Find("CArmPanel/XrayLed").GetComponent<Renderer>().material.color);
+        Do("click CArmPanel/Expose");
+        Assert.False(cxray.cArmGoing);
+        Assert.Equal(0, xray.prepStage);
+
+        // zoom cycles 0, 1, 2, 0 and sets the x-ray camera's view
+        float[] angles = { 30, 22, 15 };
+        foreach (int zoom in new[] { 1, 2, 0 })
+        {
+            Do("click CArmPanel/Zoom");
+            Assert.Equal(zoom, arm.zoom);
+            Assert.Equal(angles[zoom], xray.xRayCamera.fieldOfView);
+        }
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void A2_CollimationMovesAndEasesBack()
+    {
+        Open();
+        Do("hold CArmPanel/ShutterClose 2");
+        Assert.Equal(0.25f, arm.shutterPos, 2);
+        Assert.InRange(Host.Find("Monitor/Shutters/Left").transform.localPosition.x, -227f, -224f);
+        Do("hold CArmPanel/ShutterRight 1");
+        Do("hold CArmPanel/ShutterLeft 2");
+        Assert.Equal(-0.125f, arm.shutterRot, 2);
+        Do("hold CArmPanel/IrisOpen 1");
+        Assert.Equal(0f, arm.iris);
+        Do("hold CArmPanel/IrisClose 4");
+        Assert.Equal(0.5f, arm.iris, 2);
+        Assert.True(Host.Find("Monitor/Iris").activeSelf);
+
+        foreach (string reset in new[] { "ShutterReset", "ShutterRotReset", "IrisReset" }) Do("hold CArmPanel/" + reset + " 0.1");
+        Assert.True(arm.shutterPos > 0 && arm.iris > 0);
+        Do("wait 0.6");
+        Assert.Equal(0f, arm.shutterPos);
+        Assert.Equal(0f, arm.shutterRot);
+        Assert.Equal(0f, arm.iris);
+        Assert.Equal(-300f, Host.Find("Monitor/Shutters/Left").transform.localPosition.x);
+        Assert.False(Host.Find("Monitor/Iris").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void A3_ImageRotationFlipsBrightnessCopy()
+    {
+        Open();
+        Do("hold CArmPanel/RotateLeft 1");
+        int rot = int.Parse(TextAt("Monitor/Rotation").Substring("Image Rotation: ".Length));
+        Assert.InRange(rot, -46, -43);
+        Do("hold CArmPanel/RotateReset 0.1");
+        Assert.Equal("Image Rotation: 0", TextAt("Monitor/Rotation"));
+
+        Do("click CArmPanel/FlipH");
+        Assert.True(arm.imageFlipH);
+        Assert.True(Host.Find("Monitor/FlipH").GetComponent<Image>().enabled);
+        Assert.Equal(new Vector3(-1, 1, 1), Host.Find("Monitor/Flip").transform.localScale);
+        Do("click CArmPanel/FlipH");
+        Assert.False(arm.imageFlipH);
+
+        Do("hold CArmPanel/Darker 1");
+        Assert.Equal("Image Brightness: 88%", TextAt("Monitor/Brightness"));
+
+        Fill(cxray.xRayScript.xRayTex4, Color.white);
+        Do("click CArmPanel/Copy");
+        Assert.Equal(Color.white, Pixel(cArmControls.Instance().xrayCopy));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void A4_BedSectionsStirrupsAndSurgeon()
+    {
+        Open();
+        GameObject leftPole = Host.Find("Bed/Stirrups/Poles/LeftPole");
+        Assert.False(leftPole.activeSelf);
+        Do("click Canvas/CArmGui/LegSection");
+        Do("wait 0.05");
+        Assert.False(arm.legSection);
+        Assert.False(Host.Find("Bed/LegSection").activeSelf);
+        Assert.True(leftPole.activeSelf);
+        Do("click Canvas/CArmGui/LegSection");
+        Do("click Canvas/CArmGui/HeadSection");
+        Do("wait 0.05");
+        Assert.False(leftPole.activeSelf);
+        Assert.False(Host.Find("Bed/HeadSection").activeSelf);
+
+        Do("hold Canvas/CArmGui/SurgeonRight 3");
+        Assert.Equal(0.2f, arm.surgeonPosition, 2);
+        Do("wait 0.05");
+        Assert.True(Vector3.Distance(new Vector3(-0.2f, 0, -1), Host.Find("Surgeon").transform.position) < 0.02f);
+        Do("hold Canvas/CArmGui/SurgeonLeft 4");
+        Assert.InRange(arm.surgeonPosition, 0.92f, 0.95f);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void A5_StandardSavesAndLoadsBack()
+    {
+        Open();
+        arm.kvp = 80; arm.mas = 5; arm.mode = 1; arm.zoom = 2; arm.shutterPos = 0.3f; arm.shutterRot = -0.5f; arm.iris = 0.4f;
+        arm.imageFlipH = true; arm.imageRot = 0.25f; arm.imageBrightness = 0.5f; arm.legSection = false; arm.surgeonPosition = 0.6f;
+        SaveAndLoadStandard();
+        SceneManager.LoadScene(3);
+        Frames(2);
+        cArmStandard loaded = (cArmStandard)technicalStandard.Instance;
+        Assert.Equal(70f, cArmSettings.Instance().kvp);
+        loaded.load();
+        Assert.Equal((80f, 5f, 1, 2, 0.3f, -0.5f, 0.4f), (loaded.kvp, loaded.mas, loaded.mode, loaded.zoom, loaded.shutterPos, loaded.shutterRot, loaded.iris));
+        Assert.Equal((true, false, 0.25f, 0.5f, true, false, true, 0.6f), (loaded.imageFlipH, loaded.imageFlipV, loaded.imageRot, loaded.imageBrightness, loaded.headSection, loaded.legSection, loaded.footSection, loaded.surgeonPosition));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void A6_StandardSetupScoresHigher()
+    {
+        Open();
+        SaveAndLoadStandard();
+        QuavoroScore score = QuavoroScore.Instance;
+        float same = score.CalculateScore();
+        arm.shutterPos = 0.5f;
+        arm.imageFlipH = true;
+        float changed = score.CalculateScore();
+        Assert.Equal(0f, same);
+        Assert.Equal(6.5f, changed, 3);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void A7_HotkeysAndProps()
+    {
+        Open();
+        machineGeneral machine = machineGeneral.Instance();
+        Do("key 2");
+        Frames(1);
+        Assert.Equal(2, machine.selectedPart);
+        Assert.True(machine.controllers[2].gameObject.activeSelf);
+        Assert.False(machine.controllers[1].gameObject.activeSelf);
+        Do("key ctrl+3");
+        GameObject[] cams = cameraManager.Instance().cameraGOs;
+        Assert.Equal(7, cams.Length);
+        for (int i = 0; i < cams.Length; i++) Assert.Equal(i == 2, cams[i].activeSelf);
+        Do("key ctrl+8");
+        Assert.True(Host.Find("Patient/Skeleton").activeSelf);
+
+        // the trace moves rate/60 pulses a second, six pulses to the image
+        RawImage trace = Host.Find("HeartMonitor/Trace").GetComponent<RawImage>();
+        float x = trace.uvRect.x;
+        EngineHost.Frame(0.1f);
+        int rate = int.Parse(TextAt("HeartMonitor/Rate"));
+        Assert.InRange(rate, 60, 67);
+        Assert.Equal(rate / 60f * 0.1f / 6, trace.uvRect.x - x, 4);
+        Assert.Matches(@"^\d\d:\d\d  \d\d$", TextAt("HeartMonitor/Clock"));
+        Assert.StartsWith(DateTime.Now.ToString("HH:"), TextAt("HeartMonitor/Clock"));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+}

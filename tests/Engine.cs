@@ -18,6 +18,18 @@ public abstract class EngineTest : IDisposable
         Application.dataPath = dataDir;
     }
 
+    // copies a folder the build ships beside the program (e.g. "Standards") beside the test's data folder
+    protected void Ship(string folder)
+    {
+        string from = Path.Combine(AppContext.BaseDirectory, folder);
+        foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(Path.GetDirectoryName(dataDir), folder, Path.GetRelativePath(from, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to, true);
+        }
+    }
+
     protected static void Frames(int n, float dt = 1f / 60f) { for (int i = 0; i < n; i++) EngineHost.Frame(dt); }
 
     public virtual void Dispose()

@@ -91,8 +91,8 @@ public static class Host
         List<KeyCode> keys = combo.Split('+').Select(k => k == "ctrl" ? KeyCode.LeftControl : k == "shift" ? KeyCode.LeftShift : k == "alt" ? KeyCode.LeftAlt : k == "cmd" ? KeyCode.LeftCommand : Input.KeyFromName(k)).ToList();
         foreach (KeyCode k in keys) Input.SetKey(k, true);
         EngineHost.Frame(Step);
-        foreach (KeyCode k in keys) Input.SetKey(k, false);
-        EngineHost.Frame(Step);
+        // the key is released before its modifiers, as a hand does, so Ctrl is still down at its key up
+        for (int i = keys.Count - 1; i >= 0; i--) { Input.SetKey(keys[i], false); EngineHost.Frame(Step); }
     }
 
     static bool IsUI(GameObject go) { return go.GetComponent<RectTransform>() != null; }

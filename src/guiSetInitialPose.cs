@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Loads the pose chosen in the positions scroller when the pointer is released.
 /// </summary>
-public class guiSetInitialPose : MonoBehaviour {
+public class guiSetInitialPose : MonoBehaviour, IPointerUpHandler {
 
     //The patient control is how we refer to the model, this is set in the inspector
 	public patientControl patientScript;

@@ -51,6 +51,19 @@ public class initialPositions : MonoBehaviour {
         // Setting name on a component renames its GameObject, so all saved positions share the
         // last name given.
         pos.name = title;
+        // The pose as patientControl.loadPositionInstant reads it, limbs in order.
+        pos.position = patientParent.patientOffset;
+        pos.rotation = patientParent.rotation;
+        pos.zRot = patientParent.patientRotation;
+        pos.parent = patientParent.parent;
+        pos.horizontal = patientParent.horizontal;
+        pos.bodyParts = new List<motionSaveClass>();
+        foreach (GameObject limb in currentPatient.limbs)
+        {
+            bodyPart BP = limb.GetComponent<bodyPart>();
+            pos.bodyParts.Add(new motionSaveClass { identifier = BP.name, eulerRotation = BP.eulerRotation, zRotation = BP.zRotation });
+        }
+        GetComponent<patientControl>().initialPositions = initialPositionsObject.GetComponents<patientPosition>();
         Debug.Log("Saved initial Position");
         patientPositions.Add(pos);
     }

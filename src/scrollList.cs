@@ -100,7 +100,7 @@ public class scrollList : MonoBehaviour
 			initialized = false;
 		}
 		//make sure the selected row is valid
-		if (selectedRow > itemsList.Count)
+		if (selectedRow >= itemsList.Count)
         {
 			selectedRow = -1;
 		}

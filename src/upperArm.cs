@@ -11,6 +11,7 @@ public class upperArm : bodyPart
     public Vector3 tempShoulder;
     Quaternion preRotation;
     public Vector3 localRotation;
+    Quaternion prevTempRot;
 
     void Start()
     {
@@ -38,9 +39,12 @@ public class upperArm : bodyPart
             rotateZ(toggleMoveSpeed);
         }
 
-        if (rotateXon || rotateYon || rotateZon)
+        // Also when goldPatient or a preset load wrote tempTransform or set forceupdate.
+        if (rotateXon || rotateYon || rotateZon || forceupdate || tempTransform.localRotation != prevTempRot)
         {
             eulerRotation = tempTransform.localRotation.eulerAngles; //converting quaternion to euler (since most of code uses euler angles)
+            prevTempRot = tempTransform.localRotation;
+            forceupdate = false;
         }
 
         // Joint rotation is the saved start rotation times the current Euler pose, then rolled by

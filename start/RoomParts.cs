@@ -1,103 +1,202 @@
-// Room parts the room builders call: the first-person camera rig and orbit camera (R8), the
-// collision warning (R11), the placeable monitor (R10), the light switches and CT lasers (R12)
-// and the UI widgets (R13).
+// Room parts the room builders add to the shared room (RoomCommon): the walking and orbit cameras
+// (R8), the patient's joints, panels and presets (R9), the placeable monitor (R10), the collision
+// warning (R11), the light switches (R12) and the UI widgets (R13).
+using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // a private inspector field, as the scene file (or the editor's Reset) sets it
-    static void SetField(object target, string field, object value)
+    // The player's body gets its collider, GroundCheck at the feet and Jump, its camera Zoom; a floor
+    // the machine ignores; an orbit camera round orbitAt (cameraRotate, step buttons) joins the
+    // cameras; RoomView is the player's start (jumpToRoom). The red flash gets its own image.
+    static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    // the scene's single object of a type: the one built already, else a new one
-    static T Single<T>(string name) where T : Component
-    {
-        T found = Object.FindObjectOfType<T>();
-        return found != null ? found : Build.Add<T>(name);
-    }
-
-    static GameObject Block(string name, Transform parent, Vector3 position, Vector3 size, int layer = 0)
-    {
-        GameObject g = Build.Obj(name, parent);
-        g.transform.localPosition = position;
-        g.layer = layer;
-        g.AddComponent<MeshRenderer>();
-        g.AddComponent<BoxCollider>().size = size;
-        return g;
-    }
-
-    // Camera 0 is the walking body's eye (FirstPersonMovement, Jump, GroundCheck, FirstPersonLook,
-    // Zoom) standing at start facing yaw, which is also the room view point; camera 1 orbits a point
-    // (cameraRotate, step buttons in controls); the room's other cameras follow. The floor is one
-    // the machine's parts ignore.
-    static cameraManager CameraRig(Transform controls, Vector3 start, float yaw, Vector3 orbitAt, params GameObject[] cameras)
-    {
-        GameObject body = Build.Obj("Player");
+        GameObject body = r.cameras.cameraGOs[0];
+        float height = body.transform.position.y;
         body.tag = "Player";
-        body.layer = 30;
-        body.transform.position = start;
-        body.transform.rotation = Quaternion.Euler(0, yaw, 0);
-        body.AddComponent<Rigidbody>();
+        body.layer = r.cameras.playerCollisionLayer;
         BoxCollider box = body.AddComponent<BoxCollider>();
-        box.center = new Vector3(0, 0.9f, 0);
+        box.center = new Vector3(0, 0.9f - height, 0);
         box.size = new Vector3(0.5f, 1.8f, 0.5f);
-        body.AddComponent<FirstPersonMovement>();
-        SetField(body.AddComponent<Jump>(), "groundCheck", Build.Add<GroundCheck>("GroundCheck", body.transform));
-        Camera eye = Build.Camera("Main Camera", body.transform, true);
-        eye.transform.localPosition = new Vector3(0, 1.6f, 0);
-        SetField(eye.gameObject.AddComponent<FirstPersonLook>(), "character", body.transform);
-        eye.gameObject.AddComponent<Zoom>();
-        GameObject floor = Block("Floor", null, new Vector3(0, -0.05f, 0), new Vector3(20, 0.1f, 20));
+        GroundCheck ground = Build.Add<GroundCheck>("GroundCheck", body.transform);
+        ground.transform.localPosition = new Vector3(0, -height, 0);
+        Set(body.AddComponent<Jump>(), "groundCheck", ground);
+        r.camera.gameObject.AddComponent<Zoom>();
+        GameObject floor = Box("Floor", null, new Vector3(0, -0.05f, 0), new Vector3(20, 0.1f, 20));
+        noPhysicsCollisionManager collisions = Object.FindObjectOfType<noPhysicsCollisionManager>();
+        collisions.objectsToIgnore = collisions.objectsToIgnore.Append(floor.GetComponent<Collider>()).ToArray();
+        collisions.warning.red = Build.Panel(collisions.warning.transform, "Red", false).GetComponent<Image>();
+        collisions.bumpSound.clip = new AudioClip { name = "Bump" };
 
         GameObject pivot = Build.Obj("OrbitCamera", null, false);
         pivot.transform.position = orbitAt;
         cameraRotate orbit = pivot.AddComponent<cameraRotate>();
-        Build.Camera("Camera", pivot.transform, true).transform.localPosition = new Vector3(0, 0, -3);
-        Transform steps = Build.UI("OrbitControls", controls).transform;
+        Camera cam = Build.Camera("Camera", pivot.transform, true);
+        cam.transform.localPosition = new Vector3(0, 0, -3);
+        r.cameras.cameraGOs = r.cameras.cameraGOs.Append(pivot).ToArray();
+        r.cameras.cameras = r.cameras.cameras.Append(cam).ToArray();
+        Transform steps = Build.UI("OrbitControls", r.gameGui).transform;
         Build.Button(steps, "Left", () => orbit.rotateCamX(-1), "<");
         Build.Button(steps, "Right", () => orbit.rotateCamX(1), ">");
         Build.Button(steps, "Up", () => orbit.rotateCamY(-1), "^");
         Build.Button(steps, "Down", () => orbit.rotateCamY(1), "v");
         Build.Button(steps, "Reset", orbit.resetCamera, "Reset");
 
-        cameraManager manager = Single<cameraManager>("CameraManager");
-        manager.cameraGOs = new[] { eye.gameObject, pivot }.Concat(cameras).ToArray();
-        Single<inputManager>("InputManager");
-        jumpToRoom room = Build.Add<jumpToRoom>("RoomView");
-        room.pos = start;
-        room.rot = yaw;
-        noPhysicsCollisionManager collisions = Single<noPhysicsCollisionManager>("CollisionManager");
-        collisions.objectsToIgnore = collisions.objectsToIgnore.Append(floor.GetComponent<Collider>()).ToArray();
-        return manager;
+        jumpToRoom room = Object.FindObjectOfType<jumpToRoom>() ?? Build.Add<jumpToRoom>("jumpToRoom");
+        room.pos = body.transform.position;
+        room.rot = body.transform.eulerAngles.y;
+        return room;
     }
 
-    // The red flash and bump sound of noPhysicsCollisionManager.
-    static collisionWarning CollisionWarning(Transform canvas)
+    // The moving parts stop and back off on contact (noPhysicsCollision, a trigger collider); the
+    // parts each touches at rest (its own column and collimator) are ignored.
+    static void Collisions(params GameObject[] parts)
     {
-        noPhysicsCollisionManager manager = Single<noPhysicsCollisionManager>("CollisionManager");
-        collisionWarning warning = Build.UI("CollisionWarning", canvas).AddComponent<collisionWarning>();
-        warning.red = Build.Panel(warning.transform, "Red", false).GetComponent<Image>();
-        warning.redColour = new Color(1, 0, 0, 0.5f);
-        warning.offColour = new Color(1, 0, 0, 0);
-        warning.collisionSound = manager.bumpSound = manager.gameObject.AddComponent<AudioSource>();
-        warning.manager = manager;
-        manager.warning = warning;
-        return warning;
+        noPhysicsCollisionManager manager = Object.FindObjectOfType<noPhysicsCollisionManager>();
+        foreach (GameObject part in parts)
+        {
+            Collider own = part.GetComponent<Collider>();
+            own.isTrigger = true;
+            part.AddComponent<noPhysicsCollision>();
+            Bounds near = new Bounds(own.bounds.center, own.bounds.size + Vector3.one * 0.02f);
+            manager.objectsToIgnore = manager.objectsToIgnore.Concat(Object.FindObjectsOfType<Collider>()
+                .Where(c => c != own && !manager.objectsToIgnore.Contains(c) && c.bounds.Intersects(near))).ToArray();
+        }
+    }
+
+    // A button that calls start(speed) while held and stop() on release (EventTrigger).
+    static void HoldButton(Transform parent, string name, UnityAction<float> start, float speed, UnityAction stop)
+    {
+        EventTrigger trigger = Build.Button(parent, name, null, name).gameObject.AddComponent<EventTrigger>();
+        EventTrigger.Entry down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown }, up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+        down.callback.AddListener(d => start(speed));
+        up.callback.AddListener(d => stop());
+        trigger.triggers.Add(down);
+        trigger.triggers.Add(up);
+    }
+
+    // The patient's dependent joints (upper arms with shoulders, forearm twists, the chest after the
+    // spine, wrist limits), eyes and mouth; the limb panel (patientGui), the move panel (movePatient)
+    // and the presets form: the list (populateInitialScroll) loaded on release over Load
+    // (guiSetInitialPose), a name to save the pose under and Delete (initialPositions), Tab-cycled.
+    static void PatientParts(Room r)
+    {
+        patientControl pc = r.patientControl;
+        bodyPart Limb(string part) { return r.patient.limbs.First(l => l.name == part).GetComponent<bodyPart>(); }
+        Transform Joint(string part) { return Limb(part).transform.parent; }
+        if (!r.patient.GetComponent<goldPatient>()) r.patient.gameObject.AddComponent<goldPatient>();
+        Transform spot = Build.Obj("PatientSpot").transform;
+        foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>()) pos.parent = spot;
+        foreach (string side in new[] { "left", "right" })
+        {
+            bodyPart plain = Limb(side + "UpperArm");
+            upperArm upper = plain.gameObject.AddComponent<upperArm>();
+            upper.displayName = plain.displayName;
+            upper.jointsToMove = plain.jointsToMove;
+            upper.flex = upper.adduct = upper.rotate = true;
+            Object.DestroyImmediate(plain);
+            shoulder sh = Build.Add<shoulder>(side + "Shoulder", Joint("spine"));
+            sh.transform.localPosition = plain.transform.parent.localPosition;
+            sh.patientParent = r.patient.transform.parent;
+            sh.armJoint = Joint(side + "ForeArm");
+            sh.heightMin = -0.5f; sh.heightMax = 0.5f; sh.zMin = -0.5f; sh.zMax = 0.5f;
+            sh.upMax = new Vector3(0, 0, side == "left" ? -20 : 20);
+            sh.forwardMax = new Vector3(-20, 0, 0);
+            upper.shoulderObject = sh.gameObject;
+            Build.Add<foreArm>(side + "ForeArmTwist", Joint(side + "ForeArm")).arm = Limb(side + "ForeArm");
+        }
+        spine8 chest = Build.Add<spine8>("chest", Joint("pelvis"));
+        chest.transform.localPosition = new Vector3(0, 0.55f, 0);
+        chest.inputTransform = Joint("spine");
+        chest.xMulti = chest.yMulti = chest.zMulti = 0.5f;
+        Limb("leftForeArm").rotateOrder3 = Limb("rightForeArm").rotateOrder3 = 3;
+        foreach (string side in new[] { "left", "right" })
+        {
+            bodyPart hand = Limb(side + "Hand");
+            hand.limitRot = true;
+            hand.limitMin = new Vector3(-45, -30, -20);
+            hand.limitMax = new Vector3(45, 30, 20);
+        }
+        eyes eye = Build.Add<eyes>("Eyes", Joint("head"));
+        eye.headJoint = Joint("head");
+        eye.leftEye = Build.Obj("leftEye", Joint("head")).transform;
+        eye.rightEye = Build.Obj("rightEye", Joint("head")).transform;
+        eye.leftEyeJoint = Build.Obj("leftEyelid", Joint("head")).transform;
+        eye.rightEyeJoint = Build.Obj("rightEyelid", Joint("head")).transform;
+        eye.eyeTarget = Build.Obj("EyeTarget", Joint("head")).transform;
+        eye.eyeTarget.localPosition = new Vector3(0, 0, 1);
+        eye.blinkCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
+        expression mouth = Build.Add<expression>("Mouth", Joint("head"));
+        mouth.leftMouth = Build.Obj("leftMouth", mouth.transform).transform;
+        mouth.rightMouth = Build.Obj("rightMouth", mouth.transform).transform;
+        mouth.maxSmile = new Vector3(0, 0, 15);
+
+        // the limb buttons stay active for patientGui to read and relabel; its panel shows the part
+        patientGui gui = pc.gameObject.AddComponent<patientGui>();
+        Transform limbs = Build.UI("LimbPanel", r.canvas).transform;
+        gui.patientGuiObject = Build.Panel(limbs, "Part");
+        gui.textTitle = Build.Text(gui.patientGuiObject.transform, "Title");
+        gui.buttons = new[] { "Flex", "Extend", "Abduct", "Adduct", "Lateral", "Medial" }.Select(n =>
+        {
+            Button b = Build.Button(limbs, n, null, n);
+            b.gameObject.AddComponent<limbButtonEvents>();
+            return b;
+        }).ToArray();
+
+        movePatient mover = pc.gameObject.AddComponent<movePatient>();
+        mover.Patient = pc.patientParent;
+        mover.maxMove = new Vector3(0.5f, 0.3f, 0.5f);
+        mover.minMove = -mover.maxMove;
+        Transform move = Build.UI("MovePanel", r.gameGui).transform;
+        foreach ((string name, UnityAction<float> start, float speed, UnityAction stop) in new (string, UnityAction<float>, float, UnityAction)[]
+        {
+            ("Left", mover.startMoveX, -1, mover.stopMoveX), ("Right", mover.startMoveX, 1, mover.stopMoveX),
+            ("Down", mover.startMoveY, -1, mover.stopMoveY), ("Up", mover.startMoveY, 1, mover.stopMoveY),
+            ("Back", mover.startMoveZ, -1, mover.stopMoveZ), ("Forward", mover.startMoveZ, 1, mover.stopMoveZ),
+            ("TurnLeft", mover.startRotate, -1, mover.stopRotate), ("TurnRight", mover.startRotate, 1, mover.stopRotate),
+        })
+            HoldButton(move, name, start, speed, stop);
+
+        form presets = Form(r.canvas, "Positions", "Positions", r.gameGui);
+        presets.gameObject.AddComponent<tabCycleGroup>();
+        GameObject list = Build.UI("List", presets.transform);
+        list.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
+        list.AddComponent<ScrollRect>();
+        populateInitialScroll populate = list.AddComponent<populateInitialScroll>();
+        scrollList scroller = pc.initialScroller = list.AddComponent<scrollList>();
+        scroller.listButton = r.gold.scrollers[0].listButton;
+        scroller.contentArea = Build.UI("Content", list.transform).transform;
+        scroller.scrollBar = Build.UI("Scrollbar", list.transform).AddComponent<Scrollbar>();
+        scroller.scroller = scroller.scrollBar.gameObject;
+        populate.scroller = scroller;
+        populate.initialPositions = pc.initialPositionsList;
+        guiSetInitialPose load = Build.Button(presets.transform, "Load", null, "Load").gameObject.AddComponent<guiSetInitialPose>();
+        load.patientScript = pc;
+        load.scroller = scroller;
+        initialPositions saved = pc.gameObject.AddComponent<initialPositions>();
+        saved.initialPositionsObject = pc.initialPositionsList;
+        saved.patientPositions = pc.initialPositionsList.GetComponents<patientPosition>().ToList();
+        InputField title = Build.Input(presets.transform, "Name");
+        Build.Button(presets.transform, "Save", () =>
+        {
+            saved.saveInitialPosition(title.text);
+            populate.updateInitialPositions();
+            scroller.refreshScroll();
+        }, "Save");
+        Build.Button(presets.transform, "Delete", () => saved.deleteInitialPosition(scroller.selectedRow), "Delete");
     }
 
     // The monitor, placed with the mouse on the rail's wall (layer 16) and snapped to the line
-    // through the rail's points; hide is hidden while placing.
+    // through the rail's points (placeObject, populateLines); hide is hidden while placing.
     static placeObject Monitor(Transform monitor, Vector3[] rail, params GameObject[] hide)
     {
         Bounds span = new Bounds(rail[0], Vector3.zero);
         foreach (Vector3 p in rail) span.Encapsulate(p);
-        Transform wall = Block("MonitorRail", null, span.center, span.size + new Vector3(0.1f, 0.6f, 0.1f), 16).transform;
+        Transform wall = Box("MonitorRail", null, span.center, span.size + new Vector3(0.1f, 0.6f, 0.1f), 16).transform;
         placeObject place = Build.Add<placeObject>("MonitorPlacer");
         place.objectToPlace = monitor;
         place.useLineSnap = true;
@@ -117,24 +216,15 @@ public static partial class Scenes
     // X-ray room's warning light switch.
     static roomLights LightSwitches(Transform room, bool xRayLight)
     {
-        roomLights lights = Block("LightSwitch", room, new Vector3(-3, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<roomLights>();
+        roomLights lights = Box("LightSwitch", room, new Vector3(-3, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<roomLights>();
         lights.lights = new[] { Build.Obj("CeilingLights", room) };
         lights.nightLights = new[] { Build.Obj("NightLights", room) };
-        lights.lightmappedObjects = new[] { Block("Walls", room, new Vector3(0, 1.5f, 5), new Vector3(10, 3, 0.1f)) };
+        lights.lightmappedObjects = new[] { Box("Walls", room, new Vector3(0, 1.5f, 5), new Vector3(10, 3, 0.1f)) };
         lights.lightmappedObjects[0].GetComponent<Renderer>().lightmapIndex = 0;
-        lights.lightprobedObjects = new[] { Block("Cabinet", room, new Vector3(4, 0.5f, 4.5f), new Vector3(1, 1, 0.5f)) };
+        lights.lightprobedObjects = new[] { Box("Cabinet", room, new Vector3(4, 0.5f, 4.5f), new Vector3(1, 1, 0.5f)) };
         if (xRayLight)
-            Block("XRayLightSwitch", room, new Vector3(-2.7f, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<xRayLight>().xRayLightObject = Build.Obj("XRayLight", room, false);
+            Box("XRayLightSwitch", room, new Vector3(-2.7f, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<xRayLight>().xRayLightObject = Build.Obj("XRayLight", room, false);
         return lights;
-    }
-
-    // The CT room's laser switch: the lasers on turn the given room lights off.
-    static ctLasers CtLasers(Transform room, params GameObject[] lightsToTurnOff)
-    {
-        ctLasers lasers = Block("LaserSwitch", room, new Vector3(-2.7f, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<ctLasers>();
-        lasers.lasers = new[] { Build.Obj("LaserAxial", room, false), Build.Obj("LaserSagittal", room, false), Build.Obj("LaserCoronal", room, false) };
-        lasers.lightsToTurnOff = lightsToTurnOff;
-        return lasers;
     }
 
     // A form: its header drags it while moveable, its Close button closes it; opened by a button.
@@ -197,5 +287,21 @@ public static partial class Scenes
             toggles[i].onValueChanged.AddListener(boxes[i].changed);
         }
         return toggles;
+    }
+
+    // Everything above in a room: cameras, patient, collisions of the given parts, the monitor on a
+    // rail behind the console, lights, the View menu (room view, skeleton, place the monitor) and the
+    // View options form (camera combo box, body or skeleton check boxes).
+    static void RoomParts(Room r, bool xRayLight, params GameObject[] colliding)
+    {
+        jumpToRoom room = CameraRig(r, r.patient.transform.position + Vector3.up);
+        PatientParts(r);
+        Collisions(colliding);
+        placeObject place = Monitor(Object.FindObjectOfType<xRayScreenDisplay>().transform, new[] { new Vector3(1, 1.8f, -1.5f), new Vector3(2, 1.8f, -1.5f), new Vector3(3, 2.2f, -1.5f) }, r.gameGui.Find("MovePanel").gameObject);
+        LightSwitches(Build.Obj("Lights").transform, xRayLight);
+        DropDownMenu(r.gameGui, "View", ("Room view", 120, room.toRoom), ("Skeleton", 100, r.skeleton.toggle), ("Place monitor", 160, place.place));
+        form options = Form(r.canvas, "ViewOptions", "View options", r.gameGui);
+        ComboBox(options.transform, "CameraView", r.cameras.cameraGOs.Select(g => g.name).ToArray(), r.cameras.switchCamera);
+        MultiCheckBox(options.transform, ("Body", on => { if (on) r.skeleton.off(); }), ("Skeleton", on => { if (on) r.skeleton.on(); }));
     }
 }

@@ -222,6 +222,7 @@ public static partial class Scenes
         tube.canvas = r.canvas.GetComponent<Canvas>();
         xRayHotkeys keys = Build.Add<xRayHotkeys>("Hotkeys");
         keys.machine = machine; keys.camera = r.cameras; keys.room = room; keys.skele = r.skeleton; keys.tube = tube; keys.patient = r.patientControl;
+        RoomParts(r, true, head.gameObject);
     }
 
     // a part's controller: 3D model buttons per moved axis, a lock releasing the panel's held buttons, LEDs

@@ -1,0 +1,438 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs R8-R13 in the X-ray room: cameras, patient, monitor placement, collisions, lights, widgets.
+public class RoomJobsTests : EngineTest
+{
+    readonly StringWriter screen = new StringWriter();
+
+    public RoomJobsTests()
+    {
+        Ship("Standards");
+        Random.InitState(9);
+        Scenes.Register();
+        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(1);
+        standardsManager.goldBool = false;
+        modes.mode = 0;
+        Frames(2);
+        menuManager.menuOn = false;
+        Frames(1);
+    }
+
+    static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual); }
+    static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+    static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+    // runs a host command; false when the host refuses it
+    bool Run(string command)
+    {
+        int from = screen.GetStringBuilder().Length;
+        Host.Execute(command, screen);
+        return !screen.ToString().Substring(from).Contains("refused");
+    }
+    static Transform Player => Host.Find("Player").transform;
+    static bodyPart Limb(string name) { return One<patient>().limbs.First(l => l.name == name).GetComponent<bodyPart>(); }
+
+    // the mouse pressed at one screen point, held there 0.05 s, then moved to another and released
+    static void Drag(int button, Vector2 from, Vector2 to)
+    {
+        Input.mousePosition = from;
+        Input.SetMouseButton(button, true);
+        Host.Frames(0.05f);
+        Input.mousePosition = to;
+        EngineHost.Frame(Host.Step);
+        Input.SetMouseButton(button, false);
+        EngineHost.Frame(Host.Step);
+    }
+
+    [Fact]
+    public void R8_CamerasSwitchLookZoomWalkJumpAndOrbit()
+    {
+        cameraManager cams = One<cameraManager>();
+        Run("key ctrl+2");
+        Assert.Equal(new[] { false, true, false, false, false, false, false }, cams.cameraGOs.Select(g => g.activeSelf));
+        Run("key ctrl+1");
+
+        // right-mouse look, then left drag: 300 px to the left turns 30 degrees
+        Input.SetMouseButton(1, true);
+        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse X", 3); Frames(1); }
+        Input.SetMouseButton(1, false);
+        Frames(1);
+        float yaw = Player.eulerAngles.y;
+        Assert.True(yaw > 20 && yaw < 31, "look " + yaw);
+        Drag(0, new Vector2(960, 540), new Vector2(660, 540));
+        Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
+
+        // frozen by a menu: neither turns the view
+        menuManager.menuOn = true;
+        Frames(1);
+        Input.SetMouseButton(1, true);
+        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse X", 3); Frames(1); }
+        Input.SetMouseButton(1, false);
+        EventSystem.hostPointerOverUI = true;
+        Drag(0, new Vector2(960, 540), new Vector2(660, 540));
+        EventSystem.hostPointerOverUI = false;
+        Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
+        menuManager.menuOn = false;
+        Frames(1);
+
+        Camera eye = Camera.main;
+        Input.mouseScrollDelta = new Vector2(0, 10);
+        Frames(1);
+        Assert.Equal(37.5f, eye.fieldOfView, 2);
+        Input.mouseScrollDelta = new Vector2(0, 30);
+        Frames(1);
+        Assert.Equal(15f, eye.fieldOfView, 2);
+
+        // walk forward half a second at 5 units/s, then stop in a menu
+        Vector3 start = Player.position;
+        Input.SetKey(KeyCode.W, true);
+        Host.Frames(0.5f);
+        Assert.Equal(2.5f, Vector3.Distance(start, Player.position), 1);
+        menuManager.menuOn = true;
+        Frames(1);
+        start = Player.position;
+        Host.Frames(0.5f);
+        Input.SetKey(KeyCode.W, false);
+        Assert.Equal(start, Player.position);
+        menuManager.menuOn = false;
+        Frames(1);
+
+        Run("key space");
+        Host.Frames(0.25f);
+        Assert.True(Player.position.y > 1.6f + 0.5f, "jump " + Player.position.y);
+
+        // back to the room view point facing its yaw
+        Assert.True(Run("click Canvas/GameGui/View") && Run("click Canvas/GameGui/ViewPanel/Room view"));
+        jumpToRoom room = One<jumpToRoom>();
+        Near(room.pos, Player.position);
+        Assert.Equal(room.rot, Player.eulerAngles.y, 1);
+
+        // the orbit camera steps 10 degrees a click and resets
+        cams.switchCamera(6);
+        Frames(1);
+        Transform orbit = Host.Find("OrbitCamera").transform;
+        Run("click Canvas/GameGui/OrbitControls/Right");
+        Run("click Canvas/GameGui/OrbitControls/Right");
+        Run("click Canvas/GameGui/OrbitControls/Up");
+        Near(new Vector3(350, 20, 0), orbit.eulerAngles);
+        Run("click Canvas/GameGui/OrbitControls/Reset");
+        Near(Vector3.zero, orbit.eulerAngles);
+
+        // the console's mode buttons pose the X-ray camera for each mode
+        setCameraTransform pose = One<setCameraTransform>();
+        foreach ((string button, int mode) in new[] { ("ModeFree", 2), ("ModeTable", 1), ("ModeStand", 0) })
+        {
+            Assert.True(Run("click Console/" + button));
+            Assert.Equal(pose.parents[mode], pose.transform.parent);
+            Near(pose.positions[mode], pose.transform.localPosition);
+            Near(Quaternion.Euler(pose.rotations[mode]) * Vector3.forward, pose.transform.localRotation * Vector3.forward);
+            Assert.Equal(pose.fovs[mode], pose.GetComponent<Camera>().fieldOfView);
+        }
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R9_PatientSelectRotateFollowMoveSkeletonEyes()
+    {
+        // the eyes blink at once and look at their target after a second; the smile stays within maxSmile
+        eyes eye = One<eyes>();
+        expression mouth = One<expression>();
+        float blink = 0, smile = 0;
+        for (int i = 0; i < 25; i++)
+        {
+            Frames(1, 0.05f);
+            blink = Mathf.Max(blink, Mathf.DeltaAngle(0, eye.leftEyeJoint.localEulerAngles.y));
+            smile = Mathf.Max(smile, Mathf.DeltaAngle(0, mouth.leftMouth.localEulerAngles.z));
+        }
+        Assert.InRange(blink, 1, eye.eyeBlinkAmount);
+        Assert.InRange(smile, 0.01f, mouth.maxSmile.z + 0.01f);
+        Assert.True(Vector3.Angle(eye.leftEye.forward, eye.eyeTarget.position - eye.leftEye.position) < 1);
+
+        // a click on the right hand selects it: the limb panel shows its name; Flex held 0.5 s turns
+        // it 10 degrees, with Shift three times faster up to its 45 degree limit
+        Assert.True(Run("click Patient/Dude/Hips/pelvisJoint/spineJoint/rightUpperArmJoint/rightForeArmJoint/rightHandJoint/rightHand"));
+        Frames(1);
+        Assert.True(Host.Find("Canvas/LimbPanel/Part").activeSelf);
+        Assert.Equal("rightHand", Find<Text>("Canvas/LimbPanel/Part/Title").text);
+        bodyPart hand = Limb("rightHand");
+        Run("hold Canvas/LimbPanel/Flex 0.5");
+        Assert.Equal(-10f, Mathf.DeltaAngle(0, hand.eulerRotation.x), 0);
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run("hold Canvas/LimbPanel/Extend 1");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Assert.Equal(45f, Mathf.DeltaAngle(0, hand.eulerRotation.x), 0);
+
+        // the shoulder follows the raised upper arm, the forearm twist the elbow, the chest the spine
+        patientControl control = One<patientControl>();
+        Transform shoulder = Host.Find("Patient/Dude/Hips/pelvisJoint/spineJoint/leftShoulder").transform;
+        Quaternion shoulderStart = shoulder.localRotation;
+        control.selectBodyPart(Limb("leftUpperArm"));
+        Frames(1);
+        Run("hold Canvas/LimbPanel/Lateral 0.5");
+        Assert.Equal(-10f, Mathf.DeltaAngle(0, Limb("leftUpperArm").eulerRotation.z), 0);
+        Assert.True(Vector3.Angle(shoulderStart * Vector3.up, shoulder.localRotation * Vector3.up) > 1);
+        control.selectBodyPart(Limb("leftForeArm"));
+        Frames(1);
+        Run("hold Canvas/LimbPanel/Medial 0.5");
+        Transform twist = Host.Find("Patient/Dude/Hips/pelvisJoint/spineJoint/leftUpperArmJoint/leftForeArmJoint/leftForeArmTwist").transform;
+        Assert.Equal(10f, Mathf.DeltaAngle(0, twist.localEulerAngles.x), 0);
+        control.selectBodyPart(Limb("spine"));
+        Frames(1);
+        Run("hold Canvas/LimbPanel/Flex 0.5");
+        Assert.Equal(-5f, Mathf.DeltaAngle(0, Host.Find("Patient/Dude/Hips/pelvisJoint/chest").transform.localEulerAngles.x), 0);
+
+        // a preset puts the patient on its spot; the move panel moves and turns it within limits
+        control.loadInitialPosition(0);
+        topPatient top = control.patientParent;
+        Run("hold Canvas/GameGui/MovePanel/Right 1");
+        Assert.Equal(0.05f, top.patientOffset.x, 2);
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run("hold Canvas/GameGui/MovePanel/Right 1");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Frames(1);
+        Assert.Equal(0.5f, top.patientOffset.x, 2);
+        Assert.Equal(0.5f, top.transform.position.x, 2);
+        Run("hold Canvas/GameGui/MovePanel/TurnRight 0.5");
+        Assert.Equal(7.5f, top.patientRotation, 0);
+
+        // the skeleton view swaps the body meshes for the bones, and back
+        skeleton bones = Find<skeleton>("Patient/Skeleton");
+        Run("click Canvas/GameGui/View");
+        Run("click Canvas/GameGui/ViewPanel/Skeleton");
+        Assert.True(bones.gameObject.activeSelf && bones.bones.All(b => b.GetComponent<MeshRenderer>().enabled) && bones.dudeParts.All(b => !b.activeSelf));
+        Run("click Canvas/GameGui/View");
+        Run("click Canvas/GameGui/ViewPanel/Skeleton");
+        Assert.True(!bones.gameObject.activeSelf && bones.bones.All(b => !b.GetComponent<MeshRenderer>().enabled) && bones.dudeParts.All(b => b.activeSelf));
+
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R9_PresetsLoadOnReleaseOverLoadAndSavedPosesComeBack()
+    {
+        // the list shows the positions; a release over Load loads the selected one (gap 1)
+        patientControl control = One<patientControl>();
+        Assert.True(Run("click Canvas/GameGui/Positions"));
+        Transform rows = Host.Find("Canvas/Positions/List/Content").transform;
+        Assert.Equal("Standing", rows.GetChild(0).GetComponent<scrollButton>().label.text);
+        Host.Click(rows.GetChild(0).gameObject);
+        Assert.True(Run("click Canvas/Positions/Load"));
+        Assert.True(patientControl.patientInRoom);
+        Assert.Equal(Host.Find("PatientSpot").transform, control.patientParent.parent);
+
+        // a pose saved under a name joins the list (gap 3) and loads back after a change
+        control.selectBodyPart(Limb("leftUpperArm"));
+        Frames(1);
+        Run("hold Canvas/LimbPanel/Lateral 0.5");
+        Run("hold Canvas/GameGui/MovePanel/Right 1");
+        Run("type Canvas/Positions/Name Arm out");
+        Assert.True(Run("click Canvas/Positions/Save"));
+        Assert.Equal(new[] { "Standing", "Supine", "Arm out" }, Find<scrollList>("Canvas/Positions/List").itemsList.Select(i => i.text));
+        Host.Click(rows.GetChild(0).gameObject);
+        Run("click Canvas/Positions/Load");
+        Assert.Equal(0f, Limb("leftUpperArm").eulerRotation.z, 1);
+        Assert.Equal(0f, control.patientParent.patientOffset.x, 3);
+        Host.Click(rows.GetChild(2).gameObject);
+        Run("click Canvas/Positions/Load");
+        Frames(1);
+        Assert.Equal(-10f, Mathf.DeltaAngle(0, Limb("leftUpperArm").eulerRotation.z), 0);
+        Assert.Equal(-10f, Mathf.DeltaAngle(0, Limb("leftUpperArm").transform.parent.localEulerAngles.z), 0);
+        Assert.Equal(0.05f, control.patientParent.patientOffset.x, 2);
+
+        // Delete takes the selected preset off the saved list
+        initialPositions saved = One<initialPositions>();
+        Assert.Equal(3, saved.patientPositions.Count);
+        Run("click Canvas/Positions/Delete");
+        Assert.Equal(new[] { "Standing", "Supine" }, saved.patientPositions.Select(p => p.name));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void GoldViewTurnsTheUpperArmsToTheStandardAndBack()
+    {
+        patientControl control = One<patientControl>();
+        control.loadInitialPosition(0);
+        xRayStandard standard = One<xRayStandard>();
+        standard.markerIDs = standard.settings.markerIDs;
+        standard.markerPositions = standard.settings.markerPositions;
+        standard.markerRotations = standard.settings.markerRotations;
+        standard.bodyPartRot = new Vector4[One<patient>().limbs.Length];
+        int arm = System.Array.IndexOf(One<patient>().limbs, Limb("rightUpperArm").gameObject);
+        standard.bodyPartRot[arm] = new Vector4(0, 0, 40, 0);
+        One<standardsManager>().displayGold();
+        Host.Frames(0.6f);
+        Assert.Equal(40f, Limb("rightUpperArm").eulerRotation.z, 1);
+        Assert.Equal(40f, Limb("rightUpperArm").transform.parent.localEulerAngles.z, 1);
+        Run("click Canvas/GameGui/MovePanel");
+        Frames(1);
+        Assert.False(standardsManager.goldBool);
+        Assert.Equal(0f, Mathf.DeltaAngle(0, Limb("rightUpperArm").transform.parent.localEulerAngles.z), 1);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void ScrollListDropsASelectedRowPastTheEnd()
+    {
+        Run("click Canvas/GameGui/Positions");
+        scrollList list = Find<scrollList>("Canvas/Positions/List");
+        list.selectedRow = list.itemsList.Count;
+        Frames(1);
+        Assert.Equal(-1, list.selectedRow);
+    }
+
+    [Fact]
+    public void R10_MonitorPlacedOnTheRailSnappedToItsLine()
+    {
+        placeObject place = One<placeObject>();
+        Run("click Canvas/GameGui/View");
+        Assert.True(Run("click Canvas/GameGui/ViewPanel/Place monitor"));
+        Assert.True(place.placingObject && placeObject.placing);
+        Assert.False(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
+
+        // the mouse over the rail's wall at (1.5, 1.9): the nearest point of its line is (1.5, 1.8, -1.5)
+        Vector3 v = Camera.main.WorldToViewportPoint(new Vector3(1.5f, 1.9f, -1.55f));
+        Run(System.FormattableString.Invariant($"mouse {v.x * Screen.width} {v.y * Screen.height}"));
+        Near(new Vector3(1.5f, 1.8f, -1.5f), Host.Find("Monitor").transform.position);
+
+        // a release over the room ends placing
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(2);
+        Assert.False(place.placingObject || placeObject.placing);
+        Assert.True(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R11_TubeLoweredOntoTheTableStopsBacksOffAndWarns()
+    {
+        machineGeneral machine = One<machineGeneral>();
+        noPhysicsCollisionManager manager = One<noPhysicsCollisionManager>();
+        Transform column = machine.machineParts[1].transform;
+        Collider head = machine.machineParts[2].GetComponent<Collider>(), top = machine.machineParts[5].GetComponent<Collider>();
+        // at rest the head touches its column and collimator, ignored pairs: no collision
+        Assert.Contains(machine.machineParts[3].GetComponent<Collider>(), manager.objectsToIgnore);
+        Assert.False(manager.collisionHappening || head.GetComponent<noPhysicsCollision>().colliding);
+
+        // the column's Down button held 1.5 s would lower it 0.375; the head meets the table top first
+        float start = column.localPosition.y;
+        Run("key 5");
+        Frames(1);
+        Assert.True(Run("click ControllerTubeColumn/Model/Lock"));
+        GameObject down = Host.Find("Canvas/GameGui/Controls/TubeColumn/yMinus");
+        EventSystem.hostPointerOverUI = true;
+        Input.SetMouseButton(0, true);
+        Assert.True(PointerHost.Down(down));
+        bool flashed = false;
+        for (int i = 0; i < 90; i++)
+        {
+            EngineHost.Frame(Host.Step);
+            flashed |= manager.warning.red.gameObject.activeSelf;
+        }
+        Assert.False(machine.machineParts[1].moveYon);
+        Input.SetMouseButton(0, false);
+        PointerHost.Up(down);
+        EventSystem.hostPointerOverUI = false;
+        Frames(1);
+        Assert.True(flashed && manager.bumpSound.isPlaying);
+        Assert.False(manager.collisionHappening || manager.warning.red.gameObject.activeSelf);
+        Assert.InRange(column.localPosition.y, start - 0.3f, start - 0.2f);
+        Assert.InRange(head.bounds.min.y - top.bounds.max.y, 0, 0.03f);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R12_LightSwitchesToggleTheRoom()
+    {
+        roomLights lights = One<roomLights>();
+        Assert.True(Run("click Lights/LightSwitch"));
+        Assert.False(lights.lightsOn || Host.Find("Lights/CeilingLights").activeSelf);
+        Assert.True(Host.Find("Lights/NightLights").activeSelf);
+        Assert.Equal(-1, Find<Renderer>("Lights/Walls").lightmapIndex);
+        Assert.False(Find<Renderer>("Lights/Cabinet").useLightProbes);
+        Run("click Lights/LightSwitch");
+        Assert.True(lights.lightsOn && Host.Find("Lights/CeilingLights").activeSelf && Find<Renderer>("Lights/Cabinet").useLightProbes);
+        Assert.False(Host.Find("Lights/NightLights").activeSelf);
+        Assert.Equal(0, Find<Renderer>("Lights/Walls").lightmapIndex);
+
+        xRayLight.lightStatus = false;
+        Run("click Lights/XRayLightSwitch");
+        Assert.True(Host.Find("Lights/XRayLight").activeSelf);
+        Run("click Lights/XRayLightSwitch");
+        Assert.False(Host.Find("Lights/XRayLight").activeSelf);
+
+        // the CT room's lasers turn the room light off, and back
+        SceneManager.LoadScene(2);
+        Frames(2);
+        ctLasers.lightStatus = false;
+        Assert.True(Run("click Room/Gantry/LaserSwitch"));
+        Assert.True(Host.Find("Room/Gantry/LaserH").activeSelf && !Host.Find("Room/RoomLight").activeSelf);
+        Run("click Room/Gantry/LaserSwitch");
+        Assert.True(!Host.Find("Room/Gantry/LaserH").activeSelf && Host.Find("Room/RoomLight").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R13_ComboBoxDropDownFormTabCycleAndMultiCheckBox()
+    {
+        // the combo box's drop-down opens over the form; an option sets the choice and the camera
+        Assert.True(Run("click Canvas/GameGui/ViewOptions"));
+        Assert.True(Run("click Canvas/ViewOptions/CameraView/Open"));
+        Frames(1);
+        Assert.True(Run("click Canvas/ViewOptions/CameraViewOptions/OrbitCamera"));
+        Assert.Equal(6, Find<comboBox>("Canvas/ViewOptions/CameraView").selection);
+        Assert.Equal("OrbitCamera", Find<Text>("Canvas/ViewOptions/CameraView/Selected").text);
+        Assert.True(Host.Find("OrbitCamera").activeSelf);
+        Assert.False(Host.Find("Canvas/ViewOptions/CameraView/CameraViewOptions").activeSelf);
+
+        // the form drags by its header while moveable, and closes
+        form options = Find<form>("Canvas/ViewOptions");
+        RectTransform panel = options.GetComponent<RectTransform>();
+        Assert.True(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));
+        PointerHost.Up(options.header.gameObject);
+        Assert.Equal((40f, -20f), (panel.anchoredPosition.x, panel.anchoredPosition.y));
+        options.moveable = false;
+        options.refreshForm();
+        Assert.False(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));
+        PointerHost.Up(options.header.gameObject);
+
+        // Skeleton on turns Body off; Skeleton off again brings the first, Body, back on
+        Toggle body = Find<Toggle>("Canvas/ViewOptions/Body"), bones = Find<Toggle>("Canvas/ViewOptions/Skeleton");
+        Run("click Canvas/ViewOptions/Skeleton");
+        Assert.True(bones.isOn && !body.isOn && Host.Find("Patient/Skeleton").activeSelf);
+        Run("click Canvas/ViewOptions/Skeleton");
+        Assert.True(body.isOn && !bones.isOn && !Host.Find("Patient/Skeleton").activeSelf);
+        Assert.True(Run("click Canvas/ViewOptions/Close"));
+        Assert.False(options.gameObject.activeSelf);
+
+        // the View menu takes its widest option's width and closes on release
+        Run("click Canvas/GameGui/View");
+        Frames(1);
+        Assert.Equal(160, Find<RectTransform>("Canvas/GameGui/ViewPanel").sizeDelta.x);
+        Assert.Equal(160, Find<LayoutElement>("Canvas/GameGui/ViewPanel/Room view").minWidth);
+        Run("click Canvas/GameGui/MovePanel");
+        Assert.False(Host.Find("Canvas/GameGui/ViewPanel").activeSelf);
+
+        // Tab and Shift+Tab move through the positions form's fields, wrapping at both ends
+        Run("click Canvas/GameGui/Positions");
+        Run("click Canvas/Positions/Name");
+        Run("key tab");
+        Assert.Equal("Save", EventSystem.current.currentSelectedGameObject.name);
+        Run("key shift+tab");
+        Assert.Equal("Name", EventSystem.current.currentSelectedGameObject.name);
+        Run("key tab");
+        Run("key tab");
+        Run("key tab");
+        Assert.Equal("Close", EventSystem.current.currentSelectedGameObject.name);
+        Run("key shift+tab");
+        Assert.Equal("Delete", EventSystem.current.currentSelectedGameObject.name);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+}

@@ -1,7 +1,5 @@
 // Build index 3, the C-arm room: built in code as its absent scene would hold it.
-using System.Reflection;
 using Quavoro.CA;
-using Quavoro.Score;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -10,97 +8,70 @@ public static partial class Scenes
 {
     static void CArmRoom()
     {
+        Room r = BuildRoom("carm", typeof(cArmMenus), typeof(cArmStandard), null, null, "CArmView", "MonitorView", "TopView", "SideView", "SurgeonView", "PanelView");
+        cArmStandard standard = (cArmStandard)r.standard;
+        cArmMenus menus = (cArmMenus)r.menus;
         Build.Add<cArmManager>("CArmManager");
-        GameObject standardObj = Build.Obj("Standard");
-        standardObj.tag = "standardControl";
-        cArmStandard standard = standardObj.AddComponent<cArmStandard>();
-
-        // the shared room parts (temporary until RoomCommon)
-        Build.EventSystem();
-        GameObject body = Build.Obj("Player");
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<FirstPersonMovement>();
-        Camera main = Build.Camera("Main Camera", body.transform, true);
-        Set(main.gameObject.AddComponent<FirstPersonLook>(), "character", body.transform);
-        Build.Add<inputManager>("InputManager");
-        cameraManager cams = Build.Add<cameraManager>("CameraManager");
-        cams.cameraGOs = new GameObject[7];
-        cams.cameraGOs[0] = main.gameObject;
-        for (int i = 1; i < 7; i++) cams.cameraGOs[i] = Build.Camera("Camera" + (i + 1), cams.transform, true).gameObject;
-        Transform canvas = Build.Canvas("Canvas").transform;
-        Build.Add<CAScore>("Score");
-        QuavoroScoreDisplay scoreDisplay = Build.Add<QuavoroScoreDisplay>("ScoreDisplay", canvas);
-        scoreDisplay.scorePanel = Build.Panel(canvas, "ScorePanel", false).GetComponent<RectTransform>();
-        scoreDisplay.scorePanel.gameObject.AddComponent<CanvasGroup>();
-        scoreDisplay.scoreText = Build.Text(scoreDisplay.scorePanel, "Score");
-        scoreDisplay.hintText = Build.Text(scoreDisplay.scorePanel, "Hint");
         Transform bed = Build.Obj("Bed").transform;
-        Transform headFirst = Build.Obj("HeadFirst", bed).transform;
-        GameObject top = Build.Obj("Patient");
-        topPatient patientTop = top.AddComponent<topPatient>();
-        patient dude = Build.Add<patient>("Body", top.transform);
-        dude.baseJoint = Build.Obj("Hips", dude.transform).transform;
-        goldPatient patientGold = dude.gameObject.AddComponent<goldPatient>();
-        GameObject skeleObj = Build.Obj("Skeleton", top.transform);
-        skeleton skele = skeleObj.AddComponent<skeleton>();
-        patientControl patients = Build.Add<patientControl>("PatientControl");
-        patients.gameObject.AddComponent<patientPosition>();
-        patients.currentPatient = dude;
-        patients.patientParent = patientTop;
-        patients.initialPositionsList = Build.Obj("InitialPositions");
-        patients.initialPositionsList.AddComponent<patientPosition>().parent = headFirst;
-        Transform leftFoot = Build.Obj("LeftFoot", dude.transform).transform, rightFoot = Build.Obj("RightFoot", dude.transform).transform;
-        leftFoot.localPosition = new Vector3(-0.1f, 0, 0.9f);
-        rightFoot.localPosition = new Vector3(0.1f, 0, 0.9f);
+        bed.position = new Vector3(0, 0.8f, 0);
+        Transform headFirst = Build.Obj("HeadFirst", bed).transform, feetFirst = Build.Obj("FeetFirst", bed).transform;
+        feetFirst.localRotation = Quaternion.Euler(0, 180, 0);
 
-        // the C-arm: settings, controls and the exposure, whose prep timer takeCArmXray advances itself
+        // the machine first, then the patient lying on the bed, whose patientControl is made (and
+        // so starts) before cArmControls, whose Start loads position 0
         GameObject carm = Build.Obj("CArm");
+        carm.transform.position = new Vector3(1.2f, 0, 0);
+        machineGeneral machine = carm.AddComponent<machineGeneral>();
+        patientControl patients = Patient(r, machine, Vector3.zero, new[] { "Supine head first", "Supine feet first" });
+        patientPosition[] positions = patients.initialPositionsList.GetComponents<patientPosition>();
+        positions[0].parent = headFirst;
+        positions[1].parent = feetFirst;
+        goldPatient patientGold = r.patient.gameObject.AddComponent<goldPatient>();
+        Build.Add<CAScore>("CAScore");
+
+        // the C-arm: settings, controls and the exposure; takeCArmXray advances takeXray's prep
+        // timer itself, so takeXray is switched off once started
         cArmSettings settings = carm.AddComponent<cArmSettings>();
         takeXray xray = carm.AddComponent<takeXray>();
         carm.AddComponent<AudioSource>().clip = new AudioClip();
         takeCArmXray cxray = carm.AddComponent<takeCArmXray>();
         cArmControls controls = carm.AddComponent<cArmControls>();
         carm.AddComponent<disableAfterStart>().target = xray;
-        controls.xRay = settings;
+        controls.xRay = standard.settings = settings;
         controls.patient = patients;
         controls.patientGold = patientGold;
         xray.firstPass = new Material(Shader.Find("XRay/FirstPass"));
         xray.defaultMaterial = new Material(Shader.Find("Standard"));
-        xray.xRayMaterial = new Material(Shader.Find("XRay/XRay"));
+        xray.xRayMaterial = new Material(Shader.Find("XRay/Combine"));
         xray.xRayFinalMaterial = new Material(Shader.Find("XRay/Final"));
         xray.blankShader = Shader.Find("XRay/Blank");
         xray.xRayTex1 = new RenderTexture(64, 64, 24);
         xray.xRayTex2 = new RenderTexture(64, 64, 24);
         xray.xRayTex3 = new RenderTexture(64, 64, 24);
         xray.xRayTex4 = controls.xrayTex = new RenderTexture(64, 64, 24);
-        xray.xRayMaskTex = new RenderTexture(64, 64, 24);
+        xray.xRayMaskTex = new RenderTexture(64, 64, 0);
         controls.xrayCopy = new RenderTexture(64, 64, 24);
         xray.exposureCurve = new AnimationCurve(new Keyframe(1, 0), new Keyframe(120, 1));
-        xray.noiseTileCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 4));
+        xray.noiseTileCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 8));
         xray.noiseFadeCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 0));
-        xray.skeleton = skeleObj;
-        xray.dude = dude.gameObject;
+        xray.skeleton = r.skeleton.gameObject;
+        xray.dude = r.patient.gameObject;
 
-        // the machine: base, column, arm and C, each with a controller whose buttons move it
-        machineGeneral machine = carm.AddComponent<machineGeneral>();
-        (string name, Vector3 move, Vector3 rotate)[] parts =
+        // the parts (trolley, column, arm, C), each with a controller whose two buttons move it
+        (string name, Vector3 pos, Vector3 move, Vector3 rotate)[] parts =
         {
-            ("Base", new Vector3(0, 0, 1), Vector3.zero), ("Column", new Vector3(0, 1, 0), Vector3.zero),
-            ("Arm", new Vector3(0, 0, 1), Vector3.zero), ("C", Vector3.zero, new Vector3(0, 0, 1)),
+            ("Trolley", Vector3.zero, Vector3.forward, Vector3.zero), ("Column", new Vector3(0, 0.6f, 0), Vector3.up, Vector3.zero),
+            ("Arm", new Vector3(-0.4f, 0.5f, 0), Vector3.right, Vector3.zero), ("C", new Vector3(-0.8f, 0, 0), Vector3.zero, Vector3.forward),
         };
-        patients.machine = machine;
         machine.machineParts = new machinePart[parts.Length];
         machine.controllers = new controller[parts.Length];
-        Transform partParent = carm.transform;
         for (int i = 0; i < parts.Length; i++)
         {
-            machinePart part = Solid(parts[i].name, partParent).AddComponent<machinePart>();
-            machine.machineParts[i] = part;
-            partParent = part.transform;
+            machinePart part = machine.machineParts[i] = Box(parts[i].name, i == 0 ? carm.transform : machine.machineParts[i - 1].transform, parts[i].pos, Vector3.one).AddComponent<machinePart>();
             controller c = machine.controllers[i] = Build.Add<controller>(parts[i].name + "Controller", carm.transform);
             for (int s = -1; s <= 1; s += 2)
             {
-                controllerButton b = Solid(s < 0 ? "Minus" : "Plus", c.transform).AddComponent<controllerButton>();
+                controllerButton b = Box(s < 0 ? "Minus" : "Plus", c.transform, new Vector3(0.1f * s, 1, -0.5f), Vector3.one * 0.05f).AddComponent<controllerButton>();
                 b.machinePart = part.transform;
                 b.moveSpeed = parts[i].move * s;
                 b.rotateSpeed = parts[i].rotate * s;
@@ -110,31 +81,32 @@ public static partial class Scenes
         cPart.limitRot = true;
         cPart.rotMin = new Vector3(0, 0, -90);
         cPart.rotMax = new Vector3(0, 0, 90);
-        Build.Add<cSupport>("Support", machine.machineParts[2].transform).cArm = cPart;
-        Build.Add<trolleyWheel>("Wheel", machine.machineParts[0].transform).parent = machine.machineParts[0].transform;
-        lcdText lcd = Build.UI("LCD", machine.machineParts[1].transform).AddComponent<Text>().gameObject.AddComponent<lcdText>();
+        Build.Add<cSupport>("CSupport", machine.machineParts[2].transform).cArm = cPart;
+        Build.Add<trolleyWheel>("Wheel", carm.transform).parent = machine.machineParts[0].transform;
+        lcdText lcd = Build.Text(machine.machineParts[1].transform, "LCD").gameObject.AddComponent<lcdText>();
         lcd.xRayHead = cPart.transform;
         lcd.xRay = settings;
 
-        // the collimator on the C: shutters, iris and light, and the x-ray camera whose view follows zoom
+        // the collimator on the C: shutters, iris and light, and the X-ray camera whose view follows zoom
         shutters collimator = Build.Add<shutters>("Collimator", cPart.transform);
+        collimator.transform.localPosition = new Vector3(0, -0.5f, 0);
         collimator.shutterRotator = Build.Obj("Rotator", collimator.transform).transform;
         collimator.leftShutter = Build.Obj("LeftShutter", collimator.shutterRotator).transform;
         collimator.rightShutter = Build.Obj("RightShutter", collimator.shutterRotator).transform;
         collimator.leftShutter.localPosition = new Vector3(0, 0, 0.1f);
-        collimator.shutterMax = 0.01f;
         collimator.iris = new[] { Build.Obj("Iris1", collimator.transform).transform, Build.Obj("Iris2", collimator.transform).transform };
         collimator.lightParent = Build.Obj("Light", collimator.transform).transform;
         collimator.lightZooms = new[] { 0f, 0.05f, 0.1f };
         collimator.cameraAngles = new[] { 30f, 22f, 15f };
-        collimator.xrayCamera = xray.xRayCamera = Build.Camera("XRayCamera", cPart.transform);
+        collimator.xrayCamera = xray.xRayCamera = Build.Camera("XRayCamera", collimator.transform);
+        xray.xRayCamera.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         xray.xRayCamera.enabled = false;
-        GameObject mask = Solid("Mask", cPart.transform);
-        mask.SetActive(false);
-        xray.standMask = xray.tableMask = xray.freeMask = mask;
+        xray.standMask = xray.tableMask = xray.freeMask = Box("Mask", collimator.transform, Vector3.zero, Vector3.one * 0.3f, 14);
+        xray.standMask.SetActive(false);
 
-        // the panel: exposure and image buttons (3D, clicked or held), LEDs and the monitor light
+        // the panel on the monitor cart: exposure and image buttons, clicked or held, LEDs, monitor light
         Transform panel = Build.Obj("CArmPanel").transform;
+        panel.position = new Vector3(-1.5f, 1, 0.8f);
         (string name, System.Type type, float speed, bool reset)[] buttons =
         {
             ("Prep", typeof(carmBPrep), 0, false), ("Expose", typeof(carmBExpose), 0, false),
@@ -146,25 +118,31 @@ public static partial class Scenes
             ("Darker", typeof(carmBBrightness), -1, false), ("Brighter", typeof(carmBBrightness), 1, false), ("BrightReset", typeof(carmBBrightness), 0, true),
             ("FlipH", typeof(carmBflipH), 0, false), ("FlipV", typeof(carmBflipV), 0, false), ("Copy", typeof(carmBCopy), 0, false),
         };
-        foreach (var b in buttons)
+        for (int i = 0; i < buttons.Length; i++)
         {
-            Component c = Solid(b.name, panel).AddComponent(b.type);
-            if (c is carmButtonMode m) m.mode = (int)b.speed;
-            else if (b.speed != 0 || b.reset) { Set(c, "speed", b.speed); Set(c, "reset", b.reset); }
+            Component c = Box(buttons[i].name, panel, new Vector3(0.08f * (i % 6), -0.08f * (i / 6), 0), new Vector3(0.06f, 0.06f, 0.02f)).AddComponent(buttons[i].type);
+            if (c is carmButtonMode m) m.mode = (int)buttons[i].speed;
+            else if (buttons[i].speed != 0 || buttons[i].reset) { Set(c, "speed", buttons[i].speed); Set(c, "reset", buttons[i].reset); }
         }
         for (int i = 0; i < 2; i++)
         {
-            cArmLed led = Solid(i == 0 ? "PrepLed" : "XrayLed", panel).AddComponent<cArmLed>();
+            cArmLed led = Box(i == 0 ? "PrepLed" : "XrayLed", panel, new Vector3(0.08f * i, 0.08f, 0), Vector3.one * 0.02f).AddComponent<cArmLed>();
             led.prepOrXray = i == 0;
             led.onColour = i == 0 ? Color.green : Color.red;
             led.xRay = cxray;
         }
-        monitorLight light = Solid("MonitorLight", panel).AddComponent<monitorLight>();
+        monitorLight light = Box("MonitorLight", panel, new Vector3(0, 0.5f, 0), new Vector3(0.05f, 0.02f, 0.02f)).AddComponent<monitorLight>();
         light.xRay = cxray;
         light.onMaterial = new Material(Shader.Find("Light/On"));
         light.offMaterial = new Material(Shader.Find("Light/Off"));
+        controllerDial dial = Box("Dial", panel, new Vector3(0.5f, 0, 0), Vector3.one * 0.05f).AddComponent<controllerDial>();
+        dial.rotationAxis = Vector3.forward;
+        dial.rotationMulti = 360;
+        Build.Add<worldDialRotation>("DialFace", panel).dial = dial;
+        Build.Add<shutter>("LightField", collimator.transform).dial = dial;
 
-        // the monitor: the image with its brightness material, flips, rotation, shutter and iris overlay, the copy
+        // the monitor: the image with its brightness material, flips, rotation, shutter and iris
+        // overlay, the copied image, the flipped-image logo
         Transform monitor = Build.Canvas("Monitor").transform;
         displayCarmXray display = monitor.gameObject.AddComponent<displayCarmXray>();
         display.imageRotText = Build.Text(monitor, "Rotation");
@@ -191,32 +169,33 @@ public static partial class Scenes
 
         // the bed sections, with the stirrups that show when a leg or foot section is down
         hideBedParts sections = bed.gameObject.AddComponent<hideBedParts>();
-        sections.head = Solid("HeadSection", bed);
-        sections.legs = Solid("LegSection", bed);
-        sections.feet = Solid("FootSection", bed);
+        sections.head = Box("HeadSection", bed, new Vector3(0, 0, -0.8f), new Vector3(0.6f, 0.05f, 0.4f));
+        Box("TorsoSection", bed, Vector3.zero, new Vector3(0.6f, 0.05f, 1.2f));
+        sections.legs = Box("LegSection", bed, new Vector3(0, 0, 0.8f), new Vector3(0.6f, 0.05f, 0.4f));
+        sections.feet = Box("FootSection", bed, new Vector3(0, 0, 1.2f), new Vector3(0.6f, 0.05f, 0.4f));
         stirrups stirrup = Build.Add<stirrups>("Stirrups", bed);
         stirrup.legSection = sections.legs;
         stirrup.footSection = sections.feet;
         stirrup.legSectionPos = 0.4f;
         stirrup.footSectionPos = 0.8f;
         stirrup.poleParent = Build.Obj("Poles", stirrup.transform).transform;
-        stirrup.patient = patientTop;
+        stirrup.patient = patients.patientParent;
         stirrup.headFirst = headFirst;
-        stirrup.leftFoot = leftFoot;
-        stirrup.rightFoot = rightFoot;
+        stirrup.leftFoot = r.patient.limbs[11].transform;
+        stirrup.rightFoot = r.patient.limbs[14].transform;
         stirrup.partsInvolved = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
-            Transform pole = Solid(i == 0 ? "LeftPole" : "RightPole", stirrup.poleParent).transform;
-            pole.localPosition = new Vector3(0, 0, i == 0 ? -0.2f : 0.2f);
-            Transform slider = Build.Obj("Slider", pole).transform, secondary = Build.Obj("Secondary", slider).transform, shoe = Solid("Shoe", pole).transform;
+            Transform pole = Box(i == 0 ? "LeftPole" : "RightPole", stirrup.poleParent, new Vector3(0, 0, i == 0 ? -0.3f : 0.3f), Vector3.one * 0.03f).transform;
+            Transform slider = Build.Obj("Slider", pole).transform, secondary = Build.Obj("Secondary", slider).transform, shoe = Build.Obj("Shoe", pole).transform;
             stirrup.partsInvolved[i] = pole.gameObject;
             if (i == 0) { stirrup.leftPole = pole; stirrup.leftSlider = slider; stirrup.leftSecondary = secondary; stirrup.leftShoe = shoe; }
             else { stirrup.rightPole = pole; stirrup.rightSlider = slider; stirrup.rightSecondary = secondary; stirrup.rightShoe = shoe; }
         }
 
-        // the surgeon, moved along the path's points by the held buttons
-        surgeonPosition surgeon = Solid("Surgeon", null).AddComponent<surgeonPosition>();
+        // the surgeon, walked along the path's points by held buttons in the game UI, beside the
+        // bed-section toggles
+        surgeonPosition surgeon = Box("Surgeon", null, Vector3.zero, new Vector3(0.4f, 1.8f, 0.3f)).AddComponent<surgeonPosition>();
         Transform path = Build.Obj("SurgeonPath").transform;
         Vector3[] points = { new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(1, 0, 1) };
         surgeon.linePoints = new Transform[points.Length];
@@ -225,25 +204,37 @@ public static partial class Scenes
             surgeon.linePoints[i] = Build.Obj("P" + i, path).transform;
             surgeon.linePoints[i].localPosition = points[i];
         }
-
-        // the room's C-arm panel in the game GUI: bed sections and surgeon position
-        Transform armGui = Build.UI("CArmGui", canvas).transform;
+        Transform armGui = Build.UI("CArmGui", r.gameGui).transform;
         Build.Button(armGui, "HeadSection", controls.toggleHeadSection, "Head section");
         Build.Button(armGui, "LegSection", controls.toggleLegSection, "Leg section");
         Build.Button(armGui, "FootSection", controls.toggleFootSection, "Foot section");
         for (int s = -1; s <= 1; s += 2)
         {
             float speed = s;
-            EventTrigger t = Build.Button(armGui, s < 0 ? "SurgeonLeft" : "SurgeonRight", null, s < 0 ? "<" : ">").gameObject.AddComponent<EventTrigger>();
-            Trigger(t, EventTriggerType.PointerDown, () => surgeon.startMove(speed));
-            Trigger(t, EventTriggerType.PointerUp, surgeon.stopMove);
+            GameObject b = Build.Button(armGui, s < 0 ? "SurgeonBack" : "SurgeonOn", null, s < 0 ? "< Surgeon" : "Surgeon >").gameObject;
+            OnPointer(b, EventTriggerType.PointerDown, () => surgeon.startMove(speed));
+            OnPointer(b, EventTriggerType.PointerUp, surgeon.stopMove);
         }
 
-        // hotkeys and the room's props
+        // the standard: the tutorial moves only the locked trolley to it; the gold view, next projection
+        loadLockedObjects locked = carm.AddComponent<loadLockedObjects>();
+        locked.ignore = true;
+        locked.cGold = standard;
+        locked.partsToMove = new[] { machine.machineParts[0] };
+        menus.thingsToMove = new showGold[] { locked };
+        goldCArm gold = carm.AddComponent<goldCArm>();
+        gold.cGold = standard;
+        gold.cArmXray = cxray;
+        goldButton label = Build.Button(r.gameGui, "Gold", r.standards.displayGold, "").transform.Find("Text").gameObject.AddComponent<goldButton>();
+        label.normalText = "Show standard";
+        label.goldText = "Return";
+        Build.Button(r.gameGui, "Next", menus.nextXray, "Next projection");
+
+        // hotkeys and the room's props: heart monitor, clocks, monitor stand
         cArmHotkeys keys = Build.Add<cArmHotkeys>("Hotkeys");
         keys.machine = machine;
-        keys.camera = cams;
-        keys.skele = skele;
+        keys.camera = r.cameras;
+        keys.skele = r.skeleton;
         keys.patient = patients;
         Transform heart = Build.Canvas("HeartMonitor").transform;
         heartRate rate = heart.gameObject.AddComponent<heartRate>();
@@ -251,54 +242,18 @@ public static partial class Scenes
         rate.rateText = Build.Text(heart, "Rate");
         rate.rateText2 = Build.Text(heart, "Rate2");
         Build.Text(heart, "Clock").gameObject.AddComponent<digitalClock>();
-        clock wallClock = Build.Add<clock>("Clock");
-        wallClock.hourHand = Build.Obj("Hour", wallClock.transform).transform;
-        wallClock.minuteHand = Build.Obj("Minute", wallClock.transform).transform;
-        wallClock.secondHand = Build.Obj("Second", wallClock.transform).transform;
+        clock wall = Build.Add<clock>("Clock");
+        wall.transform.position = new Vector3(0, 2.2f, 4.9f);
+        wall.hourHand = Build.Obj("Hour", wall.transform).transform;
+        wall.minuteHand = Build.Obj("Minute", wall.transform).transform;
+        wall.secondHand = Build.Obj("Second", wall.transform).transform;
         monitorStandRotation stand = Build.Add<monitorStandRotation>("MonitorStand");
-        stand.child = Build.Obj("Monitors", stand.transform).transform;
-        controllerDial dial = Solid("Dial", panel).AddComponent<controllerDial>();
-        dial.rotationAxis = Vector3.forward;
-        Build.Add<worldDialRotation>("DialFace", panel).dial = dial;
-        Build.Add<shutter>("LightField", cPart.transform).dial = dial;
-
-        standard.settings = settings;
-        standard.machine = machine;
-        standard.patientControl = patients;
-        loadLockedObjects locked = carm.AddComponent<loadLockedObjects>();
-        locked.ignore = true;
-        locked.cGold = standard;
-        locked.partsToMove = new[] { machine.machineParts[0], machine.machineParts[1] };
-        goldCArm goldArm = carm.AddComponent<goldCArm>();
-        goldArm.cGold = standard;
-        goldArm.cArmXray = cxray;
-        carm.AddComponent<showGold>();
-    }
-
-    // a placeholder part: a blank mesh and a box collider
-    static GameObject Solid(string name, Transform parent)
-    {
-        GameObject g = Build.Obj(name, parent);
-        g.AddComponent<MeshRenderer>();
-        g.AddComponent<BoxCollider>();
-        return g;
-    }
-
-    // sets an inspector field by name, public or serialized
-    static void Set(Component c, string field, object value)
-    {
-        c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
-    }
-
-    static void Trigger(EventTrigger t, EventTriggerType id, UnityEngine.Events.UnityAction action)
-    {
-        EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };
-        e.callback.AddListener(d => action());
-        t.triggers.Add(e);
+        stand.child = Box("Monitors", stand.transform, new Vector3(0, 1.6f, 0), new Vector3(1, 0.4f, 0.05f)).transform;
     }
 }
 
-// The scene's takeXray box unchecked once it has started: takeCArmXray advances its prep timer itself
+// Unchecks a component once it has started (after every other Start of its frame): the C-arm's
+// takeXray, whose prep timer takeCArmXray advances itself
 [DefaultExecutionOrder(10000)]
 public class disableAfterStart : MonoBehaviour
 {

@@ -12,7 +12,11 @@ public class CArmRoomTests : EngineTest
     cArmSettings arm;
     takeCArmXray cxray;
 
-    public CArmRoomTests() { Scenes.Register(); }
+    public CArmRoomTests()
+    {
+        Ship("Standards");
+        Scenes.Register();
+    }
 
     // the start menu, then the room directly (behind the licence check)
     void Open()
@@ -25,18 +29,18 @@ public class CArmRoomTests : EngineTest
         cxray = arm.GetComponent<takeCArmXray>();
     }
 
+    // a tutorial with the first standard of the shipped Hip/AP folder
+    void Tutorial()
+    {
+        Do("click Canvas/MenuGui/Main/Tutorial");
+        Do("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
+        Do("click Canvas/MenuGui/Tutorial/Start");
+        Do("wait 0.05");
+    }
+
     void Do(string command) { Host.Execute(command, screen); }
 
     static string TextAt(string path) { return Host.Find(path).GetComponent<Text>().text; }
-
-    // saves the current setup as a standard and loads it, as the tutorial does with the chosen one
-    void SaveAndLoadStandard()
-    {
-        standardsManager.standardFile = Path.Combine(dataDir, "standard.dat");
-        cArmStandard standard = (cArmStandard)technicalStandard.Instance;
-        standard.save();
-        standard.load();
-    }
 
     static void Fill(RenderTexture rt, Color c)
     {
@@ -57,8 +61,7 @@ public class CArmRoomTests : EngineTest
     public void A1_PrepExposeModeAndZoom()
     {
         Open();
-        modes.mode = 0;
-        SaveAndLoadStandard();
+        Tutorial();
         takeXray xray = cxray.xRayScript;
         Renderer prepLed = Host.Find("CArmPanel/PrepLed").GetComponent<Renderer>();
 
@@ -80,7 +83,7 @@ public class CArmRoomTests : EngineTest
         Assert.False(cxray.cArmGoing);
         Assert.Equal(0, xray.prepStage);
         Assert.Equal(Color.black, Pixel(xray.xRayTex4));
-        Assert.Contains("ScorePanel/Score: 100", screen.ToString());
+        Assert.Contains("Canvas/ScoreDisplay/ScorePanel/Score: 100", screen.ToString());
 
         // continuous screening until the expose button is pressed again
         Do("click CArmPanel/Screen");
@@ -113,16 +116,16 @@ public class CArmRoomTests : EngineTest
     public void A2_CollimationMovesAndEasesBack()
     {
         Open();
-        Do("hold CArmPanel/ShutterClose 2");
-        Assert.Equal(0.25f, arm.shutterPos, 2);
-        Assert.InRange(Host.Find("Monitor/Shutters/Left").transform.localPosition.x, -227f, -224f);
-        Do("hold CArmPanel/ShutterRight 1");
-        Do("hold CArmPanel/ShutterLeft 2");
-        Assert.Equal(-0.125f, arm.shutterRot, 2);
-        Do("hold CArmPanel/IrisOpen 1");
+        Do("hold CArmPanel/ShutterClose 1");
+        Assert.Equal(0.125f, arm.shutterPos, 2);
+        Assert.InRange(Host.Find("Monitor/Shutters/Left").transform.localPosition.x, -264f, -261f);
+        Do("hold CArmPanel/ShutterRight 0.5");
+        Do("hold CArmPanel/ShutterLeft 1");
+        Assert.Equal(-0.0625f, arm.shutterRot, 2);
+        Do("hold CArmPanel/IrisOpen 0.2");
         Assert.Equal(0f, arm.iris);
-        Do("hold CArmPanel/IrisClose 4");
-        Assert.Equal(0.5f, arm.iris, 2);
+        Do("hold CArmPanel/IrisClose 2");
+        Assert.Equal(0.25f, arm.iris, 2);
         Assert.True(Host.Find("Monitor/Iris").activeSelf);
 
         foreach (string reset in new[] { "ShutterReset", "ShutterRotReset", "IrisReset" }) Do("hold CArmPanel/" + reset + " 0.1");
@@ -166,42 +169,65 @@ public class CArmRoomTests : EngineTest
     public void A4_BedSectionsStirrupsAndSurgeon()
     {
         Open();
+        Tutorial();
         GameObject leftPole = Host.Find("Bed/Stirrups/Poles/LeftPole");
         Assert.False(leftPole.activeSelf);
-        Do("click Canvas/CArmGui/LegSection");
+        Do("click Canvas/GameGui/CArmGui/LegSection");
         Do("wait 0.05");
         Assert.False(arm.legSection);
         Assert.False(Host.Find("Bed/LegSection").activeSelf);
         Assert.True(leftPole.activeSelf);
-        Do("click Canvas/CArmGui/LegSection");
-        Do("click Canvas/CArmGui/HeadSection");
+        Do("click Canvas/GameGui/CArmGui/LegSection");
+        Do("click Canvas/GameGui/CArmGui/HeadSection");
         Do("wait 0.05");
         Assert.False(leftPole.activeSelf);
         Assert.False(Host.Find("Bed/HeadSection").activeSelf);
 
-        Do("hold Canvas/CArmGui/SurgeonRight 3");
-        Assert.Equal(0.2f, arm.surgeonPosition, 2);
+        Do("hold Canvas/GameGui/CArmGui/SurgeonOn 0.75");
+        Assert.Equal(0.05f, arm.surgeonPosition, 2);
         Do("wait 0.05");
-        Assert.True(Vector3.Distance(new Vector3(-0.2f, 0, -1), Host.Find("Surgeon").transform.position) < 0.02f);
-        Do("hold Canvas/CArmGui/SurgeonLeft 4");
-        Assert.InRange(arm.surgeonPosition, 0.92f, 0.95f);
+        Assert.True(Vector3.Distance(new Vector3(-0.8f, 0, -1), Host.Find("Surgeon").transform.position) < 0.02f);
+        Do("hold Canvas/GameGui/CArmGui/SurgeonBack 1.5");
+        Assert.InRange(arm.surgeonPosition, 0.94f, 0.97f);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
     [Fact]
-    public void A5_StandardSavesAndLoadsBack()
+    public void A5_StandardSavedLoadedByTheTutorial()
     {
         Open();
+        Transform trolley = machineGeneral.Instance().machineParts[0].transform, c = machineGeneral.Instance().machineParts[3].transform;
         arm.kvp = 80; arm.mas = 5; arm.mode = 1; arm.zoom = 2; arm.shutterPos = 0.3f; arm.shutterRot = -0.5f; arm.iris = 0.4f;
         arm.imageFlipH = true; arm.imageRot = 0.25f; arm.imageBrightness = 0.5f; arm.legSection = false; arm.surgeonPosition = 0.6f;
-        SaveAndLoadStandard();
-        SceneManager.LoadScene(3);
-        Frames(2);
+        trolley.localPosition = new Vector3(0, 0, 0.5f);
+        c.localRotation = Quaternion.Euler(0, 0, 30);
+        standardsManager.standardFile = standardsManager.Instance().standardsDir + "/Hip/AP/Moved.dat";
+        standardsManager.Instance().saveStandard();
+
+        // a fresh room: no pick gives the modal, the saved standard loads and moves the locked trolley only
+        Open();
+        trolley = machineGeneral.Instance().machineParts[0].transform;
+        c = machineGeneral.Instance().machineParts[3].transform;
+        Do("click Canvas/MenuGui/Main/Tutorial");
+        Do("click Canvas/MenuGui/Tutorial/Start");
+        Assert.Equal("Invalid selection", TextAt("Canvas/ModalPanel/Panel/Title"));
+        Do("click Canvas/ModalPanel/Panel/OK");
+        Do("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
+        Do("click Canvas/MenuGui/Tutorial/Start");
         cArmStandard loaded = (cArmStandard)technicalStandard.Instance;
-        Assert.Equal(70f, cArmSettings.Instance().kvp);
-        loaded.load();
         Assert.Equal((80f, 5f, 1, 2, 0.3f, -0.5f, 0.4f), (loaded.kvp, loaded.mas, loaded.mode, loaded.zoom, loaded.shutterPos, loaded.shutterRot, loaded.iris));
         Assert.Equal((true, false, 0.25f, 0.5f, true, false, true, 0.6f), (loaded.imageFlipH, loaded.imageFlipV, loaded.imageRot, loaded.imageBrightness, loaded.headSection, loaded.legSection, loaded.footSection, loaded.surgeonPosition));
+        Assert.Equal(new Vector3(0, 0, 0.5f), trolley.localPosition);
+        Assert.Equal(Quaternion.identity, c.localRotation);
+        Assert.Equal((0.6f, false, 70f, 0), (arm.surgeonPosition, arm.legSection, arm.kvp, arm.zoom));
+
+        // the gold view puts the standard's settings in place; a click after the move brings one's own back
+        Do("wait 0.05");
+        Do("click Canvas/GameGui/Gold");
+        Assert.Equal((80f, 5f, 2, true, 0.5f), (arm.kvp, arm.mas, arm.zoom, arm.imageFlipH, arm.imageBrightness));
+        Do("wait 0.6");
+        Do("click Canvas/GameGui/Gold");
+        Assert.Equal((70f, 0, false), (arm.kvp, arm.zoom, arm.imageFlipH));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -209,7 +235,7 @@ public class CArmRoomTests : EngineTest
     public void A6_StandardSetupScoresHigher()
     {
         Open();
-        SaveAndLoadStandard();
+        Tutorial();
         QuavoroScore score = QuavoroScore.Instance;
         float same = score.CalculateScore();
         arm.shutterPos = 0.5f;

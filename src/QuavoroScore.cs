@@ -41,10 +41,12 @@ public class QuavoroScore:MonoBehaviour{
 
         float s=CalculateScore();
         
-        //clamp to 150, invert and remap between 0-100
-        s=Mathf.Clamp(s,0,150);
-        s=(s*-1)+150;
-        s=valueOperators.setRange(s,0,100,0,150);
+        //clamp to 150, invert and remap between 0-100; -1 (nothing to score) passes through for the display
+        if(s!=-1){
+            s=Mathf.Clamp(s,0,150);
+            s=(s*-1)+150;
+            s=valueOperators.setRange(s,0,100,0,150);
+        }
 
         Color c=Color.red;
         if(s>90){

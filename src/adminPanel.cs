@@ -84,9 +84,24 @@ public class adminPanel : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Renames the selected standard's .dat within its folder to the name typed in the new-standard
+    /// panel.
+    /// </summary>
     public void renameButton()
     {
-
+        if (standardsPanel.valid && newStandardInput.text.Length > 1)
+        {
+            File.Move(standardsPanel.fileString + ".dat", Path.GetDirectoryName(standardsPanel.fileString) + "/" + newStandardInput.text + ".dat");
+            newStandardInput.text = "";
+            standardsPanel.updateList(standardsPanel.selectedNames.Length - 1);
+            standardsPanel.scrollers[standardsPanel.selectedNames.Length - 1].refreshScroll();
+            standardsPanel.scrollers[standardsPanel.selectedNames.Length - 1].selectedRow = -1;
+        }
+        else
+        {
+            ModalPanel.Instance().Choice("Enter name", "Please enter a valid name for the new technical standard", null);
+        }
     }
 
     public void removeButton()

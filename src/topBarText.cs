@@ -21,7 +21,7 @@ public class topBarText : MonoBehaviour
     void Update()
     {
         // Text is built only when every scroller has a selected name; otherwise it is left blank.
-        if(gold.selectedNames.Length == gold.scrollers.Length)
+        if(gold.selectedNames.Length == gold.scrollers.Length && System.Array.TrueForAll(gold.selectedNames, n => n.Length > 0))
         {
             theText.text = "";
 

@@ -88,6 +88,10 @@ public class xRayGUIdisplay : MonoBehaviour {
 
 	public void resetImage()
     {
-		
+		rotStage = 0;
+		hFlip = 1;
+		vFlip = 1;
+		transform.localRotation = Quaternion.Euler(new Vector3(0,0,rotArray[0]));
+		transform.localScale = new Vector3(hFlip,vFlip,1);
 	}
 }

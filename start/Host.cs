@@ -135,7 +135,7 @@ public static class Host
             if (c == null || !c.enabled) continue;
             Vector3 v = c.WorldToViewportPoint(world);
             if (v.z <= 0 || v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) continue;
-            Input.mousePosition = new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
+            Input.mousePosition = new Vector3((c.rect.x + v.x * c.rect.width) * Screen.width, (c.rect.y + v.y * c.rect.height) * Screen.height, 0);
             return;
         }
     }

@@ -1,10 +1,16 @@
+// The X-ray room (build index 1): jobs X1-X9 and the room jobs R1-R7, driven by host commands.
 using System.IO;
+using Quavoro.Score;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class XRayRoomTests : EngineTest
 {
+    const string Std = "Canvas/MenuGui/StandardsPanel/";
+
     public XRayRoomTests()
     {
         Ship("Standards");
@@ -15,9 +21,434 @@ public class XRayRoomTests : EngineTest
         Frames(2);
     }
 
-    [Fact]
-    public void Loads()
+    // runs host commands, none refused; returns what the screen printed
+    static string Run(params string[] lines)
     {
+        StringWriter w = new StringWriter();
+        foreach (string line in lines) Host.Execute(line, w);
+        Assert.DoesNotContain("refused", w.ToString());
+        return w.ToString();
+    }
+
+    static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+    static GameObject Find(string path) { return Host.Find(path); }
+    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+    static Transform Part(int i) { return One<machineGeneral>().machineParts[i].transform; }
+
+    // picks list item i of a standards list (1..3)
+    static void Pick(int list, int i = 0)
+    {
+        Assert.True(Host.Click(Find(Std + "List" + list + "/Content").transform.GetChild(i).gameObject));
+        Frames(2);
+    }
+
+    // the tutorial with the shipped Chest/PA/Standard
+    static void Tutorial()
+    {
+        Run("click Canvas/MenuGui/Main/Tutorial");
+        Pick(3);
+        Run("click Canvas/MenuGui/Tutorial/Start", "wait 0.1");
+    }
+
+    // the admin menu (its button is hidden without an admin licence), logged in
+    static string Admin(string password = "obbeNex")
+    {
+        One<xrayMenus>().adminMenuOn();
+        Frames(1);
+        return Run("type Canvas/MenuGui/Admin/Password/PasswordInput " + password, "click Canvas/MenuGui/Admin/Password/Submit");
+    }
+
+    [Fact]
+    public void X1_ConsoleSetsKvpMasAndMode()
+    {
+        Tutorial();
+        xRaySettings s = One<xRaySettings>();
+        Run("click Console/KvpUp", "click Console/KvpUp", "click Console/MasDown", "wait 0.1");
+        Assert.Equal("72", Text("ConsoleDisplay/Kvp"));
+        Assert.Equal("19", Text("ConsoleDisplay/Mas"));
+        Run("hold Console/KvpUp 1.5");
+        Assert.InRange(s.kvp, 77.5f, 80f);
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run("hold Console/KvpUp 2", "hold Console/MasDown 1.5");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Assert.Equal(120f, s.kvp);
+        Assert.Equal(1f, s.mas);
+        Run("click Console/ModeTable");
+        Assert.Equal(1, s.mode);
+        Assert.Equal(Color.green, Find("Console/ModeLed1").GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.white, Find("Console/ModeLed0").GetComponent<Renderer>().material.color);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X2_PrepExposeShowsImageScoreAndTurnsIt()
+    {
+        Tutorial();
+        takeXray tx = One<takeXray>();
+        Texture2D before = tx.xRayOutTex;
+        Run("click Console/Go", "click Console/Prep", "wait 1");
+        Assert.False(tx.xRayGoing);
+        Assert.Equal(2, tx.prepStage);
+        Assert.Equal(Color.green, Find("Console/PrepLed").GetComponent<Renderer>().material.color);
+        Run("click Console/Go");
+        Assert.True(tx.xRayGoing);
+        Run("wait 0.6");
+        Assert.Equal(0, tx.prepStage);
+        Assert.NotNull(tx.xRayOutTex);
+        Assert.NotSame(before, tx.xRayOutTex);
+        Assert.Same(tx.xRayOutTex, Find("Canvas/GameGui/XRayOutput/Image").GetComponent<RawImage>().texture);
+        Assert.Same(tx.xRayOutTex, Find("Monitor").GetComponent<Renderer>().material.GetTexture("_xRayTex"));
+        Assert.True(Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
+        Assert.InRange(float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score")), 0, 100);
+
+        xRayGUIdisplay shown = One<xRayGUIdisplay>();
+        Run("click Canvas/GameGui/XRayOutput/RotateRight", "click Canvas/GameGui/XRayOutput/Flip");
+        Assert.Equal(90f, shown.transform.localEulerAngles.z, 3);
+        Assert.Equal(new Vector3(1, -1, 1), shown.transform.localScale);
+        Run("click Canvas/GameGui/XRayOutput/Reset");
+        Assert.Equal(0, shown.rotStage);
+        Assert.Equal(Quaternion.identity, shown.transform.localRotation);
+        Assert.Equal(Vector3.one, shown.transform.localScale);
+        Run("click Canvas/GameGui/XRayOutput/Flip");
+        Assert.Equal(new Vector3(-1, 1, 1), shown.transform.localScale);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X3_MarkerPlacedDraggedRotatedRemoved()
+    {
+        Tutorial();
+        xRaySettings s = One<xRaySettings>();
+        Run("key 6", "click Canvas/GameGui/MarkerPanel/PlaceL", "mouse 100 50", "click Canvas/GameGui/MarkerPanel/Receiver", "wait 1.1");
+        Assert.Equal(0, s.markerIDs[0]);
+        Assert.Equal(new Vector2(0.5f, 0.25f), s.markerPositions[0]);
+        GameObject mark = Find("Canvas/GameGui/MarkerPanel/Receiver/MarkerL");
+        Assert.True(mark.activeSelf);
+        Assert.Equal(Part(6), One<markers3D>().markers[0].transform.parent.parent);
+
+        PointerHost.Down(mark);
+        Input.mousePosition = new Vector3(150, 100, 0);
+        Frames(20);
+        PointerHost.Up(mark);
+        Frames(1);
+        Assert.Equal(new Vector2(0.75f, 0.5f), s.markerPositions[0]);
+        Assert.Equal(0, s.markerIDs[0]);
+
+        Run("hold Canvas/GameGui/MarkerPanel/RotateAddL 0.5");
+        Assert.InRange(s.markerRotations[0], -32f, -28f);
+        Run("click Canvas/GameGui/MarkerPanel/Receiver/MarkerL");
+        Assert.Equal(-1, s.markerIDs[0]);
+        Assert.False(mark.activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X4_PartSelectedMovedWithinLimitsSnappedAndLocked()
+    {
+        Tutorial();
+        machineGeneral machine = One<machineGeneral>();
+        Run("key 7");
+        Assert.Equal(4, machine.selectedPart);
+        Run("click TubeCrane");
+        Assert.Equal(0, machine.selectedPart);
+        Assert.True(Find("ControllerTubeCrane").activeSelf);
+        Assert.False(Find("ControllerTable").activeSelf);
+        Assert.True(Find("Canvas/GameGui/Controls/TubeCrane").activeSelf);
+
+        Transform crane = Part(0);
+        Run("hold ControllerTubeCrane/Model/xPlus 1");
+        Assert.InRange(crane.localPosition.x, 0.2f, 0.3f);
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run("hold ControllerTubeCrane/Model/xPlus 2");
+        Assert.Equal(2f, crane.localPosition.x);
+        Run("hold ControllerTubeCrane/Model/xMinus 2");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Assert.Equal(0f, crane.localPosition.x);
+        Assert.True(Find("ControllerTubeCrane/Model/LedX").GetComponent<MeshRenderer>().enabled);
+
+        StringWriter w = new StringWriter();
+        Host.Execute("hold Canvas/GameGui/Controls/TubeCrane/zPlus 1", w);
+        Assert.Contains("refused", w.ToString());
+        Run("click ControllerTubeCrane/Model/Lock", "hold Canvas/GameGui/Controls/TubeCrane/zPlus 1");
+        Assert.InRange(crane.localPosition.z, 0.2f, 0.3f);
+        Run("click ControllerTubeCrane/Model/Lock");
+        Assert.False(Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X5_SavedStandardLoadsBack()
+    {
+        Admin();
+        Run("click Canvas/MenuGui/Admin/MainAdmin/New", "type Canvas/MenuGui/Admin/NewStandard/NameInput Saved", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
+        patientControl.Instance().loadInitialPosition(0);
+        Run("key 6", "click Console/KvpUp", "click Console/MasUp", "click Console/ModeTable", "click Canvas/GameGui/MarkerPanel/PlaceR", "mouse 20 40", "click Canvas/GameGui/MarkerPanel/Receiver", "hold Canvas/GameGui/MarkerPanel/RotateSubR 0.5");
+        One<xRayStandard>().dial1.outValue = 0.8f;
+        Run("key 3", "wait 0.05", "hold ControllerTubeCrane/Model/zPlus 1");
+        Vector3 crane = Part(0).localPosition;
+        Run("click Canvas/GameGui/AdminDropDown/SaveStandard");
+        string file = standardsManager.standardFile;
+        Assert.EndsWith("/Chest/PA/Saved.dat", file);
+
+        One<menuManager>().returnToMain();
+        Frames(2);
+        xRayStandard std = One<xRayStandard>();
+        standardsManager.standardFile = file;
+        std.load();
+        Assert.Equal(71f, std.kvp);
+        Assert.Equal(21f, std.mas);
+        Assert.Equal(1, std.mode);
+        Assert.Equal(new[] { -1, 0 }, std.markerIDs);
+        Assert.Equal(new Vector2(0.1f, 0.2f), std.markerPositions[1]);
+        Assert.InRange(std.markerRotations[1], 28f, 32f);
+        Assert.Equal(0.8f, std.dialValue1);
+        Assert.Equal(crane, std.machinePos[0]);
+        Assert.NotEqual(crane, Part(0).localPosition);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X6_MatchingSetupScoresHigherThanKvpFarOff()
+    {
+        Tutorial();
+        Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
+        float matching = float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score"));
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run("hold Console/KvpUp 1.5");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
+        float off = float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score"));
+        Assert.True(matching > off, matching + " > " + off);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X7_HotkeysSelectPartsAndSwitchCameras()
+    {
+        Tutorial();
+        int[] parts = { 2, 3, 0, 7, 1, 6, 4, 5 };
+        for (int i = 0; i < parts.Length; i++)
+        {
+            Run("key " + (i + 1));
+            Assert.Equal(parts[i], One<machineGeneral>().selectedPart);
+        }
+        Run("key ctrl+2");
+        Assert.Equal("StandView", Camera.main.name);
+        Assert.False(Find("Player").activeSelf);
+        Run("key ctrl+1");
+        Assert.Equal("Camera", Camera.main.name);
+        Run("key ctrl+8");
+        Assert.True(Find("Patient/Skeleton").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X8_TubeMeasureShowsDistance()
+    {
+        Tutorial();
+        Assert.Contains("Canvas/MeasureLabel: 182cm", Run("key ctrl+9"));
+        Run("key 3", "wait 0.05", "hold ControllerTubeCrane/Model/zPlus 1");
+        float sid = 2 - 0.025f - One<takeXray>().xRayCamera.transform.position.z;
+        Assert.Equal(Mathf.Round(sid * 100) + "cm", Text("Canvas/MeasureLabel"));
+        Assert.InRange(sid, 1.5f, 1.65f);
+        Run("key ctrl+9");
+        Assert.False(Find("Canvas/MeasureLabel").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void X9_CollimatorDialSetsShutter()
+    {
+        Tutorial();
+        Run("key 2", "wait 0.05");
+        controllerDial dial = Find("ControllerCollimator/Model/Dial1").GetComponent<controllerDial>();
+        Transform shutter = Find("TubeCrane/TubeColumn/TubeHead/Collimator/ShutterX").transform;
+        Assert.Equal(0.24f, shutter.localScale.x, 3);
+        Input.mousePosition = new Vector3(0, 540, 0);
+        dial.OnMouseDown();
+        Input.mousePosition = new Vector3(0, 648, 0);
+        dial.OnMouseDrag();
+        Frames(2);
+        Assert.Equal(0.7f, dial.outValue, 3);
+        Assert.Equal(0.316f, shutter.localScale.x, 3);
+        Input.mousePosition = new Vector3(0, 1080, 0);
+        dial.OnMouseDrag();
+        Frames(2);
+        Assert.Equal(0.43f, shutter.localScale.x, 3);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R1_MenusFollowMenuOnAndReturnToMainReloads()
+    {
+        Assert.True(Find("Canvas/MenuGui").activeSelf);
+        Assert.False(Find("Canvas/GameGui").activeSelf);
+        Assert.True(One<cameraManager>().cameraFrozen);
+        Run("click Canvas/MenuGui/Main/Assessment");
+        Assert.True(Find("Canvas/MenuGui/Assessment").activeSelf);
+        Assert.False(Find("Canvas/MenuGui/Main").activeSelf);
+        Run("click Canvas/MenuGui/Assessment/Back");
+        Tutorial();
+        Assert.False(Find("Canvas/MenuGui").activeSelf);
+        Assert.True(Find("Canvas/GameGui").activeSelf);
+        Assert.False(One<cameraManager>().cameraFrozen);
+        Assert.True(One<FirstPersonMovement>().enabled);
+        GameObject console = Find("Console");
+        Run("click Canvas/GameGui/Menu");
+        Assert.True(console == null);
+        Assert.True(menuManager.menuOn);
+        Assert.True(Find("Canvas/MenuGui/Main").activeSelf);
+        Assert.True(One<cameraManager>().cameraFrozen);
+        Run("click Canvas/MenuGui/Main/Exit");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R2_BrowserListsTreeAndTopBarNamesAFullPick()
+    {
+        Run("click Canvas/MenuGui/Main/Tutorial");
+        Assert.Equal("Chest", Text(Std + "List1/Content/ListButton(Clone)/Text"));
+        Assert.Equal("PA", Text(Std + "List2/Content/ListButton(Clone)/Text"));
+        Assert.Equal("Standard", Text(Std + "List3/Content/ListButton(Clone)/Text"));
+        fillGoldPanel gold = One<fillGoldPanel>();
+        Assert.False(gold.valid);
+        Assert.Equal("", Text("Canvas/TopBar"));
+        Pick(3);
+        Assert.True(gold.valid);
+        Assert.Equal(gold.baseDir + "/Chest/PA/Standard", gold.fileString);
+        Assert.Equal("Chest, PA, Standard", Text("Canvas/TopBar"));
+        Assert.Equal("Chest - PA - Standard", Text(Std + "PatientInfo"));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R3_TutorialNeedsAPickAndNextAsks()
+    {
+        Assert.Contains("Title: Invalid selection", Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start"));
+        Run("click Canvas/ModalPanel/Panel/OK");
+        Assert.True(menuManager.menuOn);
+        Pick(3);
+        Run("click Canvas/MenuGui/Tutorial/Start", "wait 0.1");
+        Assert.False(menuManager.menuOn);
+        Assert.Equal(0, modes.mode);
+        Assert.Equal(70f, One<xRayStandard>().kvp);
+        Assert.Contains("Title: Confirmation", Run("click Canvas/GameGui/Next"));
+        Run("click Canvas/ModalPanel/Panel/No");
+        Assert.False(menuManager.menuOn);
+        Run("click Canvas/GameGui/Next", "click Canvas/ModalPanel/Panel/Yes");
+        Assert.True(menuManager.menuOn);
+        Assert.True(Find("Canvas/MenuGui/Tutorial").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R4_GoldShowsStandardThenAClickReturns()
+    {
+        Tutorial();
+        xRaySettings s = One<xRaySettings>();
+        takeXray tx = One<takeXray>();
+        Run("click Console/KvpUp", "click Console/KvpUp", "key 3", "wait 0.05", "hold ControllerTubeCrane/Model/zPlus 1");
+        Vector3 mine = Part(0).localPosition;
+        Texture2D before = tx.xRayOutTex;
+        Run("click Canvas/GameGui/Gold");
+        Assert.True(standardsManager.goldBool);
+        Run("wait 0.7");
+        Assert.Equal(70f, s.kvp);
+        Assert.Equal(One<xRayStandard>().machinePos[0], Part(0).localPosition);
+        Assert.Equal("Return", Text("Canvas/GameGui/Gold/Text"));
+        Assert.NotSame(before, tx.xRayOutTex);
+        Run("click Canvas/GameGui/XRayOutput");
+        Assert.False(standardsManager.goldBool);
+        Assert.Equal(72f, s.kvp);
+        Assert.Equal(mine, Part(0).localPosition);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R5_NothingToScoreShowsNoScore()
+    {
+        Object.DestroyImmediate(One<QuavoroScore>().gameObject);
+        Build.Add<QuavoroScore>("Score");
+        modes.mode = 0;
+        QuavoroScore.Instance.ShowScore();
+        Frames(1);
+        Assert.False(Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
+        Assert.Equal("", Text("Canvas/ScoreDisplay/ScorePanel/Score"));
+    }
+
+    [Fact]
+    public void R6_AdminPasswordAndDataFolder()
+    {
+        Assert.Contains("Title: Incorrect password", Admin("guess"));
+        Assert.Equal("", Find("Canvas/MenuGui/Admin/Password/PasswordInput").GetComponent<InputField>().text);
+        Run("click Canvas/ModalPanel/Panel/OK", "type Canvas/MenuGui/Admin/Password/PasswordInput obbeNex", "click Canvas/MenuGui/Admin/Password/Submit");
+        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+
+        const string P = "Canvas/MenuGui/Admin/ChangePassword/";
+        Assert.Contains("Title: Too short", Run("click Canvas/MenuGui/Admin/MainAdmin/ChangePassword", "type " + P + "CurrentInput obbeNex", "type " + P + "NewInput abcd", "click " + P + "Submit"));
+        Run("click Canvas/ModalPanel/Panel/OK", "type " + P + "NewInput secret1", "click " + P + "Submit");
+        string cfg = Path.Combine(dataDir, "..", "obbeNex.cfg");
+        string line = File.ReadAllLines(cfg)[0];
+        Assert.NotEqual("secret1", line);
+        Assert.Equal("secret1", encryptor.decrypt(line));
+        Run("click Canvas/MenuGui/Admin/Back");
+        Assert.Contains("Title: Incorrect password", Admin());
+        Run("click Canvas/ModalPanel/Panel/OK", "type Canvas/MenuGui/Admin/Password/PasswordInput secret1", "click Canvas/MenuGui/Admin/Password/Submit");
+        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+
+        string shared = Path.Combine(Path.GetDirectoryName(dataDir), "Shared");
+        Directory.CreateDirectory(shared);
+        Crosstales.FB.FileBrowser.Input = new StringReader(shared + "\n");
+        Run("click Canvas/MenuGui/Admin/MainAdmin/DataPath", "click Canvas/MenuGui/Admin/DataPath/Browse", "click Canvas/MenuGui/Admin/DataPath/Save");
+        Assert.Equal(shared, File.ReadAllLines(cfg)[1]);
+        Assert.Equal(shared, One<standardsManager>().customDir);
+        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R7_AdminNewEditRemoveStandard()
+    {
+        Admin();
+        Run("click Canvas/MenuGui/Admin/MainAdmin/New", "type Canvas/MenuGui/Admin/NewStandard/NameInput Lateral", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
+        Assert.Equal(2, modes.mode);
+        Assert.False(menuManager.menuOn);
+        patientControl.Instance().loadInitialPosition(0);
+        Run("click Canvas/GameGui/AdminDropDown/SaveStandard");
+        string dir = Path.Combine(Path.GetDirectoryName(dataDir), "Standards", "xrays", "Chest", "PA");
+        Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));
+
+        Run("click Canvas/GameGui/AdminDropDown/ReturnToAdmin", "wait 0.1");
+        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+        Pick(3, 0);
+        Run("click Canvas/MenuGui/Admin/MainAdmin/Edit", "wait 0.1");
+        Assert.Equal(2, modes.mode);
+        Assert.False(menuManager.menuOn);
+        Assert.EndsWith("/Chest/PA/Lateral.dat", standardsManager.standardFile);
+
+        Run("click Canvas/GameGui/AdminDropDown/ReturnToAdmin", "wait 0.1");
+        Pick(3, 0);
+        Assert.Contains("Title: Confirm", Run("click Canvas/MenuGui/Admin/MainAdmin/Remove"));
+        Run("click Canvas/ModalPanel/Panel/No");
+        Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));
+        Run("click Canvas/MenuGui/Admin/MainAdmin/Remove", "click Canvas/ModalPanel/Panel/Yes", "wait 0.1");
+        Assert.False(File.Exists(Path.Combine(dir, "Lateral.dat")));
+        Assert.Equal(1, Find(Std + "List3/Content").transform.childCount);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void R7_RenameSelectedStandard()
+    {
+        Admin();
+        Pick(3);
+        const string N = "Canvas/MenuGui/Admin/NewStandard/";
+        Assert.Contains("Title: Enter name", Run("click Canvas/MenuGui/Admin/MainAdmin/Rename", "type " + N + "NameInput x", "click " + N + "Rename"));
+        Run("click Canvas/ModalPanel/Panel/OK", "type " + N + "NameInput Erect", "click " + N + "Rename", "click " + N + "Cancel");
+        string dir = Path.Combine(Path.GetDirectoryName(dataDir), "Standards", "xrays", "Chest", "PA");
+        Assert.Equal(new[] { Path.Combine(dir, "Erect.dat") }, Directory.GetFiles(dir));
+        Assert.Equal("Erect", Text(Std + "List3/Content/ListButton(Clone)/Text"));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

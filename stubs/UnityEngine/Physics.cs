@@ -126,9 +126,10 @@ namespace UnityEngine
 
         internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
         {
-            Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
+            Matrix4x4 m = t.localToWorldMatrix;
+            Bounds b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
             for (int i = 0; i < 8; i++)
-                b.Encapsulate(t.TransformPoint(center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f))));
+                b.Encapsulate(m.MultiplyPoint3x4(center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f))));
             return b;
         }
 

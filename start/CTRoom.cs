@@ -10,19 +10,24 @@ public static partial class Scenes
 {
     static void CTRoom()
     {
-        Build.Add<EventSystem>("EventSystem");
-        Transform prefabs = Build.Obj("Prefabs", null, false).transform;
+        Room r = BuildRoom("ct", typeof(menuManager), typeof(ctStandard), null, typeof(CTstandardsManager), "GantryCamera", "ConsoleCamera", "TableCamera", "InjectorCamera");
+        r.menus.gameObject.AddComponent<ctMenus>();
+        // the protocol browser shows with the tutorial and admin menus
+        foreach (string b in new[] { "Tutorial", "Admin" })
+            r.mainMenu.Find(b).GetComponent<Button>().onClick.AddListener(() => r.gold.gameObject.SetActive(true));
+        Transform prefabs = Build.Obj("CT Prefabs", null, false).transform;
         ctSettings settings = Build.Add<ctSettings>("CT");
         ctSettingsManager manager = settings.gameObject.AddComponent<ctSettingsManager>();
-        Transform ui = Build.Canvas("CT UI").transform;
+        manager.ctGoldSelector = r.gold;
+        Transform ui = r.gameGui;
 
         // the machine: table height (bedLimits) carrying the sliding table top, gantry with laser, injector, head rest
         Transform room = Build.Obj("Room").transform;
         machinePart tableY = CTPart("Table", room, new Vector3(1.5f, 0.9f, 0), 0.1f);
         tableY.transform.localRotation = Quaternion.Euler(0, 90, 0);
         tableY.posMin = new Vector3(0, 0.5f, 0); tableY.posMax = new Vector3(0, 1.0f, 0);
-        machinePart tableZ = CTPart("TableTop", tableY.transform, Vector3.zero, 0.2f);
-        tableZ.posMin = new Vector3(0, 0, -1.4f); tableZ.posMax = new Vector3(0, 0, 0.2f);
+        machinePart tableZ = CTPart("TableTop", tableY.transform, Vector3.zero, 0.4f);
+        tableZ.posMin = new Vector3(0, 0, -1.6f); tableZ.posMax = new Vector3(0, 0, 0.2f);
         bedLimits limits = tableY.gameObject.AddComponent<bedLimits>();
         limits.bedZ = tableZ.transform; limits.bedZLockPos = -0.1f; limits.newMinY = 0.8f;
         machinePart gantry = CTPart("Gantry", room, new Vector3(0, 1, 0), 0.1f);
@@ -55,6 +60,22 @@ public static partial class Scenes
         machine.machineParts = new[] { tableY, gantry, tableZ, injector, headRest };
         machine.controllers = new[] { tableCtl.parent.GetComponent<controller>(), gantryCtl.parent.GetComponent<controller>(), null, doseCtl.parent.GetComponent<controller>(), null };
 
+        // the patient lies on the table top, head or feet towards the gantry
+        patientControl pc = Patient(r, machine, tableZ.transform.position, new[] { "Supine head first", "Supine feet first" });
+        pc.headRest = headRest.gameObject;
+        foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>())
+        {
+            pos.feetFirst = pos.ID == 1;
+            pos.headRest = !pos.feetFirst;
+            pos.parent = tableZ.transform;
+            pos.position = new Vector3(pos.feetFirst ? -1.2f : 0.5f, 0.05f, 0);
+            pos.rotation = new Vector3(pos.feetFirst ? 90 : -90, 0, 0);
+        }
+        CTHotkeys keys = Build.Add<CTHotkeys>("CTHotkeys");
+        keys.machine = machine; keys.camera = r.cameras; keys.skele = r.skeleton; keys.patient = pc;
+        keys.room = Build.Add<jumpToRoom>("jumpToRoom");
+        keys.room.pos = new Vector3(0, 1.6f, -4);
+
         doseCanister canister = Build.Add<MeshRenderer>("Canister", injector.transform).gameObject.AddComponent<doseCanister>();
         canister.doseM = dose; canister.emptyPos = new Vector3(0, -0.1f, 0);
         canister.matCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
@@ -64,18 +85,16 @@ public static partial class Scenes
         dose.doseCorrectTimeText = Build.Text(doseUi, "CorrectTime");
         dose.doseColour = Build.Panel(doseUi, "Bar").GetComponent<RectTransform>();
         dose.doseColour.sizeDelta = new Vector2(20, 200);
-        dose.loadContrastButtonText = Build.Button(doseUi, "LoadContrast", dose.toggleContrast, "").GetComponentInChildren<Text>();
+        dose.loadContrastButtonText = Build.Button(doseUi, "LoadContrast", dose.toggleContrast, "").transform.Find("Text").GetComponent<Text>();
         Build.Button(doseUi, "TimeUp", () => dose.correctTimeAdd(1), "+");
         Build.Button(doseUi, "TimeDown", () => dose.correctTimeAdd(-1), "-");
 
-        // lasers (their switch turns the room light off), head rest see-through from the gantry camera
-        ctLasers lasers = CTBox("LaserSwitch", gantry.transform, new Vector3(0.5f, 0.6f, 0.5f)).AddComponent<ctLasers>();
-        lasers.lasers = new[] { Build.Obj("LaserH", gantry.transform, false), Build.Obj("LaserV", gantry.transform, false) };
-        lasers.lightsToTurnOff = new[] { CTBox("RoomLight", room, new Vector3(0, 3, 0)) };
+        // the room lights and the laser switch that turns them off; the head rest see-through from the gantry camera
+        CtLasers(room, LightSwitches(room, false).lights);
         ctHeadRest rest = headRest.gameObject.AddComponent<ctHeadRest>();
         rest.opaqueMat = new Material(Shader.Find("Standard")) { name = "HeadRestOpaque" };
         rest.transMat = new Material(Shader.Find("Transparent")) { name = "HeadRestTransparent" };
-        rest.transparentCameras = new Camera[0];
+        rest.transparentCameras = new[] { r.cameras.cameras[1] };
 
         // settings and plan
         manager.topoDistances = new[] { 250f, 500f, 1000f };
@@ -85,8 +104,7 @@ public static partial class Scenes
         manager.mas = new[] { 50, 100, 200, 300 };
         manager.blankSlice = new Texture2D(16, 16) { name = "blank" };
         manager.tableY = tableY; manager.tableZ = tableZ; manager.laserPos = laser;
-        manager.patientCentre = Build.Obj("PatientCentre", tableZ.transform).transform;
-        manager.patientCentre.localPosition = new Vector3(0, 0.1f, 0);
+        manager.patientCentre = r.patient.limbs[0].transform;
         manager.radiationGlow = new Material(Shader.Find("Standard")) { name = "RadiationGlow" };
         manager.exposureSound = settings.gameObject.AddComponent<AudioSource>();
         manager.exposureSound.clip = new AudioClip();
@@ -173,8 +191,8 @@ public static partial class Scenes
         numbers.scanText = Build.Text(view, "ScanNumber");
         Build.Text(view, "ScanComments").gameObject.AddComponent<ctCommentsText>();
 
-        ctDataManager data = CTDataPanel(ui, manager, sets);
-        CTStandardPanel(ui, prefabs, monitor, instructions, data, machine);
+        ctDataManager data = CTDataPanel(r, manager, sets);
+        CTStandardPanel(r, prefabs, monitor, instructions, data);
     }
 
     // a placeholder machine part: renderer, box collider, machinePart within its limits
@@ -277,8 +295,9 @@ public static partial class Scenes
     }
 
     // custom data: import (file dialog), the placed range with its two sliders, width and topogram use, removal
-    static ctDataManager CTDataPanel(Transform ui, ctSettingsManager manager, ctDataSet[] sets)
+    static ctDataManager CTDataPanel(Room r, ctSettingsManager manager, ctDataSet[] sets)
     {
+        Transform ui = r.gameGui;
         ctDataManager data = manager.gameObject.AddComponent<ctDataManager>();
         data.defaultSet = sets[0]; data.loadedSet = sets[1];
         data.loadFolder = manager.gameObject.AddComponent<loadImageFolder>();
@@ -309,21 +328,37 @@ public static partial class Scenes
         data.widthText = Build.Text(data.optionsPanel.transform, "WidthText");
         data.topoToggle = Build.Toggle(data.optionsPanel.transform, "UseInTopogram", true);
         data.topoToggle.onValueChanged.AddListener(data.setTopo);
+        // the list of data sets, a scrollList like the browser's
+        GameObject list = Build.UI("DataSets", panel);
+        list.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
+        list.AddComponent<ScrollRect>();
+        scrollList sl = list.AddComponent<scrollList>();
+        sl.listButton = r.gold.scrollers[0].listButton;
+        sl.contentArea = Build.UI("Content", list.transform).transform;
+        sl.scrollBar = Build.UI("Scrollbar", list.transform).AddComponent<Scrollbar>();
+        sl.scroller = sl.scrollBar.gameObject;
+        populateDataSetsScroll pop = list.AddComponent<populateDataSetsScroll>();
+        pop.scroller = sl;
+        pop.dataSets = sets[0].gameObject;
         return data;
     }
 
     // the reference panel beside the slice viewer, the CT standard and its replay, the score
-    static void CTStandardPanel(Transform ui, Transform prefabs, GameObject monitor, Dropdown instructions, ctDataManager data, machineGeneral machine)
+    static void CTStandardPanel(Room r, Transform prefabs, GameObject monitor, Dropdown instructions, ctDataManager data)
     {
-        GameObject std = Build.Obj("Standard");
-        std.tag = "standardControl";
-        ctStandard standard = std.AddComponent<ctStandard>();
-        standard.dataManager = data;
-        standard.machine = machine;
+        Transform ui = r.gameGui;
+        GameObject std = r.standard.gameObject;
+        ((ctStandard)r.standard).dataManager = data;
         std.AddComponent<CTScore>();
         goldCT gold = std.AddComponent<goldCT>();
         standardsUI sui = std.AddComponent<standardsUI>();
         sui.goldPanel = Build.Panel(ui, "Reference");
+        ((CTstandardsManager)r.standards).goldPanel = sui.goldPanel.GetComponent<RectTransform>();
+        Build.Button(ui, "ShowReference", r.standards.displayGold, "Reference");
+        // the CT save refuses a standard without a topogram and a scan
+        Button save = r.adminDropDown.transform.Find("SaveStandard").GetComponent<Button>();
+        save.onClick.RemoveAllListeners();
+        save.onClick.AddListener(((ctStandard)r.standard).saveStandard);
         Transform p = sui.goldPanel.transform;
         gold.goldSliceImage = Build.UI("Slice", p).AddComponent<RawImage>();
         sui.monitorPanel = monitor;

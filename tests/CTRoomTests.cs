@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using Quavoro.CT;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -8,25 +9,67 @@ using Xunit;
 
 public class CTRoomTests : EngineTest
 {
+    const string G = "Canvas/GameGui/", Modal = "Canvas/ModalPanel/Panel/";
     readonly StringWriter screen = new StringWriter();
 
     public CTRoomTests()
     {
         Scenes.Register();
+        modes.mode = 0;
+        standardsManager.goldBool = false;
     }
+
+    static ctSettingsManager M => ctSettingsManager.Instance();
+    static ctSettings S => ctSettings.Instance();
+    static T Find<T>(string path) where T : Component { return Host.Find(path).GetComponent<T>(); }
+    static string TextAt(string path) { return Find<Text>(path).text; }
+    static void Near(Vector2 expected, Vector2 actual) { Assert.True(Mathf.Abs(expected.x - actual.x) + Mathf.Abs(expected.y - actual.y) < 1e-3f, expected.x + "," + expected.y + " != " + actual.x + "," + actual.y); }
+    void Run(params string[] commands) { foreach (string c in commands) Host.Execute(c, screen); }
 
     // the start menu, then the CT room directly (behind the licence check)
     void Open()
     {
+        Ship("Standards");
         SceneManager.LoadScene(0);
         Frames(1);
         SceneManager.LoadScene(2);
         Frames(2);
     }
 
-    static T Find<T>(string path) where T : Component { return Host.Find(path).GetComponent<T>(); }
-    static string TextAt(string path) { return Find<Text>(path).text; }
-    void Run(params string[] commands) { foreach (string c in commands) Host.Execute(c, screen); }
+    // the tutorial started, then the given mode; the patient in, the table moved in by 0.4
+    void Play(int mode = 2)
+    {
+        Open();
+        Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
+        modes.mode = mode;
+        patientControl.Instance().loadInitialPosition(0);
+        Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
+    }
+
+    void Topogram(float seconds = 1.5f)
+    {
+        Run("click " + G + "Topogram/TakeTopogram", "wait " + seconds);
+        Assert.True(M.topogramTaken);
+    }
+
+    // draws a scan box on the topogram between two points given as fractions of its size
+    void Box(float x0, float y0, float x1, float y1)
+    {
+        RectTransform image = Find<RectTransform>(G + "Topogram/Background/Image");
+        Input.mousePosition = image.position + new Vector3(x0 * image.sizeDelta.x, -y0 * image.sizeDelta.y, 0);
+        M.clickDragStart();
+        Frames(1);
+        Input.mousePosition = image.position + new Vector3(x1 * image.sizeDelta.x, -y1 * image.sizeDelta.y, 0);
+        Frames(1);
+        M.clickDragEnd();
+        Frames(1);
+    }
+
+    void Scan(float seconds = 2)
+    {
+        Run("click " + G + "Scan/TakeScan", "wait " + seconds);
+        Assert.True(M.scanTaken);
+    }
 
     // an uncompressed 8-bit monochrome DICOM Part 10 file (explicit VR little endian)
     static void WriteDicom(string file, int size, byte value)
@@ -47,35 +90,158 @@ public class CTRoomTests : EngineTest
         El(0x7FE0, 0x10, "OB", Enumerable.Range(0, size * size).Select(i => (byte)(i % size == 0 ? 255 : value)).ToArray());
     }
 
+    // a folder of DICOM files, picked in the load dialog; waits for the import to end
+    string Import(int files, int size)
+    {
+        string folder = Path.Combine(dataDir, "..", "data" + size);
+        Directory.CreateDirectory(folder);
+        for (int i = 0; i < files; i++) WriteDicom(Path.Combine(folder, "im" + i + ".dcm"), size, (byte)(100 + i));
+        Crosstales.FB.FileBrowser.Input = new StringReader(Path.Combine(folder, "im0.dcm") + "\n");
+        Run("click " + G + "Data/Load", "wait 0.5");
+        return folder;
+    }
+
+    [Fact]
+    public void T1_TopogramMovesTheTableAndStopsEarly()
+    {
+        Play(0);
+        Run("click " + G + "Topogram/TakeTopogram");
+        Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
+        Run("click " + Modal + "OK");
+        modes.mode = 2;
+        Transform table = Host.Find("Room/Table/TableTop").transform;
+        float start = table.localPosition.z;
+        Run("click " + G + "Topogram/250mmGroup/500mm", "click " + G + "Topogram/APGroup/Lat", "click " + G + "Topogram/TakeTopogram", "wait 0.5");
+        Assert.Equal(start - 0.2f, table.localPosition.z, 1);
+        Run("wait 2.5");
+        Assert.True(M.topogramTaken);
+        Assert.Equal(start, table.localPosition.z, 3);
+        Assert.True(S.topoLat);
+        Assert.Equal(256, M.topogramTexture.width);
+        float full = Mathf.Abs(S.topoSliceEnd - S.topoSliceStart);
+        Assert.Equal(0.5f / 1.7f, full, 2);
+
+        // table out, stopped after a second: the topogram covers what was passed
+        Run("click " + G + "Topogram/TableInGroup/TableOut", "click " + G + "Topogram/TakeTopogram", "wait 0.5");
+        Assert.True(table.localPosition.z > start + 0.15f);
+        Run("click " + G + "Topogram/Stop", "wait 1");
+        Assert.True(M.topogramTaken);
+        Assert.Equal(start, table.localPosition.z, 3);
+        Assert.InRange(Mathf.Abs(S.topoSliceEnd - S.topoSliceStart), 0.1f, 0.15f);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T2_PlanScansOnTheTopogram()
+    {
+        Play();
+        Topogram();
+        Box(0.2f, 0.1f, 0.8f, 0.6f);
+        Assert.Single(S.ctScans);
+        Near(new Vector2(0.2f, 0.1f), S.ctScans[0].startPos);
+        Near(new Vector2(0.8f, 0.6f), S.ctScans[0].endPos);
+        Assert.Equal("Scan Number 1", TextAt(G + "Scan/SelectedScan"));
+
+        // the end corner dragged to the pointer, then each setting within its limits
+        string box = G + "Topogram/Background/Image/ScanBox(Clone)";
+        RectTransform image = Find<RectTransform>(G + "Topogram/Background/Image");
+        Vector3 to = image.position + new Vector3(0.9f * image.sizeDelta.x, -0.7f * image.sizeDelta.y, 0);
+        Run("mouse " + to.x + " " + to.y, "click " + box + "/Corner2");
+        Near(new Vector2(0.9f, 0.7f), S.ctScans[0].endPos);
+        Run("click " + G + "Scan/Thickness/Up", "click " + G + "Scan/Thickness/Up", "click " + G + "Scan/Interval/Up");
+        for (int i = 0; i < 5; i++) Run("click " + G + "Scan/KVp/Up", "click " + G + "Scan/mA/Down");
+        Assert.Equal(new[] { "2", "1", "140", "50" }, new[] { "Thickness", "Interval", "KVp", "mA" }.Select(n => TextAt(G + "Scan/" + n + "/Value")));
+        Run("click " + G + "Scan/DoseMod", "click " + G + "Scan/Reverse", "click " + G + "Scan/ScanInGroup/ScanOut", "set " + G + "Scan/Instructions 2", "type " + G + "Scan/Comments Arms up");
+        ctSettings.ctScan first = S.ctScans[0];
+        Assert.True(first.doseMod && first.reverseImages && first.tableOut);
+        Assert.Equal(2, first.instructions);
+        Assert.Equal("Arms up", first.comments);
+
+        // a second box is selected; selecting the first again shows its settings
+        Box(0.1f, 0.7f, 0.5f, 0.9f);
+        Assert.Equal(1, M.selectedScan);
+        Assert.False(Find<Toggle>(G + "Scan/DoseMod").isOn);
+        Run("click " + box);
+        Assert.Equal(0, M.selectedScan);
+        Assert.True(Find<Toggle>(G + "Scan/DoseMod").isOn);
+        Assert.Equal("Arms up", Find<InputField>(G + "Scan/Comments").text);
+        Run("click " + G + "Scan/Delete");
+        Assert.Single(S.ctScans);
+        Assert.Equal(0.5f, S.ctScans[0].endPos.x, 3);
+        Run("click " + G + "Scan/Delete");
+        Assert.Empty(S.ctScans);
+        Assert.Equal("No scan selected", TextAt(G + "Scan/SelectedScan"));
+        Assert.False(Find<Button>(G + "Scan/Delete").interactable);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T3_ScansRunIntoSlicesAndPage()
+    {
+        Play();
+        Run("click " + G + "Topogram/250mmGroup/1000mm");
+        Topogram(5.2f);
+        Box(0.1f, 0.0f, 0.9f, 1.0f);
+        Box(0.1f, 0.2f, 0.9f, 0.6f);
+        Run("click " + G + "Scan/Interval/Up", "click " + G + "Scan/Interval/Up", "click " + G + "Scan/Interval/Up");
+        Scan(8);
+        Assert.Equal(2, M.outSlices.Count);
+        for (int i = 0; i < 2; i++)
+        {
+            ctSettings.ctScan scan = S.ctScans[i];
+            // images over the covered share of the 16 slices of 1 mm, at the interval; at most the slices there
+            Assert.Equal(Mathf.RoundToInt(Mathf.Abs(scan.sliceEnd - scan.sliceStart) * 16 / M.sliceIntervals[scan.sliceInterval]), scan.maxImages);
+            int range = Mathf.Abs(Mathf.RoundToInt(16 * scan.sliceEnd) - Mathf.RoundToInt(16 * scan.sliceStart));
+            Assert.Equal(Mathf.Min(scan.maxImages, range), M.outSlices[i].Count);
+        }
+        Run("click " + G + "Viewer/NextSlice", "click " + G + "Viewer/NextSlice", "click " + G + "Viewer/PrevSlice");
+        Assert.Equal("2", TextAt(G + "Viewer/SliceNumber"));
+        Run("set " + G + "Viewer/SliceSlider 5");
+        Assert.Equal("6", TextAt(G + "Viewer/SliceNumber"));
+        Run("click " + G + "Viewer/NextScan", "click " + G + "Viewer/NextScan");
+        Assert.Equal("2", TextAt(G + "Viewer/ScanNumber"));
+        Assert.Equal("1", TextAt(G + "Viewer/SliceNumber"));
+        Assert.Equal(0, M.sliceSlider.maxValue);
+
+        // a stopped scan ends: panel gone, no slices, the table stays where it stopped
+        Run("click " + G + "Scan/TakeScan", "wait 0.3");
+        Assert.True(M.scanningPanel.activeSelf);
+        Run("click " + G + "Scanning/Stop");
+        Assert.False(M.scanningPanel.activeSelf);
+        float z = M.tableZ.transform.localPosition.z;
+        Run("wait 2");
+        Assert.False(M.scanTaken);
+        Assert.Equal(z, M.tableZ.transform.localPosition.z);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
     [Fact]
     public void T8_ContrastInjector()
     {
-        Open();
-        ctSettings s = ctSettings.Instance();
+        Play(0);
         Transform canister = Host.Find("Room/Injector/Canister").transform;
-        Object.FindObjectOfType<machineGeneral>().selectedPart = 3;
-        Run("click CT UI/Injector/LoadContrast");
-        Assert.True(s.doseLoaded);
-        Assert.Equal("Unload Contrast", TextAt("CT UI/Injector/LoadContrast/Text"));
+        string injector = "Room/InjectorController/Model/";
+        Run("key 4", "wait 0.05", "click " + G + "Injector/LoadContrast");
+        Assert.True(S.doseLoaded);
+        Assert.Equal("Unload Contrast", TextAt(G + "Injector/LoadContrast/Text"));
         Vector3 low = canister.localPosition;
-        Run("click Room/InjectorController/Model/DoseUp", "hold Room/InjectorController/Model/DoseUp 2.5");
-        Assert.InRange(s.dose, 30f, 32f);
-        Assert.Equal("31", TextAt("CT UI/Injector/Dose"));
-        s.dose = 199;
-        Run("click Room/InjectorController/Model/DoseUp", "click Room/InjectorController/Model/DoseUp", "click Room/InjectorController/Model/RateUp");
-        Assert.Equal(200f, s.dose);
-        Assert.Equal("1.1", TextAt("CT UI/Injector/Rate"));
+        Run("click " + injector + "DoseUp", "hold " + injector + "DoseUp 2.5");
+        Assert.Equal("31", TextAt(G + "Injector/Dose"));
+        S.dose = 199;
+        Run("click " + injector + "DoseUp", "click " + injector + "DoseUp", "click " + injector + "RateUp");
+        Assert.Equal(200f, S.dose);
+        Assert.Equal("1.1", TextAt(G + "Injector/Rate"));
         Assert.True(canister.localPosition.y > low.y + 0.05f);
-        Run("hold Room/InjectorController/Model/RateDown 1.5");
-        Assert.Equal(1f, s.doseRate);
+        Run("hold " + injector + "RateDown 1.5");
+        Assert.Equal(1f, S.doseRate);
 
-        Run("click Room/InjectorController/Model/Start", "wait 2.05");
-        Assert.Equal("00:02", TextAt("CT UI/Injector/Duration"));
-        Assert.Equal("198", TextAt("CT UI/Injector/Remaining"));
-        Run("click Room/InjectorController/Model/Stop");
-        Assert.Equal("00:00", TextAt("CT UI/Injector/Duration"));
-        Run("click CT UI/Injector/LoadContrast");
-        Assert.Equal("Load Contrast", TextAt("CT UI/Injector/LoadContrast/Text"));
+        Run("click " + injector + "Start", "wait 2.05");
+        Assert.Equal("00:02", TextAt(G + "Injector/Duration"));
+        Assert.Equal("198", TextAt(G + "Injector/Remaining"));
+        Run("click " + injector + "Stop");
+        Assert.Equal("00:00", TextAt(G + "Injector/Duration"));
+        Run("click " + G + "Injector/LoadContrast");
+        Assert.Equal("Load Contrast", TextAt(G + "Injector/LoadContrast/Text"));
         Assert.False(canister.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -83,9 +249,7 @@ public class CTRoomTests : EngineTest
     [Fact]
     public void T10_DicomFolderConvertsToJpg()
     {
-        string dicom = Path.Combine(dataDir, "..", "dicom");
-        Directory.CreateDirectory(dicom);
-        File.Copy(Path.Combine(System.AppContext.BaseDirectory, "dicom", "ImageConvert.bat"), Path.Combine(dicom, "ImageConvert.bat"));
+        Ship("dicom");
         string folder = Path.Combine(dataDir, "..", "scan");
         Directory.CreateDirectory(folder);
         WriteDicom(Path.Combine(folder, "slice1.dcm"), 8, 100);

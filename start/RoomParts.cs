@@ -1,6 +1,6 @@
 // Room parts the room builders add to the shared room (RoomCommon): the walking and orbit cameras
 // (R8), the patient's joints, panels and presets (R9), the placeable monitor (R10), the collision
-// warning (R11), the light switches (R12) and the UI widgets (R13).
+// warning (R11), the light switches and CT lasers (R12) and the UI widgets (R13).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -225,6 +225,15 @@ public static partial class Scenes
         if (xRayLight)
             Box("XRayLightSwitch", room, new Vector3(-2.7f, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<xRayLight>().xRayLightObject = Build.Obj("XRayLight", room, false);
         return lights;
+    }
+
+    // The CT room's laser switch: the lasers on turn the given room lights off.
+    static ctLasers CtLasers(Transform room, params GameObject[] lightsToTurnOff)
+    {
+        ctLasers lasers = Box("LaserSwitch", room, new Vector3(-2.7f, 1.2f, 4.9f), new Vector3(0.1f, 0.15f, 0.05f)).AddComponent<ctLasers>();
+        lasers.lasers = new[] { Build.Obj("LaserAxial", room, false), Build.Obj("LaserSagittal", room, false), Build.Obj("LaserCoronal", room, false) };
+        lasers.lightsToTurnOff = lightsToTurnOff;
+        return lasers;
     }
 
     // A form: its header drags it while moveable, its Close button closes it; opened by a button.

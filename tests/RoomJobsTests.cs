@@ -372,10 +372,10 @@ public class RoomJobsTests : EngineTest
         SceneManager.LoadScene(2);
         Frames(2);
         ctLasers.lightStatus = false;
-        Assert.True(Run("click Room/Gantry/LaserSwitch"));
-        Assert.True(Host.Find("Room/Gantry/LaserH").activeSelf && !Host.Find("Room/RoomLight").activeSelf);
-        Run("click Room/Gantry/LaserSwitch");
-        Assert.True(!Host.Find("Room/Gantry/LaserH").activeSelf && Host.Find("Room/RoomLight").activeSelf);
+        Assert.True(Run("click Room/LaserSwitch"));
+        Assert.True(Host.Find("Room/LaserAxial").activeSelf && !Host.Find("Room/CeilingLights").activeSelf);
+        Run("click Room/LaserSwitch");
+        Assert.True(!Host.Find("Room/LaserAxial").activeSelf && Host.Find("Room/CeilingLights").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -397,7 +397,8 @@ public class RoomJobsTests : EngineTest
         RectTransform panel = options.GetComponent<RectTransform>();
         Assert.True(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));
         PointerHost.Up(options.header.gameObject);
-        Assert.Equal((40f, -20f), (panel.anchoredPosition.x, panel.anchoredPosition.y));
+        Assert.Equal(40, panel.anchoredPosition.x, 3);
+        Assert.Equal(-20, panel.anchoredPosition.y, 3);
         options.moveable = false;
         options.refreshForm();
         Assert.False(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));

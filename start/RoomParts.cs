@@ -1,7 +1,6 @@
 // Room parts the room builders add to the shared room (RoomCommon): the walking and orbit cameras
 // (R8), the patient's joints, panels and presets (R9), the placeable monitor (R10), the collision
 // warning (R11), the light switches and CT lasers (R12) and the UI widgets (R13).
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -12,7 +11,8 @@ public static partial class Scenes
 {
     // The player's body gets its collider, GroundCheck at the feet and Jump, its camera Zoom; a floor
     // the machine ignores; an orbit camera round orbitAt (cameraRotate, step buttons) joins the
-    // cameras; RoomView is the player's start (jumpToRoom). The red flash gets its own image.
+    // cameras; the room view (jumpToRoom) is the player's start. The collision warning's red flash
+    // gets an image of its own (collisionWarning hides it) and the bump sound a clip.
     static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
     {
         GameObject body = r.cameras.cameraGOs[0];
@@ -68,17 +68,6 @@ public static partial class Scenes
         }
     }
 
-    // A button that calls start(speed) while held and stop() on release (EventTrigger).
-    static void HoldButton(Transform parent, string name, UnityAction<float> start, float speed, UnityAction stop)
-    {
-        EventTrigger trigger = Build.Button(parent, name, null, name).gameObject.AddComponent<EventTrigger>();
-        EventTrigger.Entry down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown }, up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
-        down.callback.AddListener(d => start(speed));
-        up.callback.AddListener(d => stop());
-        trigger.triggers.Add(down);
-        trigger.triggers.Add(up);
-    }
-
     // The patient's dependent joints (upper arms with shoulders, forearm twists, the chest after the
     // spine, wrist limits), eyes and mouth; the limb panel (patientGui), the move panel (movePatient)
     // and the presets form: the list (populateInitialScroll) loaded on release over Load
@@ -100,7 +89,7 @@ public static partial class Scenes
             upper.flex = upper.adduct = upper.rotate = true;
             Object.DestroyImmediate(plain);
             shoulder sh = Build.Add<shoulder>(side + "Shoulder", Joint("spine"));
-            sh.transform.localPosition = plain.transform.parent.localPosition;
+            sh.transform.localPosition = upper.transform.parent.localPosition;
             sh.patientParent = r.patient.transform.parent;
             sh.armJoint = Joint(side + "ForeArm");
             sh.heightMin = -0.5f; sh.heightMax = 0.5f; sh.zMin = -0.5f; sh.zMax = 0.5f;
@@ -159,13 +148,18 @@ public static partial class Scenes
             ("Back", mover.startMoveZ, -1, mover.stopMoveZ), ("Forward", mover.startMoveZ, 1, mover.stopMoveZ),
             ("TurnLeft", mover.startRotate, -1, mover.stopRotate), ("TurnRight", mover.startRotate, 1, mover.stopRotate),
         })
-            HoldButton(move, name, start, speed, stop);
+        {
+            GameObject b = Build.Button(move, name, null, name).gameObject;
+            OnPointer(b, EventTriggerType.PointerDown, () => start(speed));
+            OnPointer(b, EventTriggerType.PointerUp, stop);
+        }
 
         form presets = Form(r.canvas, "Positions", "Positions", r.gameGui);
         presets.gameObject.AddComponent<tabCycleGroup>();
         GameObject list = Build.UI("List", presets.transform);
         list.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
         list.AddComponent<ScrollRect>();
+        // populateInitialScroll fills the list before scrollList's Start makes its rows
         populateInitialScroll populate = list.AddComponent<populateInitialScroll>();
         scrollList scroller = pc.initialScroller = list.AddComponent<scrollList>();
         scroller.listButton = r.gold.scrollers[0].listButton;

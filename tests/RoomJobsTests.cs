@@ -25,6 +25,7 @@ public class RoomJobsTests : EngineTest
         Frames(1);
     }
 
+    static float Deg(float angle) { return Mathf.DeltaAngle(0, angle); }
     static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual); }
     static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
     static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
@@ -36,7 +37,17 @@ public class RoomJobsTests : EngineTest
         return !screen.ToString().Substring(from).Contains("refused");
     }
     static Transform Player => Host.Find("Player").transform;
+    static string Selected => EventSystem.current.currentSelectedGameObject.name;
     static bodyPart Limb(string name) { return One<patient>().limbs.First(l => l.name == name).GetComponent<bodyPart>(); }
+    static void Select(string limb) { One<patientControl>().selectBodyPart(Limb(limb)); Frames(1); }
+
+    // the right mouse button held while the mouse moves right 5 frames
+    static void Look()
+    {
+        Input.SetMouseButton(1, true);
+        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse X", 3); Frames(1); }
+        Input.SetMouseButton(1, false);
+    }
 
     // the mouse pressed at one screen point, held there 0.05 s, then moved to another and released
     static void Drag(int button, Vector2 from, Vector2 to)
@@ -59,9 +70,7 @@ public class RoomJobsTests : EngineTest
         Run("key ctrl+1");
 
         // right-mouse look, then left drag: 300 px to the left turns 30 degrees
-        Input.SetMouseButton(1, true);
-        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse X", 3); Frames(1); }
-        Input.SetMouseButton(1, false);
+        Look();
         Frames(1);
         float yaw = Player.eulerAngles.y;
         Assert.True(yaw > 20 && yaw < 31, "look " + yaw);
@@ -71,9 +80,7 @@ public class RoomJobsTests : EngineTest
         // frozen by a menu: neither turns the view
         menuManager.menuOn = true;
         Frames(1);
-        Input.SetMouseButton(1, true);
-        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse X", 3); Frames(1); }
-        Input.SetMouseButton(1, false);
+        Look();
         EventSystem.hostPointerOverUI = true;
         Drag(0, new Vector2(960, 540), new Vector2(660, 540));
         EventSystem.hostPointerOverUI = false;
@@ -117,9 +124,7 @@ public class RoomJobsTests : EngineTest
         cams.switchCamera(6);
         Frames(1);
         Transform orbit = Host.Find("OrbitCamera").transform;
-        Run("click Canvas/GameGui/OrbitControls/Right");
-        Run("click Canvas/GameGui/OrbitControls/Right");
-        Run("click Canvas/GameGui/OrbitControls/Up");
+        foreach (string step in new[] { "Right", "Right", "Up" }) Run("click Canvas/GameGui/OrbitControls/" + step);
         Near(new Vector3(350, 20, 0), orbit.eulerAngles);
         Run("click Canvas/GameGui/OrbitControls/Reset");
         Near(Vector3.zero, orbit.eulerAngles);
@@ -147,8 +152,8 @@ public class RoomJobsTests : EngineTest
         for (int i = 0; i < 25; i++)
         {
             Frames(1, 0.05f);
-            blink = Mathf.Max(blink, Mathf.DeltaAngle(0, eye.leftEyeJoint.localEulerAngles.y));
-            smile = Mathf.Max(smile, Mathf.DeltaAngle(0, mouth.leftMouth.localEulerAngles.z));
+            blink = Mathf.Max(blink, Deg(eye.leftEyeJoint.localEulerAngles.y));
+            smile = Mathf.Max(smile, Deg(mouth.leftMouth.localEulerAngles.z));
         }
         Assert.InRange(blink, 1, eye.eyeBlinkAmount);
         Assert.InRange(smile, 0.01f, mouth.maxSmile.z + 0.01f);
@@ -162,30 +167,27 @@ public class RoomJobsTests : EngineTest
         Assert.Equal("rightHand", Find<Text>("Canvas/LimbPanel/Part/Title").text);
         bodyPart hand = Limb("rightHand");
         Run("hold Canvas/LimbPanel/Flex 0.5");
-        Assert.Equal(-10f, Mathf.DeltaAngle(0, hand.eulerRotation.x), 0);
+        Assert.Equal(-10f, Deg(hand.eulerRotation.x), 0);
         Input.SetKey(KeyCode.LeftShift, true);
         Run("hold Canvas/LimbPanel/Extend 1");
         Input.SetKey(KeyCode.LeftShift, false);
-        Assert.Equal(45f, Mathf.DeltaAngle(0, hand.eulerRotation.x), 0);
+        Assert.Equal(45f, Deg(hand.eulerRotation.x), 0);
 
         // the shoulder follows the raised upper arm, the forearm twist the elbow, the chest the spine
         patientControl control = One<patientControl>();
-        Transform shoulder = Host.Find("Patient/Dude/Hips/pelvisJoint/spineJoint/leftShoulder").transform;
+        Transform shoulder = Limb("spine").transform.parent.Find("leftShoulder");
         Quaternion shoulderStart = shoulder.localRotation;
-        control.selectBodyPart(Limb("leftUpperArm"));
-        Frames(1);
+        Select("leftUpperArm");
         Run("hold Canvas/LimbPanel/Lateral 0.5");
-        Assert.Equal(-10f, Mathf.DeltaAngle(0, Limb("leftUpperArm").eulerRotation.z), 0);
+        Assert.Equal(-10f, Deg(Limb("leftUpperArm").eulerRotation.z), 0);
         Assert.True(Vector3.Angle(shoulderStart * Vector3.up, shoulder.localRotation * Vector3.up) > 1);
-        control.selectBodyPart(Limb("leftForeArm"));
-        Frames(1);
+        Select("leftForeArm");
         Run("hold Canvas/LimbPanel/Medial 0.5");
-        Transform twist = Host.Find("Patient/Dude/Hips/pelvisJoint/spineJoint/leftUpperArmJoint/leftForeArmJoint/leftForeArmTwist").transform;
-        Assert.Equal(10f, Mathf.DeltaAngle(0, twist.localEulerAngles.x), 0);
-        control.selectBodyPart(Limb("spine"));
-        Frames(1);
+        Transform twist = Limb("leftForeArm").transform.parent.Find("leftForeArmTwist");
+        Assert.Equal(10f, Deg(twist.localEulerAngles.x), 0);
+        Select("spine");
         Run("hold Canvas/LimbPanel/Flex 0.5");
-        Assert.Equal(-5f, Mathf.DeltaAngle(0, Host.Find("Patient/Dude/Hips/pelvisJoint/chest").transform.localEulerAngles.x), 0);
+        Assert.Equal(-5f, Deg(Limb("pelvis").transform.parent.Find("chest").localEulerAngles.x), 0);
 
         // a preset puts the patient on its spot; the move panel moves and turns it within limits
         control.loadInitialPosition(0);
@@ -227,8 +229,7 @@ public class RoomJobsTests : EngineTest
         Assert.Equal(Host.Find("PatientSpot").transform, control.patientParent.parent);
 
         // a pose saved under a name joins the list (gap 3) and loads back after a change
-        control.selectBodyPart(Limb("leftUpperArm"));
-        Frames(1);
+        Select("leftUpperArm");
         Run("hold Canvas/LimbPanel/Lateral 0.5");
         Run("hold Canvas/GameGui/MovePanel/Right 1");
         Run("type Canvas/Positions/Name Arm out");
@@ -241,8 +242,8 @@ public class RoomJobsTests : EngineTest
         Host.Click(rows.GetChild(2).gameObject);
         Run("click Canvas/Positions/Load");
         Frames(1);
-        Assert.Equal(-10f, Mathf.DeltaAngle(0, Limb("leftUpperArm").eulerRotation.z), 0);
-        Assert.Equal(-10f, Mathf.DeltaAngle(0, Limb("leftUpperArm").transform.parent.localEulerAngles.z), 0);
+        Assert.Equal(-10f, Deg(Limb("leftUpperArm").eulerRotation.z), 0);
+        Assert.Equal(-10f, Deg(Limb("leftUpperArm").transform.parent.localEulerAngles.z), 0);
         Assert.Equal(0.05f, control.patientParent.patientOffset.x, 2);
 
         // Delete takes the selected preset off the saved list
@@ -272,7 +273,7 @@ public class RoomJobsTests : EngineTest
         Run("click Canvas/GameGui/MovePanel");
         Frames(1);
         Assert.False(standardsManager.goldBool);
-        Assert.Equal(0f, Mathf.DeltaAngle(0, Limb("rightUpperArm").transform.parent.localEulerAngles.z), 1);
+        Assert.Equal(0f, Deg(Limb("rightUpperArm").transform.parent.localEulerAngles.z), 1);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -392,8 +393,9 @@ public class RoomJobsTests : EngineTest
         Assert.True(Host.Find("OrbitCamera").activeSelf);
         Assert.False(Host.Find("Canvas/ViewOptions/CameraView/CameraViewOptions").activeSelf);
 
-        // the form drags by its header while moveable, and closes
+        // the form opened on top drags by its header while moveable, and closes
         form options = Find<form>("Canvas/ViewOptions");
+        Assert.Equal(options.transform.parent.childCount - 1, options.transform.GetSiblingIndex());
         RectTransform panel = options.GetComponent<RectTransform>();
         Assert.True(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));
         PointerHost.Up(options.header.gameObject);
@@ -425,15 +427,13 @@ public class RoomJobsTests : EngineTest
         Run("click Canvas/GameGui/Positions");
         Run("click Canvas/Positions/Name");
         Run("key tab");
-        Assert.Equal("Save", EventSystem.current.currentSelectedGameObject.name);
+        Assert.Equal("Save", Selected);
         Run("key shift+tab");
-        Assert.Equal("Name", EventSystem.current.currentSelectedGameObject.name);
-        Run("key tab");
-        Run("key tab");
-        Run("key tab");
-        Assert.Equal("Close", EventSystem.current.currentSelectedGameObject.name);
+        Assert.Equal("Name", Selected);
+        for (int i = 0; i < 3; i++) Run("key tab");
+        Assert.Equal("Close", Selected);
         Run("key shift+tab");
-        Assert.Equal("Delete", EventSystem.current.currentSelectedGameObject.name);
+        Assert.Equal("Delete", Selected);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -64,6 +64,12 @@ namespace UnityEngine
         public static DisplayInfo mainWindowDisplayInfo { get { return new DisplayInfo { width = displayWidth, height = displayHeight, name = "Display 1" }; } }
         public static void GetDisplayLayout(List<DisplayInfo> displays) { displays.Clear(); displays.Add(mainWindowDisplayInfo); }
         public static void MoveMainWindowTo(ref DisplayInfo display, Vector2Int position) { windowPosition = position; }
+        // the host's defaults again (a fresh engine per test)
+        internal static void Reset()
+        {
+            width = displayWidth = 1920; height = displayHeight = 1080; dpi = 96;
+            fullScreenMode = FullScreenMode.FullScreenWindow; windowPosition = default(Vector2Int);
+        }
     }
 
     public static class Time

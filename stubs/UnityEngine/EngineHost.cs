@@ -34,7 +34,7 @@ namespace UnityEngine
             objects.Clear(); deferred.Clear(); pendingDestroy.Clear(); running.Clear();
             Errors.Clear(); QuitRequested = false; pendingScene = -1; deferDepth = 0; inFrame = false;
             SceneManager.current = new Scene { buildIndex = -1, name = "" };
-            Time.Reset(); Input.Reset();
+            Time.Reset(); Input.Reset(); Screen.Reset();
         }
 
         public static void Frame() { Frame(1f / 60f); }

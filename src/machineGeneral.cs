@@ -32,12 +32,13 @@ public class machineGeneral : MonoBehaviour
         Transform over = shown && shown.controllerCamera ? pointed(shown.controllerCamera) : null;
         mouseOverController = over && over.GetComponentInParent<controller>() == shown;
 
-        // a press that begins on the shown controller or on a part holds clickingController until release
+        // a press that begins on the shown controller or on a part holds clickingController until release;
+        // a press on the controller does not select the part behind it
         if (Input.GetMouseButtonDown(0) && !(EventSystem.current && EventSystem.current.IsPointerOverGameObject()))
         {
             Transform part = Camera.main ? pointed(Camera.main) : null;
             int index = part ? System.Array.IndexOf(machineParts, part.GetComponentInParent<machinePart>()) : -1;
-            if (index >= 0) selectedPart = index;
+            if (index >= 0 && !mouseOverController) selectedPart = index;
             clickingController = mouseOverController || index >= 0;
         }
         if (!Input.GetMouseButton(0)) clickingController = false;

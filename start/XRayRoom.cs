@@ -31,7 +31,9 @@ public static partial class Scenes
 
     static void XRayRoom()
     {
-        Room r = BuildRoom("xrays", typeof(xrayMenus), typeof(xRayStandard), typeof(xRayAdmin), null, "StandView", "TableView", "ConsoleView", "TopView", "SideView");
+        Room r = BuildRoom("xrays", typeof(xrayMenus), typeof(xRayStandard), typeof(xRayAdmin));
+        Cameras(r, new Vector3(0, 0, -4), 0, new Vector3(0, 1, 1), ("StandView", new Vector3(2, 1.5f, 0.5f), -45, 10),
+            ("TableView", new Vector3(0, 2, -2), 0, 40), ("ConsoleView", new Vector3(3, 1.6f, -3.5f), 0, 15), ("TopView", new Vector3(0, 4, 0.5f), 0, 90));
         xrayMenus menus = (xrayMenus)r.menus;
         xRayStandard standard = (xRayStandard)r.standard;
 
@@ -213,15 +215,13 @@ public static partial class Scenes
         goldButton gb = r.gameGui.Find("Gold/Text").GetComponent<goldButton>();
         gb.normalText = "Show standard"; gb.goldText = "Return";
         Build.Button(r.gameGui, "Next", menus.nextXray, "Next projection");
-        jumpToRoom room = Build.Add<jumpToRoom>("jumpToRoom");
-        room.pos = new Vector3(0, 1.6f, -4);
         tubeMeasure tube = Build.Add<tubeMeasure>("TubeMeasure");
         tube.emissionPoint = xcam.transform;
         tube.mat = new Material(Shader.Find("Unlit/Color"));
         tube.text = Build.Text(r.canvas, "MeasureLabel");
         tube.canvas = r.canvas.GetComponent<Canvas>();
         xRayHotkeys keys = Build.Add<xRayHotkeys>("Hotkeys");
-        keys.machine = machine; keys.camera = r.cameras; keys.room = room; keys.skele = r.skeleton; keys.tube = tube; keys.patient = r.patientControl;
+        keys.machine = machine; keys.camera = r.cameras; keys.room = Object.FindObjectOfType<jumpToRoom>(); keys.skele = r.skeleton; keys.tube = tube; keys.patient = r.patientControl;
     }
 
     // a part's controller: 3D model buttons per moved axis, a lock releasing the panel's held buttons, LEDs
@@ -253,15 +253,31 @@ public static partial class Scenes
             });
             OnPointer(held[i].gameObject, EventTriggerType.PointerUp, () => { part.stopMoveX(); part.stopMoveY(); part.stopMoveZ(); part.stopRotateX(); part.stopRotateY(); part.stopRotateZ(); });
         }
-        lockButton lk = Box("Lock", c.controllerModel.transform, new Vector3(0, 0.15f, 0), Vector3.one * 0.1f).AddComponent<lockButton>();
+        // the lock: a lever on the tube head, a pedal on the table, else a button
+        System.Type lockType = x.name == "TubeHead" ? typeof(lockLever) : x.name == "Table" ? typeof(tableLockPedal) : typeof(lockButton);
+        lockButton lk = (lockButton)Box("Lock", c.controllerModel.transform, new Vector3(0, 0.15f, 0), Vector3.one * 0.1f).AddComponent(lockType);
         lk.activeColour = Color.green;
+        if (lk is lockLever lever) lever.activeRotation = new Vector3(0, 0, 45);
+        if (lk is tableLockPedal pedal) pedal.activeRotation = 15;
         lk.buttonsToEnable = lk.buttonsToDisable = held;
         for (int i = 0; i < 3; i++)
         {
             lockLed led = Box("Led" + "XYZ"[i], c.controllerModel.transform, new Vector3(0.12f * i, 0.3f, 0), Vector3.one * 0.04f).AddComponent<lockLed>();
             led.part = part; led.axis = i;
         }
+        // the column's wheel, the table top's switch and the table's height pedals move their part too
+        if (x.name == "TubeColumn") Widget<controllerWheel>("Wheel", c, part, Vector3.up).rotationAxis = Vector3.forward;
+        if (x.name == "TableTop") Widget<controllerTwoWaySwitch>("Switch", c, part, Vector3.forward).rotationAxis = Vector3.right;
+        if (x.name == "Table") { Widget<tableHeightPedal>("PedalUp", c, part, Vector3.up).activeRotation = 10; Widget<tableHeightPedal>("PedalDown", c, part, Vector3.down).activeRotation = -10; }
         return c;
+    }
+
+    static T Widget<T>(string name, controller c, machinePart part, Vector3 move) where T : controllerButton
+    {
+        T w = Box(name, c.controllerModel.transform, new Vector3(0.12f * c.controllerModel.transform.childCount, -0.3f, 0), Vector3.one * 0.1f).AddComponent<T>();
+        w.machinePart = part.transform;
+        w.moveSpeed = move;
+        return w;
     }
 
     // the stand's paired folding detector panels, each with its slider and main plate, folded by the stand's controller
@@ -272,7 +288,7 @@ public static partial class Scenes
         {
             GameObject g = Box(i == 0 ? "PanelL" : "PanelR", stand.transform, new Vector3(0.3f - 0.6f * i, 0, 0), new Vector3(0.2f, 1, 1));
             receiver p = pair[i] = g.AddComponent<receiver>();
-            p.sideR = i == 1; p.foldedRot = 90; p.foldedRotSecondary = 80; p.rotateSpeed = 180; p.moveSpeed = 1;
+            p.sideR = i == 1; p.foldedRot = -90; p.foldedRotSecondary = -80; p.rotateSpeed = 180; p.moveSpeed = 1;
             p.slider = Build.Obj("Slider", g.transform).AddComponent<machinePart>().transform;
             p.receiverMain = Build.Obj("Main", g.transform).AddComponent<machinePart>().transform;
             controllerButton fold = Box("Fold" + (i == 0 ? "L" : "R"), c.controllerModel.transform, new Vector3(0.12f * i, -0.15f, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();

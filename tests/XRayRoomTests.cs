@@ -4,6 +4,7 @@ using Quavoro.Score;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -19,6 +20,14 @@ public class XRayRoomTests : EngineTest
         Frames(2);
         SceneManager.LoadScene(1);
         Frames(2);
+    }
+
+    // the game's statics start afresh in the next test, as in a new run
+    public override void Dispose()
+    {
+        modes.mode = 0;
+        standardsManager.goldBool = false;
+        base.Dispose();
     }
 
     // runs host commands, none refused; returns what the screen printed
@@ -173,6 +182,12 @@ public class XRayRoomTests : EngineTest
         Assert.InRange(crane.localPosition.z, 0.2f, 0.3f);
         Run("click ControllerTubeCrane/Model/Lock");
         Assert.False(Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
+
+        receiver panel = Find("StandReceiver/PanelL").GetComponent<receiver>();
+        Assert.False(panel.opened);
+        Run("key 6", "wait 0.05", "click ControllerStandReceiver/Model/FoldL", "wait 1");
+        Assert.Equal(6, One<machineGeneral>().selectedPart);
+        Assert.True(panel.opened);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -232,11 +247,11 @@ public class XRayRoomTests : EngineTest
             Run("key " + (i + 1));
             Assert.Equal(parts[i], One<machineGeneral>().selectedPart);
         }
-        Run("key ctrl+2");
+        Run("key ctrl+3");
         Assert.Equal("StandView", Camera.main.name);
-        Assert.False(Find("Player").activeSelf);
+        Assert.False(Find("Player/Main Camera").activeSelf);
         Run("key ctrl+1");
-        Assert.Equal("Camera", Camera.main.name);
+        Assert.Equal("Main Camera", Camera.main.name);
         Run("key ctrl+8");
         Assert.True(Find("Patient/Skeleton").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -284,6 +299,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(Find("Canvas/MenuGui").activeSelf);
         Assert.False(Find("Canvas/GameGui").activeSelf);
         Assert.True(One<cameraManager>().cameraFrozen);
+        Assert.True(One<PostProcessVolume>().profile.GetSetting<DepthOfField>().active);
         Run("click Canvas/MenuGui/Main/Assessment");
         Assert.True(Find("Canvas/MenuGui/Assessment").activeSelf);
         Assert.False(Find("Canvas/MenuGui/Main").activeSelf);
@@ -293,6 +309,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(Find("Canvas/GameGui").activeSelf);
         Assert.False(One<cameraManager>().cameraFrozen);
         Assert.True(One<FirstPersonMovement>().enabled);
+        Assert.False(One<PostProcessVolume>().profile.GetSetting<DepthOfField>().active);
         GameObject console = Find("Console");
         Run("click Canvas/GameGui/Menu");
         Assert.True(console == null);

@@ -31,9 +31,9 @@ public static partial class Scenes
 
     static void XRayRoom()
     {
-        Room r = BuildRoom("xrays", typeof(xrayMenus), typeof(xRayStandard), typeof(xRayAdmin));
-        Cameras(r, new Vector3(0, 0, -4), 0, new Vector3(0, 1, 1), ("StandView", new Vector3(2, 1.5f, 0.5f), -45, 10),
-            ("TableView", new Vector3(0, 2, -2), 0, 40), ("ConsoleView", new Vector3(3, 1.6f, -3.5f), 0, 15), ("TopView", new Vector3(0, 4, 0.5f), 0, 90));
+        Room r = BuildRoom("xrays", typeof(xrayMenus), typeof(xRayStandard), typeof(xRayAdmin), null, "StandView", "TableView", "ConsoleView", "TopView", "SideView");
+        Vector3[] views = { new Vector3(2, 1.5f, 0.5f), new Vector3(0, 2, -2), new Vector3(3, 1.6f, -3.5f), new Vector3(0, 4, 0.5f), new Vector3(-3, 1.5f, 0.5f) };
+        for (int i = 0; i < views.Length; i++) r.cameras.cameras[i + 1].transform.position = views[i];
         xrayMenus menus = (xrayMenus)r.menus;
         xRayStandard standard = (xRayStandard)r.standard;
 
@@ -215,13 +215,15 @@ public static partial class Scenes
         goldButton gb = r.gameGui.Find("Gold/Text").GetComponent<goldButton>();
         gb.normalText = "Show standard"; gb.goldText = "Return";
         Build.Button(r.gameGui, "Next", menus.nextXray, "Next projection");
+        jumpToRoom room = Build.Add<jumpToRoom>("jumpToRoom");
+        room.pos = new Vector3(0, 1.6f, -4);
         tubeMeasure tube = Build.Add<tubeMeasure>("TubeMeasure");
         tube.emissionPoint = xcam.transform;
         tube.mat = new Material(Shader.Find("Unlit/Color"));
         tube.text = Build.Text(r.canvas, "MeasureLabel");
         tube.canvas = r.canvas.GetComponent<Canvas>();
         xRayHotkeys keys = Build.Add<xRayHotkeys>("Hotkeys");
-        keys.machine = machine; keys.camera = r.cameras; keys.room = Object.FindObjectOfType<jumpToRoom>(); keys.skele = r.skeleton; keys.tube = tube; keys.patient = r.patientControl;
+        keys.machine = machine; keys.camera = r.cameras; keys.room = room; keys.skele = r.skeleton; keys.tube = tube; keys.patient = r.patientControl;
     }
 
     // a part's controller: 3D model buttons per moved axis, a lock releasing the panel's held buttons, LEDs

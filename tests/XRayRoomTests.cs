@@ -247,11 +247,11 @@ public class XRayRoomTests : EngineTest
             Run("key " + (i + 1));
             Assert.Equal(parts[i], One<machineGeneral>().selectedPart);
         }
-        Run("key ctrl+3");
+        Run("key ctrl+2");
         Assert.Equal("StandView", Camera.main.name);
-        Assert.False(Find("Player/Main Camera").activeSelf);
+        Assert.False(Find("Player").activeSelf);
         Run("key ctrl+1");
-        Assert.Equal("Main Camera", Camera.main.name);
+        Assert.Equal("Camera", Camera.main.name);
         Run("key ctrl+8");
         Assert.True(Find("Patient/Skeleton").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);

@@ -18,7 +18,7 @@ public static partial class Scenes
     // in the order the hotkeys and standards use; the receivers (layer 15) are parts 6, 7 and 8
     static readonly XPart[] XParts =
     {
-        new XPart("TubeCrane", -1, new Vector3(0, 2.4f, 0), new Vector3(0.3f, 0.1f, 0.3f), "xz", new Vector3(-2, 2.4f, -1.5f), new Vector3(2, 2.4f, 2)),
+        new XPart("TubeCrane", -1, new Vector3(0, 2.4f, 0), new Vector3(0.3f, 0.1f, 0.3f), "xz", new Vector3(-1.2f, 2.4f, -1.5f), new Vector3(1.2f, 2.4f, 2)),
         new XPart("TubeColumn", 0, new Vector3(0, -0.9f, 0), new Vector3(0.15f, 0.4f, 0.15f), "y", new Vector3(0, -1.4f, 0), new Vector3(0, -0.2f, 0)),
         new XPart("TubeHead", 1, new Vector3(0, -0.3f, 0), new Vector3(0.4f, 0.2f, 0.2f), "XY", Vector3.zero, Vector3.zero),
         new XPart("Collimator", 2, new Vector3(0, -0.15f, 0), new Vector3(0.2f, 0.1f, 0.2f), "Y", Vector3.zero, Vector3.zero),

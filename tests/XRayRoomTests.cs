@@ -161,9 +161,9 @@ public class XRayRoomTests : EngineTest
         Run("hold ControllerTubeCrane/Model/xPlus 1");
         Assert.InRange(crane.localPosition.x, 0.2f, 0.3f);
         Input.SetKey(KeyCode.LeftShift, true);
-        Run("hold ControllerTubeCrane/Model/xPlus 2");
-        Assert.Equal(2f, crane.localPosition.x);
-        Run("hold ControllerTubeCrane/Model/xMinus 2");
+        Run("hold ControllerTubeCrane/Model/xPlus 1");
+        Assert.Equal(1.2f, crane.localPosition.x);
+        Run("hold ControllerTubeCrane/Model/xMinus 1.2");
         Input.SetKey(KeyCode.LeftShift, false);
         Assert.Equal(0f, crane.localPosition.x);
         Assert.True(Find("ControllerTubeCrane/Model/LedX").GetComponent<MeshRenderer>().enabled);
@@ -175,6 +175,10 @@ public class XRayRoomTests : EngineTest
         Assert.InRange(crane.localPosition.z, 0.2f, 0.3f);
         Run("click ControllerTubeCrane/Model/Lock");
         Assert.False(Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
+
+        Run("key 7", "wait 0.05", "hold ControllerTable/Model/PedalUp 0.5");
+        Assert.InRange(Part(4).localPosition.y, 0.8f, 0.85f);
+        Assert.InRange(Find("TableLegs").transform.localPosition.y, 0.4f, 0.42f);
 
         receiver panel = Find("StandReceiver/PanelL").GetComponent<receiver>();
         Assert.False(panel.opened);

@@ -63,6 +63,9 @@ public static partial class Scenes
         // the patient lies on the table top, head or feet towards the gantry
         patientControl pc = Patient(r, machine, tableZ.transform.position, new[] { "Supine head first", "Supine feet first" });
         pc.headRest = headRest.gameObject;
+        // the standard's view moves the patient and the machine to it too
+        r.patient.gameObject.AddComponent<goldPatient>();
+        machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>())
         {
             pos.feetFirst = pos.ID == 1;

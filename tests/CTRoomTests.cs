@@ -52,14 +52,21 @@ public class CTRoomTests : EngineTest
         Assert.True(M.topogramTaken);
     }
 
+    // the screen point at fractions of the topogram's size (as scaled by the UI scale)
+    static Vector3 OnTopogram(float x, float y)
+    {
+        RectTransform image = Find<RectTransform>(G + "Topogram/Background/Image");
+        Vector2 size = Quavoro.Rendering.DPIScaleUI.Instance.ScaledSizeDelta(image.sizeDelta);
+        return image.position + new Vector3(x * size.x, -y * size.y, 0);
+    }
+
     // draws a scan box on the topogram between two points given as fractions of its size
     void Box(float x0, float y0, float x1, float y1)
     {
-        RectTransform image = Find<RectTransform>(G + "Topogram/Background/Image");
-        Input.mousePosition = image.position + new Vector3(x0 * image.sizeDelta.x, -y0 * image.sizeDelta.y, 0);
+        Input.mousePosition = OnTopogram(x0, y0);
         M.clickDragStart();
         Frames(1);
-        Input.mousePosition = image.position + new Vector3(x1 * image.sizeDelta.x, -y1 * image.sizeDelta.y, 0);
+        Input.mousePosition = OnTopogram(x1, y1);
         Frames(1);
         M.clickDragEnd();
         Frames(1);
@@ -69,6 +76,32 @@ public class CTRoomTests : EngineTest
     {
         Run("click " + G + "Scan/TakeScan", "wait " + seconds);
         Assert.True(M.scanTaken);
+    }
+
+    string StandardFile => Path.Combine(dataDir, "..", "Standards", "ct", "Head", "Routine", "Brain.dat");
+
+    // in admin mode: a topogram, one scan with kVp up one step and comments, saved as Head/Routine/Brain
+    void SaveStandard()
+    {
+        Play();
+        Topogram();
+        Box(0.2f, 0.1f, 0.8f, 0.6f);
+        Run("click " + G + "Scan/KVp/Up", "set " + G + "Scan/Instructions 1", "type " + G + "Scan/Comments Arms up");
+        Scan();
+        standardsManager.standardFile = StandardFile;
+        Run("click " + G + "AdminDropDown/SaveStandard");
+        Assert.True(File.Exists(StandardFile));
+    }
+
+    // the room anew, the standard picked in the browser, the tutorial started with the patient in
+    void PickStandard()
+    {
+        Open();
+        string list = "Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)";
+        Run("click Canvas/MenuGui/Main/Tutorial", "click " + list, "click Canvas/MenuGui/Tutorial/Start");
+        Assert.True(M.ctGoldSelector.valid);
+        patientControl.Instance().loadInitialPosition(0);
+        Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
     }
 
     // an uncompressed 8-bit monochrome DICOM Part 10 file (explicit VR little endian)
@@ -144,8 +177,7 @@ public class CTRoomTests : EngineTest
 
         // the end corner dragged to the pointer, then each setting within its limits
         string box = G + "Topogram/Background/Image/ScanBox(Clone)";
-        RectTransform image = Find<RectTransform>(G + "Topogram/Background/Image");
-        Vector3 to = image.position + new Vector3(0.9f * image.sizeDelta.x, -0.7f * image.sizeDelta.y, 0);
+        Vector3 to = OnTopogram(0.9f, 0.7f);
         Run("mouse " + to.x + " " + to.y, "click " + box + "/Corner2");
         Near(new Vector2(0.9f, 0.7f), S.ctScans[0].endPos);
         Run("click " + G + "Scan/Thickness/Up", "click " + G + "Scan/Thickness/Up", "click " + G + "Scan/Interval/Up");
@@ -261,6 +293,166 @@ public class CTRoomTests : EngineTest
         Assert.Equal(8, new WWW(Path.Combine(converter.tempFolder, "slice1.jpg")).texture.width);
         converter.clearDcmTemp();
         Assert.Empty(Directory.GetFiles(converter.tempFolder));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T4_MatchingScanScoresHigher()
+    {
+        SaveStandard();
+        PickStandard();
+        Topogram();
+        Box(0.2f, 0.1f, 0.8f, 0.6f);
+        Run("click " + G + "Scan/KVp/Up", "set " + G + "Scan/Instructions 1");
+        Scan();
+        string score = "Canvas/ScoreDisplay/ScorePanel/Score";
+        Assert.Equal("100", TextAt(score));
+        Run("click " + G + "Scan/KVp/Up", "click " + G + "Scan/mA/Up");
+        Scan();
+        Assert.Equal("93", TextAt(score));
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T5_ReferencePanelAndAdminReplay()
+    {
+        SaveStandard();
+        PickStandard();
+        Topogram();
+        Box(0.2f, 0.1f, 0.8f, 0.6f);
+        Run("click " + G + "ShowReference");
+        string p = G + "Reference/";
+        Assert.True(Host.Find(G + "Reference").activeSelf);
+        Assert.False(Host.Find(G + "Viewer").activeSelf);
+        Assert.NotNull(Host.Find(p + "Background/Image/ReferenceBox(Clone)"));
+        Assert.Equal("KVp: 100", TextAt(p + "KVp"));
+        Assert.Equal(Color.red, Find<Text>(p + "KVp").color);
+        Assert.Equal("Slice Thickness: 0.5", TextAt(p + "SliceThickness"));
+        Assert.Equal(Color.green, Find<Text>(p + "SliceThickness").color);
+        Assert.Equal("Breathe in", TextAt(p + "Instructions"));
+        Assert.Equal("Arms up", TextAt(p + "Comments"));
+        Run("wait 0.6", "mouse 10 10", "click Room/Gantry");
+        Assert.False(Host.Find(G + "Reference").activeSelf);
+
+        // the standard edited in admin mode: replayed into the live settings, comments included
+        Open();
+        Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
+        Find<adminPanel>("Canvas/MenuGui/Admin").editButton();
+        Run("wait 0.7");
+        Assert.Single(S.ctScans);
+        Assert.Equal(1, S.ctScans[0].kvp);
+        Assert.Equal("Arms up", S.ctScans[0].comments);
+        Assert.True(M.topogramTaken && M.scanTaken);
+        Assert.NotEmpty(M.outSlices[0]);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T6_SaveRefusedIncompleteThenLoadsBack()
+    {
+        Play();
+        standardsManager.standardFile = StandardFile;
+        Run("click " + G + "AdminDropDown/SaveStandard");
+        Assert.Equal("Please take a valid topogram and CT scan before saving", TextAt(Modal + "Message"));
+        Assert.False(File.Exists(StandardFile));
+        Run("click " + Modal + "OK");
+
+        // with a loaded 512x512 data set: its slices are saved raw and come back as they were
+        Import(2, 512);
+        byte[] slice = M.loadedSet.sliceTextures[1].GetRawTextureData();
+        S.dose = 80;
+        Topogram();
+        Box(0.2f, 0.1f, 0.8f, 0.6f);
+        Run("click " + G + "Scan/mA/Up", "type " + G + "Scan/Comments Arms up");
+        Scan();
+        Run("click " + G + "AdminDropDown/SaveStandard");
+        Assert.True(File.Exists(StandardFile));
+
+        Open();
+        Assert.Empty(M.loadedSet.sliceTextures);
+        standardsManager.Instance().loadStandard();
+        ctStandard standard = (ctStandard)technicalStandard.Instance;
+        Assert.Equal(80f, standard.dose);
+        Assert.Equal(new[] { 1 }, standard.ma);
+        Assert.Equal(new[] { "Arms up" }, standard.comments);
+        Near(new Vector2(0.8f, 0.6f), standard.endPos[0]);
+        Assert.Equal(2, M.loadedSet.sliceTextures.Count);
+        Assert.Equal(512, M.loadedSet.sliceTextures[1].width);
+        Assert.Equal(slice, M.loadedSet.sliceTextures[1].GetRawTextureData());
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T7_CustomDataSetImportMixRemove()
+    {
+        Play();
+        string folder = Path.Combine(dataDir, "..", "png");
+        Directory.CreateDirectory(folder);
+        for (int i = 1; i <= 3; i++)
+            File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources", "ct data", "adult male", "default", "ax000" + i + ".png"), Path.Combine(folder, "p" + i + ".png"));
+        Crosstales.FB.FileBrowser.Input = new StringReader(Path.Combine(folder, "p1.png") + "\n");
+        Run("click " + G + "Data/Load");
+        for (int i = 0; i < 8; i++) Run("wait 0.02");
+        Assert.Contains("Loading Image 1 / 3", screen.ToString());
+        Assert.Equal(3, M.loadedSet.numSlices);
+        Assert.Equal(Path.GetFullPath(folder), Path.GetFullPath(PlayerPrefs.GetString("lastCTlocation")));
+        Assert.True(Host.Find(G + "Data/Options").activeSelf);
+
+        // a DICOM folder replaces it; the set's use, width and range change the topogram
+        Import(2, 8);
+        Assert.Equal(2, M.loadedSet.numSlices);
+        Assert.Equal(8, M.loadedSet.sliceTextures[0].width);
+        Topogram();
+        byte[] mixed = M.topogramTexture.GetRawTextureData();
+        Run("click " + G + "Data/Options/UseInTopogram");
+        Assert.False(M.loadedSet.useInTopo);
+        Topogram();
+        Assert.NotEqual(mixed, M.topogramTexture.GetRawTextureData());
+        Run("click " + G + "Data/Options/UseInTopogram", "set " + G + "Data/Options/Width 0.5");
+        Assert.Equal("50%", TextAt(G + "Data/Options/WidthText"));
+        Topogram();
+        byte[] narrow = M.topogramTexture.GetRawTextureData();
+        Assert.NotEqual(mixed, narrow);
+        Run("mouse 200 860", "click " + G + "Data/Patient/EndSlider");
+        Assert.Equal(0.1f, M.loadedSet.endPos, 3);
+        Topogram();
+        Assert.NotEqual(narrow, M.topogramTexture.GetRawTextureData());
+
+        Run("click " + G + "Data/Remove");
+        Assert.Equal("Are you sure you wish to remove any custom loaded CT data?", TextAt(Modal + "Message"));
+        Run("click " + Modal + "No");
+        Assert.Equal(2, M.loadedSet.sliceTextures.Count);
+        Run("click " + G + "Data/Remove", "click " + Modal + "Yes");
+        Assert.Empty(M.loadedSet.sliceTextures);
+        Assert.False(Host.Find(G + "Data/Options").activeSelf);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void T9_HotkeysBedAwayHeadRestMenu()
+    {
+        Open();
+        Assert.True(menuManager.menuOn);
+        Assert.True(Host.Find("Canvas/MenuGui").activeSelf);
+        machineGeneral machine = Object.FindObjectOfType<machineGeneral>();
+        foreach ((string key, int part) in new[] { ("1", 1), ("3", 2), ("4", 3), ("5", 4), ("2", 0) })
+        {
+            Run("key " + key);
+            Assert.Equal(part, machine.selectedPart);
+        }
+        Renderer rest = Find<Renderer>("Room/Table/TableTop/HeadRest");
+        Run("key ctrl+2", "wait 0.05");
+        Assert.Equal("GantryCamera", Camera.main.name);
+        Assert.Equal("HeadRestTransparent", rest.sharedMaterial.name);
+        Run("key ctrl+1", "wait 0.05");
+        Assert.Equal("HeadRestOpaque", rest.sharedMaterial.name);
+        Run("key ctrl+7");
+        Assert.NotNull(Object.FindObjectOfType<skeleton>());
+
+        Transform top = Host.Find("Room/Table/TableTop").transform, table = top.parent;
+        Run("hold Room/TableController/Model/BedAway 1.5");
+        Assert.Equal(0.2f, top.localPosition.z, 3);
+        Assert.True(table.localPosition.y < 0.8f);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Text;
-using Quavoro.CT;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,6 +9,8 @@ using Xunit;
 public class CTRoomTests : EngineTest
 {
     const string G = "Canvas/GameGui/", Modal = "Canvas/ModalPanel/Panel/";
+    const string Pick = "Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)";
+    const string Sc = G + "Scan/", Tp = G + "Topogram/", V = G + "Viewer/", Inj = G + "Injector/", D = G + "Data/";
     readonly StringWriter screen = new StringWriter();
 
     public CTRoomTests()
@@ -42,20 +43,25 @@ public class CTRoomTests : EngineTest
         Open();
         Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
         modes.mode = mode;
+        PatientIn();
+    }
+
+    void PatientIn()
+    {
         patientControl.Instance().loadInitialPosition(0);
         Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
     }
 
     void Topogram(float seconds = 1.5f)
     {
-        Run("click " + G + "Topogram/TakeTopogram", "wait " + seconds);
+        Run("click " + Tp + "TakeTopogram", "wait " + seconds);
         Assert.True(M.topogramTaken);
     }
 
     // the screen point at fractions of the topogram's size (as scaled by the UI scale)
     static Vector3 OnTopogram(float x, float y)
     {
-        RectTransform image = Find<RectTransform>(G + "Topogram/Background/Image");
+        RectTransform image = Find<RectTransform>(Tp + "Background/Image");
         Vector2 size = Quavoro.Rendering.DPIScaleUI.Instance.ScaledSizeDelta(image.sizeDelta);
         return image.position + new Vector3(x * size.x, -y * size.y, 0);
     }
@@ -74,7 +80,7 @@ public class CTRoomTests : EngineTest
 
     void Scan(float seconds = 2)
     {
-        Run("click " + G + "Scan/TakeScan", "wait " + seconds);
+        Run("click " + Sc + "TakeScan", "wait " + seconds);
         Assert.True(M.scanTaken);
     }
 
@@ -86,7 +92,7 @@ public class CTRoomTests : EngineTest
         Play();
         Topogram();
         Box(0.2f, 0.1f, 0.8f, 0.6f);
-        Run("click " + G + "Scan/KVp/Up", "set " + G + "Scan/Instructions 1", "type " + G + "Scan/Comments Arms up");
+        Run("click " + Sc + "KVp/Up", "set " + Sc + "Instructions 1", "type " + Sc + "Comments Arms up");
         Scan();
         standardsManager.standardFile = StandardFile;
         Run("click " + G + "AdminDropDown/SaveStandard");
@@ -97,67 +103,62 @@ public class CTRoomTests : EngineTest
     void PickStandard()
     {
         Open();
-        string list = "Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)";
-        Run("click Canvas/MenuGui/Main/Tutorial", "click " + list, "click Canvas/MenuGui/Tutorial/Start");
+        Run("click Canvas/MenuGui/Main/Tutorial", "click " + Pick, "click Canvas/MenuGui/Tutorial/Start");
         Assert.True(M.ctGoldSelector.valid);
-        patientControl.Instance().loadInitialPosition(0);
-        Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
+        PatientIn();
     }
 
-    // an uncompressed 8-bit monochrome DICOM Part 10 file (explicit VR little endian)
+    // an uncompressed 8-bit monochrome DICOM Part 10 file (explicit VR little endian), its first column white
     static void WriteDicom(string file, int size, byte value)
     {
         using BinaryWriter w = new BinaryWriter(File.Create(file));
-        void El(ushort g, ushort e, string vr, byte[] v)
+        void El(int e, string vr, byte[] v)
         {
-            w.Write(g); w.Write(e); w.Write(Encoding.ASCII.GetBytes(vr));
+            w.Write((ushort)(e >> 16)); w.Write((ushort)e); w.Write(Encoding.ASCII.GetBytes(vr));
             if (vr == "OB") { w.Write((ushort)0); w.Write(v.Length); } else w.Write((ushort)v.Length);
             w.Write(v);
         }
-        byte[] Us(int v) { return System.BitConverter.GetBytes((ushort)v); }
         w.Write(new byte[128]); w.Write(Encoding.ASCII.GetBytes("DICM"));
-        El(2, 0x10, "UI", Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1\0"));
-        El(0x28, 2, "US", Us(1)); El(0x28, 4, "CS", Encoding.ASCII.GetBytes("MONOCHROME2 "));
-        El(0x28, 0x10, "US", Us(size)); El(0x28, 0x11, "US", Us(size));
-        El(0x28, 0x100, "US", Us(8)); El(0x28, 0x101, "US", Us(8)); El(0x28, 0x102, "US", Us(7)); El(0x28, 0x103, "US", Us(0));
-        El(0x7FE0, 0x10, "OB", Enumerable.Range(0, size * size).Select(i => (byte)(i % size == 0 ? 255 : value)).ToArray());
+        El(0x20010, "UI", Encoding.ASCII.GetBytes("1.2.840.10008.1.2.1\0"));
+        El(0x280004, "CS", Encoding.ASCII.GetBytes("MONOCHROME2 "));
+        foreach ((int e, int v) in new[] { (0x280002, 1), (0x280010, size), (0x280011, size), (0x280100, 8), (0x280101, 8), (0x280102, 7), (0x280103, 0) })
+            El(e, "US", System.BitConverter.GetBytes((ushort)v));
+        El(0x7FE00010, "OB", Enumerable.Range(0, size * size).Select(i => (byte)(i % size == 0 ? 255 : value)).ToArray());
     }
 
     // a folder of DICOM files, picked in the load dialog; waits for the import to end
-    string Import(int files, int size)
+    void Import(int files, int size)
     {
         string folder = Path.Combine(dataDir, "..", "data" + size);
         Directory.CreateDirectory(folder);
         for (int i = 0; i < files; i++) WriteDicom(Path.Combine(folder, "im" + i + ".dcm"), size, (byte)(100 + i));
         Crosstales.FB.FileBrowser.Input = new StringReader(Path.Combine(folder, "im0.dcm") + "\n");
-        Run("click " + G + "Data/Load", "wait 0.5");
-        return folder;
+        Run("click " + D + "Load", "wait 0.5");
     }
 
     [Fact]
     public void T1_TopogramMovesTheTableAndStopsEarly()
     {
         Play(0);
-        Run("click " + G + "Topogram/TakeTopogram");
+        Run("click " + Tp + "TakeTopogram");
         Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
         Run("click " + Modal + "OK");
         modes.mode = 2;
         Transform table = Host.Find("Room/Table/TableTop").transform;
         float start = table.localPosition.z;
-        Run("click " + G + "Topogram/250mmGroup/500mm", "click " + G + "Topogram/APGroup/Lat", "click " + G + "Topogram/TakeTopogram", "wait 0.5");
+        Run("click " + Tp + "250mmGroup/500mm", "click " + Tp + "APGroup/Lat", "click " + Tp + "TakeTopogram", "wait 0.5");
         Assert.Equal(start - 0.2f, table.localPosition.z, 1);
         Run("wait 2.5");
         Assert.True(M.topogramTaken);
         Assert.Equal(start, table.localPosition.z, 3);
         Assert.True(S.topoLat);
         Assert.Equal(256, M.topogramTexture.width);
-        float full = Mathf.Abs(S.topoSliceEnd - S.topoSliceStart);
-        Assert.Equal(0.5f / 1.7f, full, 2);
+        Assert.Equal(0.5f / 1.7f, Mathf.Abs(S.topoSliceEnd - S.topoSliceStart), 2);
 
         // table out, stopped after a second: the topogram covers what was passed
-        Run("click " + G + "Topogram/TableInGroup/TableOut", "click " + G + "Topogram/TakeTopogram", "wait 0.5");
+        Run("click " + Tp + "TableInGroup/TableOut", "click " + Tp + "TakeTopogram", "wait 0.5");
         Assert.True(table.localPosition.z > start + 0.15f);
-        Run("click " + G + "Topogram/Stop", "wait 1");
+        Run("click " + Tp + "Stop", "wait 1");
         Assert.True(M.topogramTaken);
         Assert.Equal(start, table.localPosition.z, 3);
         Assert.InRange(Mathf.Abs(S.topoSliceEnd - S.topoSliceStart), 0.1f, 0.15f);
@@ -173,17 +174,17 @@ public class CTRoomTests : EngineTest
         Assert.Single(S.ctScans);
         Near(new Vector2(0.2f, 0.1f), S.ctScans[0].startPos);
         Near(new Vector2(0.8f, 0.6f), S.ctScans[0].endPos);
-        Assert.Equal("Scan Number 1", TextAt(G + "Scan/SelectedScan"));
+        Assert.Equal("Scan Number 1", TextAt(Sc + "SelectedScan"));
 
         // the end corner dragged to the pointer, then each setting within its limits
-        string box = G + "Topogram/Background/Image/ScanBox(Clone)";
+        string box = Tp + "Background/Image/ScanBox(Clone)";
         Vector3 to = OnTopogram(0.9f, 0.7f);
         Run("mouse " + to.x + " " + to.y, "click " + box + "/Corner2");
         Near(new Vector2(0.9f, 0.7f), S.ctScans[0].endPos);
-        Run("click " + G + "Scan/Thickness/Up", "click " + G + "Scan/Thickness/Up", "click " + G + "Scan/Interval/Up");
-        for (int i = 0; i < 5; i++) Run("click " + G + "Scan/KVp/Up", "click " + G + "Scan/mA/Down");
-        Assert.Equal(new[] { "2", "1", "140", "50" }, new[] { "Thickness", "Interval", "KVp", "mA" }.Select(n => TextAt(G + "Scan/" + n + "/Value")));
-        Run("click " + G + "Scan/DoseMod", "click " + G + "Scan/Reverse", "click " + G + "Scan/ScanInGroup/ScanOut", "set " + G + "Scan/Instructions 2", "type " + G + "Scan/Comments Arms up");
+        Run("click " + Sc + "Thickness/Up", "click " + Sc + "Thickness/Up", "click " + Sc + "Interval/Up");
+        for (int i = 0; i < 5; i++) Run("click " + Sc + "KVp/Up", "click " + Sc + "mA/Down");
+        Assert.Equal(new[] { "2", "1", "140", "50" }, new[] { "Thickness", "Interval", "KVp", "mA" }.Select(n => TextAt(Sc + n + "/Value")));
+        Run("click " + Sc + "DoseMod", "click " + Sc + "Reverse", "click " + Sc + "ScanInGroup/ScanOut", "set " + Sc + "Instructions 2", "type " + Sc + "Comments Arms up");
         ctSettings.ctScan first = S.ctScans[0];
         Assert.True(first.doseMod && first.reverseImages && first.tableOut);
         Assert.Equal(2, first.instructions);
@@ -192,18 +193,18 @@ public class CTRoomTests : EngineTest
         // a second box is selected; selecting the first again shows its settings
         Box(0.1f, 0.7f, 0.5f, 0.9f);
         Assert.Equal(1, M.selectedScan);
-        Assert.False(Find<Toggle>(G + "Scan/DoseMod").isOn);
+        Assert.False(Find<Toggle>(Sc + "DoseMod").isOn);
         Run("click " + box);
         Assert.Equal(0, M.selectedScan);
-        Assert.True(Find<Toggle>(G + "Scan/DoseMod").isOn);
-        Assert.Equal("Arms up", Find<InputField>(G + "Scan/Comments").text);
-        Run("click " + G + "Scan/Delete");
+        Assert.True(Find<Toggle>(Sc + "DoseMod").isOn);
+        Assert.Equal("Arms up", Find<InputField>(Sc + "Comments").text);
+        Run("click " + Sc + "Delete");
         Assert.Single(S.ctScans);
         Assert.Equal(0.5f, S.ctScans[0].endPos.x, 3);
-        Run("click " + G + "Scan/Delete");
+        Run("click " + Sc + "Delete");
         Assert.Empty(S.ctScans);
-        Assert.Equal("No scan selected", TextAt(G + "Scan/SelectedScan"));
-        Assert.False(Find<Button>(G + "Scan/Delete").interactable);
+        Assert.Equal("No scan selected", TextAt(Sc + "SelectedScan"));
+        Assert.False(Find<Button>(Sc + "Delete").interactable);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -211,11 +212,11 @@ public class CTRoomTests : EngineTest
     public void T3_ScansRunIntoSlicesAndPage()
     {
         Play();
-        Run("click " + G + "Topogram/250mmGroup/1000mm");
+        Run("click " + Tp + "250mmGroup/1000mm");
         Topogram(5.2f);
         Box(0.1f, 0.0f, 0.9f, 1.0f);
         Box(0.1f, 0.2f, 0.9f, 0.6f);
-        Run("click " + G + "Scan/Interval/Up", "click " + G + "Scan/Interval/Up", "click " + G + "Scan/Interval/Up");
+        Run("click " + Sc + "Interval/Up", "click " + Sc + "Interval/Up", "click " + Sc + "Interval/Up");
         Scan(8);
         Assert.Equal(2, M.outSlices.Count);
         for (int i = 0; i < 2; i++)
@@ -226,17 +227,17 @@ public class CTRoomTests : EngineTest
             int range = Mathf.Abs(Mathf.RoundToInt(16 * scan.sliceEnd) - Mathf.RoundToInt(16 * scan.sliceStart));
             Assert.Equal(Mathf.Min(scan.maxImages, range), M.outSlices[i].Count);
         }
-        Run("click " + G + "Viewer/NextSlice", "click " + G + "Viewer/NextSlice", "click " + G + "Viewer/PrevSlice");
-        Assert.Equal("2", TextAt(G + "Viewer/SliceNumber"));
-        Run("set " + G + "Viewer/SliceSlider 5");
-        Assert.Equal("6", TextAt(G + "Viewer/SliceNumber"));
-        Run("click " + G + "Viewer/NextScan", "click " + G + "Viewer/NextScan");
-        Assert.Equal("2", TextAt(G + "Viewer/ScanNumber"));
-        Assert.Equal("1", TextAt(G + "Viewer/SliceNumber"));
+        Run("click " + V + "NextSlice", "click " + V + "NextSlice", "click " + V + "PrevSlice");
+        Assert.Equal("2", TextAt(V + "SliceNumber"));
+        Run("set " + V + "SliceSlider 5");
+        Assert.Equal("6", TextAt(V + "SliceNumber"));
+        Run("click " + V + "NextScan", "click " + V + "NextScan");
+        Assert.Equal("2", TextAt(V + "ScanNumber"));
+        Assert.Equal("1", TextAt(V + "SliceNumber"));
         Assert.Equal(0, M.sliceSlider.maxValue);
 
         // a stopped scan ends: panel gone, no slices, the table stays where it stopped
-        Run("click " + G + "Scan/TakeScan", "wait 0.3");
+        Run("click " + Sc + "TakeScan", "wait 0.3");
         Assert.True(M.scanningPanel.activeSelf);
         Run("click " + G + "Scanning/Stop");
         Assert.False(M.scanningPanel.activeSelf);
@@ -252,28 +253,28 @@ public class CTRoomTests : EngineTest
     {
         Play(0);
         Transform canister = Host.Find("Room/Injector/Canister").transform;
-        string injector = "Room/InjectorController/Model/";
-        Run("key 4", "wait 0.05", "click " + G + "Injector/LoadContrast");
+        string ij = "Room/InjectorController/Model/";
+        Run("key 4", "wait 0.05", "click " + Inj + "LoadContrast");
         Assert.True(S.doseLoaded);
-        Assert.Equal("Unload Contrast", TextAt(G + "Injector/LoadContrast/Text"));
+        Assert.Equal("Unload Contrast", TextAt(Inj + "LoadContrast/Text"));
         Vector3 low = canister.localPosition;
-        Run("click " + injector + "DoseUp", "hold " + injector + "DoseUp 2.5");
-        Assert.Equal("31", TextAt(G + "Injector/Dose"));
+        Run("click " + ij + "DoseUp", "hold " + ij + "DoseUp 2.5");
+        Assert.Equal("31", TextAt(Inj + "Dose"));
         S.dose = 199;
-        Run("click " + injector + "DoseUp", "click " + injector + "DoseUp", "click " + injector + "RateUp");
+        Run("click " + ij + "DoseUp", "click " + ij + "DoseUp", "click " + ij + "RateUp");
         Assert.Equal(200f, S.dose);
-        Assert.Equal("1.1", TextAt(G + "Injector/Rate"));
+        Assert.Equal("1.1", TextAt(Inj + "Rate"));
         Assert.True(canister.localPosition.y > low.y + 0.05f);
-        Run("hold " + injector + "RateDown 1.5");
+        Run("hold " + ij + "RateDown 1.5");
         Assert.Equal(1f, S.doseRate);
 
-        Run("click " + injector + "Start", "wait 2.05");
-        Assert.Equal("00:02", TextAt(G + "Injector/Duration"));
-        Assert.Equal("198", TextAt(G + "Injector/Remaining"));
-        Run("click " + injector + "Stop");
-        Assert.Equal("00:00", TextAt(G + "Injector/Duration"));
-        Run("click " + G + "Injector/LoadContrast");
-        Assert.Equal("Load Contrast", TextAt(G + "Injector/LoadContrast/Text"));
+        Run("click " + ij + "Start", "wait 2.05");
+        Assert.Equal("00:02", TextAt(Inj + "Duration"));
+        Assert.Equal("198", TextAt(Inj + "Remaining"));
+        Run("click " + ij + "Stop");
+        Assert.Equal("00:00", TextAt(Inj + "Duration"));
+        Run("click " + Inj + "LoadContrast");
+        Assert.Equal("Load Contrast", TextAt(Inj + "LoadContrast/Text"));
         Assert.False(canister.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -303,11 +304,11 @@ public class CTRoomTests : EngineTest
         PickStandard();
         Topogram();
         Box(0.2f, 0.1f, 0.8f, 0.6f);
-        Run("click " + G + "Scan/KVp/Up", "set " + G + "Scan/Instructions 1");
+        Run("click " + Sc + "KVp/Up", "set " + Sc + "Instructions 1");
         Scan();
         string score = "Canvas/ScoreDisplay/ScorePanel/Score";
         Assert.Equal("100", TextAt(score));
-        Run("click " + G + "Scan/KVp/Up", "click " + G + "Scan/mA/Up");
+        Run("click " + Sc + "KVp/Up", "click " + Sc + "mA/Up");
         Scan();
         Assert.Equal("93", TextAt(score));
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -336,7 +337,7 @@ public class CTRoomTests : EngineTest
 
         // the standard edited in admin mode: replayed into the live settings, comments included
         Open();
-        Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
+        Run("click Canvas/MenuGui/Main/Tutorial", "click " + Pick);
         Find<adminPanel>("Canvas/MenuGui/Admin").editButton();
         Run("wait 0.7");
         Assert.Single(S.ctScans);
@@ -363,7 +364,7 @@ public class CTRoomTests : EngineTest
         S.dose = 80;
         Topogram();
         Box(0.2f, 0.1f, 0.8f, 0.6f);
-        Run("click " + G + "Scan/mA/Up", "type " + G + "Scan/Comments Arms up");
+        Run("click " + Sc + "mA/Up", "type " + Sc + "Comments Arms up");
         Scan();
         Run("click " + G + "AdminDropDown/SaveStandard");
         Assert.True(File.Exists(StandardFile));
@@ -391,12 +392,12 @@ public class CTRoomTests : EngineTest
         for (int i = 1; i <= 3; i++)
             File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources", "ct data", "adult male", "default", "ax000" + i + ".png"), Path.Combine(folder, "p" + i + ".png"));
         Crosstales.FB.FileBrowser.Input = new StringReader(Path.Combine(folder, "p1.png") + "\n");
-        Run("click " + G + "Data/Load");
+        Run("click " + D + "Load");
         for (int i = 0; i < 8; i++) Run("wait 0.02");
         Assert.Contains("Loading Image 1 / 3", screen.ToString());
         Assert.Equal(3, M.loadedSet.numSlices);
         Assert.Equal(Path.GetFullPath(folder), Path.GetFullPath(PlayerPrefs.GetString("lastCTlocation")));
-        Assert.True(Host.Find(G + "Data/Options").activeSelf);
+        Assert.True(Host.Find(D + "Options").activeSelf);
 
         // a DICOM folder replaces it; the set's use, width and range change the topogram
         Import(2, 8);
@@ -404,27 +405,27 @@ public class CTRoomTests : EngineTest
         Assert.Equal(8, M.loadedSet.sliceTextures[0].width);
         Topogram();
         byte[] mixed = M.topogramTexture.GetRawTextureData();
-        Run("click " + G + "Data/Options/UseInTopogram");
+        Run("click " + D + "Options/UseInTopogram");
         Assert.False(M.loadedSet.useInTopo);
         Topogram();
         Assert.NotEqual(mixed, M.topogramTexture.GetRawTextureData());
-        Run("click " + G + "Data/Options/UseInTopogram", "set " + G + "Data/Options/Width 0.5");
-        Assert.Equal("50%", TextAt(G + "Data/Options/WidthText"));
+        Run("click " + D + "Options/UseInTopogram", "set " + D + "Options/Width 0.5");
+        Assert.Equal("50%", TextAt(D + "Options/WidthText"));
         Topogram();
         byte[] narrow = M.topogramTexture.GetRawTextureData();
         Assert.NotEqual(mixed, narrow);
-        Run("mouse 200 860", "click " + G + "Data/Patient/EndSlider");
+        Run("mouse 200 860", "click " + D + "Patient/EndSlider");
         Assert.Equal(0.1f, M.loadedSet.endPos, 3);
         Topogram();
         Assert.NotEqual(narrow, M.topogramTexture.GetRawTextureData());
 
-        Run("click " + G + "Data/Remove");
+        Run("click " + D + "Remove");
         Assert.Equal("Are you sure you wish to remove any custom loaded CT data?", TextAt(Modal + "Message"));
         Run("click " + Modal + "No");
         Assert.Equal(2, M.loadedSet.sliceTextures.Count);
-        Run("click " + G + "Data/Remove", "click " + Modal + "Yes");
+        Run("click " + D + "Remove", "click " + Modal + "Yes");
         Assert.Empty(M.loadedSet.sliceTextures);
-        Assert.False(Host.Find(G + "Data/Options").activeSelf);
+        Assert.False(Host.Find(D + "Options").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -433,7 +434,6 @@ public class CTRoomTests : EngineTest
     {
         Open();
         Assert.True(menuManager.menuOn);
-        Assert.True(Host.Find("Canvas/MenuGui").activeSelf);
         machineGeneral machine = Object.FindObjectOfType<machineGeneral>();
         foreach ((string key, int part) in new[] { ("1", 1), ("3", 2), ("4", 3), ("5", 4), ("2", 0) })
         {
@@ -444,7 +444,8 @@ public class CTRoomTests : EngineTest
         Run("key ctrl+2", "wait 0.05");
         Assert.Equal("GantryCamera", Camera.main.name);
         Assert.Equal("HeadRestTransparent", rest.sharedMaterial.name);
-        Run("key ctrl+1", "wait 0.05");
+        Run("key ctrl+6", "wait 0.05");
+        Assert.Equal("Camera", Camera.main.name);
         Assert.Equal("HeadRestOpaque", rest.sharedMaterial.name);
         Run("key ctrl+7");
         Assert.NotNull(Object.FindObjectOfType<skeleton>());

@@ -1,6 +1,9 @@
 // Test helpers: a fresh engine per test, with its data folder in a temporary directory.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +13,17 @@ public abstract class EngineTest : IDisposable
 {
     protected readonly string dataDir;
 
+    // the game's static values (modes.mode, menuManager.menuOn ...) as a fresh program has them
+    static readonly Dictionary<FieldInfo, object> statics = typeof(modes).Assembly.GetTypes()
+        .Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+        .Where(f => !f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string)))
+        .ToDictionary(f => f, f => f.GetValue(null));
+
     protected EngineTest()
     {
         EngineHost.Reset();
+        foreach (KeyValuePair<FieldInfo, object> s in statics) s.Key.SetValue(null, s.Value);
         dataDir = Path.Combine(Path.GetTempPath(), "quavoro-tests", Guid.NewGuid().ToString("N"), "Data");
         Directory.CreateDirectory(dataDir);
         Application.dataPath = dataDir;

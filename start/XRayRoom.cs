@@ -18,7 +18,7 @@ public static partial class Scenes
     // in the order the hotkeys and standards use; the receivers (layer 15) are parts 6, 7 and 8
     static readonly XPart[] XParts =
     {
-        new XPart("TubeCrane", -1, new Vector3(0, 2.4f, 0), new Vector3(0.3f, 0.1f, 0.3f), "xz", new Vector3(-2, 2.4f, -1.5f), new Vector3(2, 2.4f, 2)),
+        new XPart("TubeCrane", -1, new Vector3(0, 2.4f, 0), new Vector3(0.3f, 0.1f, 0.3f), "xz", new Vector3(-1.2f, 2.4f, -1.5f), new Vector3(1.2f, 2.4f, 2)),
         new XPart("TubeColumn", 0, new Vector3(0, -0.9f, 0), new Vector3(0.15f, 0.4f, 0.15f), "y", new Vector3(0, -1.4f, 0), new Vector3(0, -0.2f, 0)),
         new XPart("TubeHead", 1, new Vector3(0, -0.3f, 0), new Vector3(0.4f, 0.2f, 0.2f), "XY", Vector3.zero, Vector3.zero),
         new XPart("Collimator", 2, new Vector3(0, -0.15f, 0), new Vector3(0.2f, 0.1f, 0.2f), "Y", Vector3.zero, Vector3.zero),
@@ -32,6 +32,8 @@ public static partial class Scenes
     static void XRayRoom()
     {
         Room r = BuildRoom("xrays", typeof(xrayMenus), typeof(xRayStandard), typeof(xRayAdmin), null, "StandView", "TableView", "ConsoleView", "TopView", "SideView");
+        Vector3[] views = { new Vector3(2, 1.5f, 0.5f), new Vector3(0, 2, -2), new Vector3(3, 1.6f, -3.5f), new Vector3(0, 4, 0.5f), new Vector3(-3, 1.5f, 0.5f) };
+        for (int i = 0; i < views.Length; i++) r.cameras.cameras[i + 1].transform.position = views[i];
         xrayMenus menus = (xrayMenus)r.menus;
         xRayStandard standard = (xRayStandard)r.standard;
 
@@ -254,15 +256,31 @@ public static partial class Scenes
             });
             OnPointer(held[i].gameObject, EventTriggerType.PointerUp, () => { part.stopMoveX(); part.stopMoveY(); part.stopMoveZ(); part.stopRotateX(); part.stopRotateY(); part.stopRotateZ(); });
         }
-        lockButton lk = Box("Lock", c.controllerModel.transform, new Vector3(0, 0.15f, 0), Vector3.one * 0.1f).AddComponent<lockButton>();
+        // the lock: a lever on the tube head, a pedal on the table, else a button
+        System.Type lockType = x.name == "TubeHead" ? typeof(lockLever) : x.name == "Table" ? typeof(tableLockPedal) : typeof(lockButton);
+        lockButton lk = (lockButton)Box("Lock", c.controllerModel.transform, new Vector3(0, 0.15f, 0), Vector3.one * 0.1f).AddComponent(lockType);
         lk.activeColour = Color.green;
+        if (lk is lockLever lever) lever.activeRotation = new Vector3(0, 0, 45);
+        if (lk is tableLockPedal pedal) pedal.activeRotation = 15;
         lk.buttonsToEnable = lk.buttonsToDisable = held;
         for (int i = 0; i < 3; i++)
         {
             lockLed led = Box("Led" + "XYZ"[i], c.controllerModel.transform, new Vector3(0.12f * i, 0.3f, 0), Vector3.one * 0.04f).AddComponent<lockLed>();
             led.part = part; led.axis = i;
         }
+        // the column's wheel, the table top's switch and the table's height pedals move their part too
+        if (x.name == "TubeColumn") Widget<controllerWheel>("Wheel", c, part, Vector3.up).rotationAxis = Vector3.forward;
+        if (x.name == "TableTop") Widget<controllerTwoWaySwitch>("Switch", c, part, Vector3.forward).rotationAxis = Vector3.right;
+        if (x.name == "Table") { Widget<tableHeightPedal>("PedalUp", c, part, Vector3.up).activeRotation = 10; Widget<tableHeightPedal>("PedalDown", c, part, Vector3.down).activeRotation = -10; }
         return c;
+    }
+
+    static T Widget<T>(string name, controller c, machinePart part, Vector3 move) where T : controllerButton
+    {
+        T w = Box(name, c.controllerModel.transform, new Vector3(0.12f * c.controllerModel.transform.childCount, -0.3f, 0), Vector3.one * 0.1f).AddComponent<T>();
+        w.machinePart = part.transform;
+        w.moveSpeed = move;
+        return w;
     }
 
     // the stand's paired folding detector panels, each with its slider and main plate, folded by the stand's controller
@@ -273,7 +291,7 @@ public static partial class Scenes
         {
             GameObject g = Box(i == 0 ? "PanelL" : "PanelR", stand.transform, new Vector3(0.3f - 0.6f * i, 0, 0), new Vector3(0.2f, 1, 1));
             receiver p = pair[i] = g.AddComponent<receiver>();
-            p.sideR = i == 1; p.foldedRot = 90; p.foldedRotSecondary = 80; p.rotateSpeed = 180; p.moveSpeed = 1;
+            p.sideR = i == 1; p.foldedRot = -90; p.foldedRotSecondary = -80; p.rotateSpeed = 180; p.moveSpeed = 1;
             p.slider = Build.Obj("Slider", g.transform).AddComponent<machinePart>().transform;
             p.receiverMain = Build.Obj("Main", g.transform).AddComponent<machinePart>().transform;
             controllerButton fold = Box("Fold" + (i == 0 ? "L" : "R"), c.controllerModel.transform, new Vector3(0.12f * i, -0.15f, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();

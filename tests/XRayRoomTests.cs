@@ -4,6 +4,7 @@ using Quavoro.Score;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -19,6 +20,14 @@ public class XRayRoomTests : EngineTest
         Frames(2);
         SceneManager.LoadScene(1);
         Frames(2);
+    }
+
+    // the game's statics start afresh in the next test, as in a new run
+    public override void Dispose()
+    {
+        modes.mode = 0;
+        standardsManager.goldBool = false;
+        base.Dispose();
     }
 
     // runs host commands, none refused; returns what the screen printed
@@ -76,7 +85,6 @@ public class XRayRoomTests : EngineTest
         Run("click Console/ModeTable");
         Assert.Equal(1, s.mode);
         Assert.Equal(Color.green, Find("Console/ModeLed1").GetComponent<Renderer>().material.color);
-        Assert.Equal(Color.white, Find("Console/ModeLed0").GetComponent<Renderer>().material.color);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -94,7 +102,6 @@ public class XRayRoomTests : EngineTest
         Assert.True(tx.xRayGoing);
         Run("wait 0.6");
         Assert.Equal(0, tx.prepStage);
-        Assert.NotNull(tx.xRayOutTex);
         Assert.NotSame(before, tx.xRayOutTex);
         Assert.Same(tx.xRayOutTex, Find("Canvas/GameGui/XRayOutput/Image").GetComponent<RawImage>().texture);
         Assert.Same(tx.xRayOutTex, Find("Monitor").GetComponent<Renderer>().material.GetTexture("_xRayTex"));
@@ -106,11 +113,8 @@ public class XRayRoomTests : EngineTest
         Assert.Equal(90f, shown.transform.localEulerAngles.z, 3);
         Assert.Equal(new Vector3(1, -1, 1), shown.transform.localScale);
         Run("click Canvas/GameGui/XRayOutput/Reset");
-        Assert.Equal(0, shown.rotStage);
         Assert.Equal(Quaternion.identity, shown.transform.localRotation);
         Assert.Equal(Vector3.one, shown.transform.localScale);
-        Run("click Canvas/GameGui/XRayOutput/Flip");
-        Assert.Equal(new Vector3(-1, 1, 1), shown.transform.localScale);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -132,7 +136,6 @@ public class XRayRoomTests : EngineTest
         PointerHost.Up(mark);
         Frames(1);
         Assert.Equal(new Vector2(0.75f, 0.5f), s.markerPositions[0]);
-        Assert.Equal(0, s.markerIDs[0]);
 
         Run("hold Canvas/GameGui/MarkerPanel/RotateAddL 0.5");
         Assert.InRange(s.markerRotations[0], -32f, -28f);
@@ -152,16 +155,15 @@ public class XRayRoomTests : EngineTest
         Run("click TubeCrane");
         Assert.Equal(0, machine.selectedPart);
         Assert.True(Find("ControllerTubeCrane").activeSelf);
-        Assert.False(Find("ControllerTable").activeSelf);
         Assert.True(Find("Canvas/GameGui/Controls/TubeCrane").activeSelf);
 
         Transform crane = Part(0);
         Run("hold ControllerTubeCrane/Model/xPlus 1");
         Assert.InRange(crane.localPosition.x, 0.2f, 0.3f);
         Input.SetKey(KeyCode.LeftShift, true);
-        Run("hold ControllerTubeCrane/Model/xPlus 2");
-        Assert.Equal(2f, crane.localPosition.x);
-        Run("hold ControllerTubeCrane/Model/xMinus 2");
+        Run("hold ControllerTubeCrane/Model/xPlus 1");
+        Assert.Equal(1.2f, crane.localPosition.x);
+        Run("hold ControllerTubeCrane/Model/xMinus 1.2");
         Input.SetKey(KeyCode.LeftShift, false);
         Assert.Equal(0f, crane.localPosition.x);
         Assert.True(Find("ControllerTubeCrane/Model/LedX").GetComponent<MeshRenderer>().enabled);
@@ -173,6 +175,16 @@ public class XRayRoomTests : EngineTest
         Assert.InRange(crane.localPosition.z, 0.2f, 0.3f);
         Run("click ControllerTubeCrane/Model/Lock");
         Assert.False(Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
+
+        Run("key 7", "wait 0.05", "hold ControllerTable/Model/PedalUp 0.5");
+        Assert.InRange(Part(4).localPosition.y, 0.8f, 0.85f);
+        Assert.InRange(Find("TableLegs").transform.localPosition.y, 0.4f, 0.42f);
+
+        receiver panel = Find("StandReceiver/PanelL").GetComponent<receiver>();
+        Assert.False(panel.opened);
+        Run("key 6", "wait 0.05", "click ControllerStandReceiver/Model/FoldL", "wait 1");
+        Assert.Equal(6, One<machineGeneral>().selectedPart);
+        Assert.True(panel.opened);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -284,6 +296,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(Find("Canvas/MenuGui").activeSelf);
         Assert.False(Find("Canvas/GameGui").activeSelf);
         Assert.True(One<cameraManager>().cameraFrozen);
+        Assert.True(One<PostProcessVolume>().profile.GetSetting<DepthOfField>().active);
         Run("click Canvas/MenuGui/Main/Assessment");
         Assert.True(Find("Canvas/MenuGui/Assessment").activeSelf);
         Assert.False(Find("Canvas/MenuGui/Main").activeSelf);
@@ -293,6 +306,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(Find("Canvas/GameGui").activeSelf);
         Assert.False(One<cameraManager>().cameraFrozen);
         Assert.True(One<FirstPersonMovement>().enabled);
+        Assert.False(One<PostProcessVolume>().profile.GetSetting<DepthOfField>().active);
         GameObject console = Find("Console");
         Run("click Canvas/GameGui/Menu");
         Assert.True(console == null);

@@ -11,8 +11,7 @@ public static partial class Scenes
 {
     // The player's body gets its collider, GroundCheck at the feet and Jump, its camera Zoom; a floor
     // the machine ignores; an orbit camera round orbitAt (cameraRotate, step buttons) joins the
-    // cameras; the room view (jumpToRoom) is the player's start. The collision warning's red flash
-    // gets an image of its own (collisionWarning hides it) and the bump sound a clip.
+    // cameras; the room view (jumpToRoom) is the player's start.
     static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
     {
         GameObject body = r.cameras.cameraGOs[0];
@@ -29,8 +28,6 @@ public static partial class Scenes
         GameObject floor = Box("Floor", null, new Vector3(0, -0.05f, 0), new Vector3(20, 0.1f, 20));
         noPhysicsCollisionManager collisions = Object.FindObjectOfType<noPhysicsCollisionManager>();
         collisions.objectsToIgnore = collisions.objectsToIgnore.Append(floor.GetComponent<Collider>()).ToArray();
-        collisions.warning.red = Build.Panel(collisions.warning.transform, "Red", false).GetComponent<Image>();
-        collisions.bumpSound.clip = new AudioClip { name = "Bump" };
 
         GameObject pivot = Build.Obj("OrbitCamera", null, false);
         pivot.transform.position = orbitAt;
@@ -50,6 +47,22 @@ public static partial class Scenes
         room.pos = body.transform.position;
         room.rot = body.transform.eulerAngles.y;
         return room;
+    }
+
+    // The scene's noPhysicsCollisionManager with its warning: a red flash (an image of its own, since
+    // collisionWarning hides it) and a bump sound.
+    static collisionWarning CollisionWarning(Transform canvas)
+    {
+        noPhysicsCollisionManager manager = Build.Add<noPhysicsCollisionManager>("noPhysicsCollisionManager");
+        collisionWarning warning = Build.UI("CollisionWarning", canvas).AddComponent<collisionWarning>();
+        warning.red = Build.Panel(warning.transform, "Red", false).GetComponent<Image>();
+        warning.redColour = new Color(1, 0, 0, 0.5f);
+        warning.offColour = new Color(1, 0, 0, 0);
+        warning.collisionSound = manager.bumpSound = manager.gameObject.AddComponent<AudioSource>();
+        manager.bumpSound.clip = new AudioClip { name = "Bump" };
+        warning.manager = manager;
+        manager.warning = warning;
+        return warning;
     }
 
     // The moving parts stop and back off on contact (noPhysicsCollision, a trigger collider); the

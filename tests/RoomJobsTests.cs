@@ -18,8 +18,6 @@ public class RoomJobsTests : EngineTest
         Scenes.Register();
         SceneManager.LoadScene(0);
         SceneManager.LoadScene(1);
-        standardsManager.goldBool = false;
-        modes.mode = 0;
         Frames(2);
         menuManager.menuOn = false;
         Frames(1);
@@ -363,7 +361,6 @@ public class RoomJobsTests : EngineTest
         Assert.False(Host.Find("Lights/NightLights").activeSelf);
         Assert.Equal(0, Find<Renderer>("Lights/Walls").lightmapIndex);
 
-        xRayLight.lightStatus = false;
         Run("click Lights/XRayLightSwitch");
         Assert.True(Host.Find("Lights/XRayLight").activeSelf);
         Run("click Lights/XRayLightSwitch");
@@ -372,7 +369,6 @@ public class RoomJobsTests : EngineTest
         // the CT room's lasers turn the room light off, and back
         SceneManager.LoadScene(2);
         Frames(2);
-        ctLasers.lightStatus = false;
         Assert.True(Run("click Room/LaserSwitch"));
         Assert.True(Host.Find("Room/LaserAxial").activeSelf && !Host.Find("Room/CeilingLights").activeSelf);
         Run("click Room/LaserSwitch");

@@ -63,9 +63,6 @@ public static partial class Scenes
         // the patient lies on the table top, head or feet towards the gantry
         patientControl pc = Patient(r, machine, tableZ.transform.position, new[] { "Supine head first", "Supine feet first" });
         pc.headRest = headRest.gameObject;
-        // the standard's view moves the patient and the machine to it too
-        r.patient.gameObject.AddComponent<goldPatient>();
-        machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>())
         {
             pos.feetFirst = pos.ID == 1;
@@ -74,6 +71,9 @@ public static partial class Scenes
             pos.position = new Vector3(pos.feetFirst ? -1.2f : 0.5f, 0.05f, 0);
             pos.rotation = new Vector3(pos.feetFirst ? 90 : -90, 0, 0);
         }
+        // the standard's view moves the patient and the machine to it too
+        r.patient.gameObject.AddComponent<goldPatient>();
+        machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         CTHotkeys keys = Build.Add<CTHotkeys>("CTHotkeys");
         keys.machine = machine; keys.camera = r.cameras; keys.skele = r.skeleton; keys.patient = pc;
         keys.room = Build.Add<jumpToRoom>("jumpToRoom");
@@ -89,8 +89,12 @@ public static partial class Scenes
         dose.doseColour = Build.Panel(doseUi, "Bar").GetComponent<RectTransform>();
         dose.doseColour.sizeDelta = new Vector2(20, 200);
         dose.loadContrastButtonText = Build.Button(doseUi, "LoadContrast", dose.toggleContrast, "").transform.Find("Text").GetComponent<Text>();
-        Build.Button(doseUi, "TimeUp", () => dose.correctTimeAdd(1), "+");
-        Build.Button(doseUi, "TimeDown", () => dose.correctTimeAdd(-1), "-");
+        foreach (int d in new[] { 1, -1 })
+        {
+            // the standard's injection time (admin): a click steps it, a press held runs it
+            Button time = Build.Button(doseUi, d > 0 ? "TimeUp" : "TimeDown", () => dose.correctTimeAdd(d), d > 0 ? "+" : "-");
+            CTTrigger(time.gameObject, EventTriggerType.PointerDown, () => dose.correctTimeHold(d));
+        }
 
         // the room lights and the laser switch that turns them off; the head rest see-through from the gantry camera
         CtLasers(room, LightSwitches(room, false).lights);
@@ -129,7 +133,7 @@ public static partial class Scenes
         }
         Build.Button(topo, "TakeTopogram", manager.takeTopogram, "Topogram");
         manager.stopButton = Build.Button(topo, "Stop", manager.stopTopogram, "Stop");
-        RectTransform topoBack = Build.UI("Background", topo).AddComponent<RectTransform>();
+        RectTransform topoBack = Build.UI("Background", topo).GetComponent<RectTransform>();
         topoBack.sizeDelta = new Vector2(256, 512);
         topoBack.position = new Vector3(1400, 900, 0);
         RawImage topoImage = Build.UI("Image", topoBack).AddComponent<RawImage>();

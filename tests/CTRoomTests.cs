@@ -219,6 +219,7 @@ public class CTRoomTests : EngineTest
         Run("click " + Sc + "Interval/Up", "click " + Sc + "Interval/Up", "click " + Sc + "Interval/Up");
         Scan(8);
         Assert.Equal(2, M.outSlices.Count);
+        Assert.Equal(512 * 0.8f, Find<RectTransform>(V + "Fov").sizeDelta.x, 2);
         for (int i = 0; i < 2; i++)
         {
             ctSettings.ctScan scan = S.ctScans[i];

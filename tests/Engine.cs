@@ -13,6 +13,8 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         EngineHost.Reset();
+        // every test starts on the host's default screen (a test may change it)
+        Screen.width = 1920; Screen.height = 1080; Screen.dpi = 96;
         dataDir = Path.Combine(Path.GetTempPath(), "quavoro-tests", Guid.NewGuid().ToString("N"), "Data");
         Directory.CreateDirectory(dataDir);
         Application.dataPath = dataDir;

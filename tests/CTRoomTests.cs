@@ -16,8 +16,6 @@ public class CTRoomTests : EngineTest
     public CTRoomTests()
     {
         Scenes.Register();
-        modes.mode = 0;
-        standardsManager.goldBool = false;
     }
 
     static ctSettingsManager M => ctSettingsManager.Instance();

@@ -16,8 +16,6 @@ public class CTRoomTests : EngineTest
     public CTRoomTests()
     {
         Scenes.Register();
-        modes.mode = 0;
-        standardsManager.goldBool = false;
     }
 
     static ctSettingsManager M => ctSettingsManager.Instance();
@@ -219,6 +217,7 @@ public class CTRoomTests : EngineTest
         Run("click " + Sc + "Interval/Up", "click " + Sc + "Interval/Up", "click " + Sc + "Interval/Up");
         Scan(8);
         Assert.Equal(2, M.outSlices.Count);
+        Assert.Equal(512 * 0.8f, Find<RectTransform>(V + "Fov").sizeDelta.x, 2);
         for (int i = 0; i < 2; i++)
         {
             ctSettings.ctScan scan = S.ctScans[i];

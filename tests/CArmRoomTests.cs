@@ -8,23 +8,12 @@ using Xunit;
 
 public class CArmRoomTests : EngineTest
 {
-    readonly StringWriter screen = new StringWriter();
     cArmSettings arm;
     takeCArmXray cxray;
 
-    public CArmRoomTests()
-    {
-        Ship("Standards");
-        Scenes.Register();
-    }
-
-    // the start menu, then the room directly (behind the licence check)
     void Open()
     {
-        SceneManager.LoadScene(0);
-        Frames(2);
-        SceneManager.LoadScene(3);
-        Frames(2);
+        OpenRoom(3);
         arm = cArmSettings.Instance();
         cxray = arm.GetComponent<takeCArmXray>();
     }
@@ -40,7 +29,6 @@ public class CArmRoomTests : EngineTest
 
     void Do(string command) { Host.Execute(command, screen); }
 
-    static string TextAt(string path) { return Host.Find(path).GetComponent<Text>().text; }
 
     static void Fill(RenderTexture rt, Color c)
     {

@@ -11,29 +11,12 @@ public class CTRoomTests : EngineTest
     const string G = "Canvas/GameGui/", Modal = "Canvas/ModalPanel/Panel/";
     const string Pick = "Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)";
     const string Sc = G + "Scan/", Tp = G + "Topogram/", V = G + "Viewer/", Inj = G + "Injector/", D = G + "Data/";
-    readonly StringWriter screen = new StringWriter();
-
-    public CTRoomTests()
-    {
-        Scenes.Register();
-    }
-
     static ctSettingsManager M => ctSettingsManager.Instance();
     static ctSettings S => ctSettings.Instance();
-    static T Find<T>(string path) where T : Component { return Host.Find(path).GetComponent<T>(); }
-    static string TextAt(string path) { return Find<Text>(path).text; }
     static void Near(Vector2 expected, Vector2 actual) { Assert.True(Mathf.Abs(expected.x - actual.x) + Mathf.Abs(expected.y - actual.y) < 1e-3f, expected.x + "," + expected.y + " != " + actual.x + "," + actual.y); }
     void Run(params string[] commands) { foreach (string c in commands) Host.Execute(c, screen); }
 
-    // the start menu, then the CT room directly (behind the licence check)
-    void Open()
-    {
-        Ship("Standards");
-        SceneManager.LoadScene(0);
-        Frames(1);
-        SceneManager.LoadScene(2);
-        Frames(2);
-    }
+    void Open() { OpenRoom(2); }
 
     // the tutorial started, then the given mode; the patient in, the table moved in by 0.4
     void Play(int mode = 2)

@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -42,6 +44,24 @@ public abstract class EngineTest : IDisposable
     }
 
     protected static void Frames(int n, float dt = 1f / 60f) { for (int i = 0; i < n; i++) EngineHost.Frame(dt); }
+
+    // what the host printed
+    protected readonly StringWriter screen = new StringWriter();
+
+    // the start menu, then a room directly (behind the licence check), with the shipped standards
+    protected void OpenRoom(int buildIndex)
+    {
+        Ship("Standards");
+        Scenes.Register();
+        SceneManager.LoadScene(0);
+        Frames(2);
+        SceneManager.LoadScene(buildIndex);
+        Frames(2);
+    }
+
+    protected static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+    protected static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+    protected static string TextAt(string path) { return Find<Text>(path).text; }
 
     public virtual void Dispose()
     {

@@ -9,24 +9,16 @@ using Xunit;
 // Jobs R8-R13 in the X-ray room: cameras, patient, monitor placement, collisions, lights, widgets.
 public class RoomJobsTests : EngineTest
 {
-    readonly StringWriter screen = new StringWriter();
-
     public RoomJobsTests()
     {
-        Ship("Standards");
         Random.InitState(9);
-        Scenes.Register();
-        SceneManager.LoadScene(0);
-        SceneManager.LoadScene(1);
-        Frames(2);
+        OpenRoom(1);
         menuManager.menuOn = false;
         Frames(1);
     }
 
     static float Deg(float angle) { return Mathf.DeltaAngle(0, angle); }
     static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual); }
-    static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
-    static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
     // runs a host command; false when the host refuses it
     bool Run(string command)
     {

@@ -9,8 +9,6 @@ using Xunit;
 
 public class StartMenuTests : EngineTest
 {
-    readonly StringWriter screen = new StringWriter();
-
     public StartMenuTests()
     {
         Scenes.Register();
@@ -21,8 +19,6 @@ public class StartMenuTests : EngineTest
         SceneManager.LoadScene(0);
         Frames(2);
     }
-
-    static string TextAt(string path) { return Host.Find(path).GetComponent<Text>().text; }
 
     [Fact]
     public void S1_MenuShowsEditionAndNoModuleUnlicensed()

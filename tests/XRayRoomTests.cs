@@ -14,20 +14,7 @@ public class XRayRoomTests : EngineTest
 
     public XRayRoomTests()
     {
-        Ship("Standards");
-        Scenes.Register();
-        SceneManager.LoadScene(0);
-        Frames(2);
-        SceneManager.LoadScene(1);
-        Frames(2);
-    }
-
-    // the game's statics start afresh in the next test, as in a new run
-    public override void Dispose()
-    {
-        modes.mode = 0;
-        standardsManager.goldBool = false;
-        base.Dispose();
+        OpenRoom(1);
     }
 
     // runs host commands, none refused; returns what the screen printed
@@ -39,9 +26,8 @@ public class XRayRoomTests : EngineTest
         return w.ToString();
     }
 
-    static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
     static GameObject Find(string path) { return Host.Find(path); }
-    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+    static string Text(string path) { return TextAt(path); }
     static Transform Part(int i) { return One<machineGeneral>().machineParts[i].transform; }
 
     // picks list item i of a standards list (1..3)

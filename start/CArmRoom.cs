@@ -40,22 +40,9 @@ public static partial class Scenes
         controls.xRay = standard.settings = settings;
         controls.patient = patients;
         controls.patientGold = patientGold;
-        xray.firstPass = new Material(Shader.Find("XRay/FirstPass"));
-        xray.defaultMaterial = new Material(Shader.Find("Standard"));
-        xray.xRayMaterial = new Material(Shader.Find("XRay/Combine"));
-        xray.xRayFinalMaterial = new Material(Shader.Find("XRay/Final"));
-        xray.blankShader = Shader.Find("XRay/Blank");
-        xray.xRayTex1 = new RenderTexture(64, 64, 24);
-        xray.xRayTex2 = new RenderTexture(64, 64, 24);
-        xray.xRayTex3 = new RenderTexture(64, 64, 24);
-        xray.xRayTex4 = controls.xrayTex = new RenderTexture(64, 64, 24);
-        xray.xRayMaskTex = new RenderTexture(64, 64, 0);
+        Exposure(xray, r, 64);
+        controls.xrayTex = xray.xRayTex4;
         controls.xrayCopy = new RenderTexture(64, 64, 24);
-        xray.exposureCurve = new AnimationCurve(new Keyframe(1, 0), new Keyframe(120, 1));
-        xray.noiseTileCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 8));
-        xray.noiseFadeCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 0));
-        xray.skeleton = r.skeleton.gameObject;
-        xray.dude = r.patient.gameObject;
 
         // the parts (trolley, column, arm, C), each with a controller whose two buttons move it
         (string name, Vector3 pos, Vector3 move, Vector3 rotate)[] parts =

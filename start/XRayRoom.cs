@@ -135,18 +135,7 @@ public static partial class Scenes
 
         // exposure: masks per mode, render textures, materials and curves
         tx.xRayCamera = xcam;
-        tx.firstPass = new Material(Shader.Find("XRay/FirstPass"));
-        tx.defaultMaterial = new Material(Shader.Find("Standard"));
-        tx.xRayMaterial = new Material(Shader.Find("XRay/Combine"));
-        tx.xRayFinalMaterial = new Material(Shader.Find("XRay/Final"));
         tx.markerMat = new Material(Shader.Find("XRay/Marker"));
-        tx.blankShader = Shader.Find("XRay/Blank");
-        tx.xRayTex1 = new RenderTexture(256, 256, 24); tx.xRayTex2 = new RenderTexture(256, 256, 24);
-        tx.xRayTex3 = new RenderTexture(256, 256, 24); tx.xRayTex4 = new RenderTexture(256, 256, 24);
-        tx.xRayMaskTex = new RenderTexture(64, 64, 0);
-        tx.exposureCurve = new AnimationCurve(new Keyframe(1, 0), new Keyframe(120, 1));
-        tx.noiseTileCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 8));
-        tx.noiseFadeCurve = new AnimationCurve(new Keyframe(1, 1), new Keyframe(100, 0));
         tx.standMask = Box("StandMask", machine.machineParts[6].transform, Vector3.zero, Vector3.one, 14);
         tx.tableMask = Box("TableMask", machine.machineParts[7].transform, Vector3.zero, Vector3.one, 14);
         tx.freeMask = Box("FreeMask", machine.machineParts[8].transform, Vector3.zero, Vector3.one, 14);
@@ -155,8 +144,7 @@ public static partial class Scenes
         // the patient, standing at the stand, and the score
         Patient(r, machine, new Vector3(0, 0, 1.7f), new[] { "Standing", "Supine" });
         r.patient.gameObject.AddComponent<goldPatient>();
-        tx.skeleton = r.skeleton.gameObject;
-        tx.dude = r.patient.gameObject;
+        Exposure(tx, r, 256);
         Build.Add<XRayScore>("XRayScore");
 
         // lead markers: 3D markers on the receivers, the 2D receiver panel with place/rotate buttons

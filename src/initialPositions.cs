@@ -44,8 +44,7 @@ public class initialPositions : MonoBehaviour {
     {
         currentPatient = GetComponent<patientControl>().currentPatient;
 
-        // A new component is added to the shared object for each save. It is not removed when the
-        // entry is deleted from the list.
+        // A new component is added to the shared object for each save.
         patientPosition pos = initialPositionsObject.AddComponent<patientPosition>();
 
         // Setting name on a component renames its GameObject, so all saved positions share the
@@ -68,11 +67,13 @@ public class initialPositions : MonoBehaviour {
         patientPositions.Add(pos);
     }
 
-    //deletes the position on a list, doesn't currently delete where it is saved within the object
+    //deletes the position on the list and where it is saved within the object
     public void deleteInitialPosition(int index)
     {
-        // The index must be within the list, or RemoveAt throws.
+        // The index must be within the list, or it throws.
+        DestroyImmediate(patientPositions[index]);
         patientPositions.RemoveAt(index);
+        GetComponent<patientControl>().initialPositions = initialPositionsObject.GetComponents<patientPosition>();
     }
 
 }

@@ -52,7 +52,9 @@ public class quavoroCfgFile : cfgFile
 
         if (cfgLines.Count > 1 && cfgLines[1].Length > 3 && System.IO.Directory.Exists(cfgLines[1]))
         {
-            // The remote copy is written only when the folder exists.
+            // The remote copy is written only when the folder exists, into that folder.
+            quavoroCfgRemote.Instance().useExeDir = false;
+            quavoroCfgRemote.Instance().fileName = cfgLines[1] + "/obbeNex.cfg";
             quavoroCfgRemote.Instance().saveFile();
         }
     }

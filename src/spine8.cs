@@ -37,8 +37,12 @@ public class spine8 : MonoBehaviour
         }
         newY = newY * yMulti + origRot.y;
 
-        // Z isn't wrapped, so it only scales correctly when the difference stays in 0..180.
-        float newZ = (inputTransform.localRotation.eulerAngles.z - origInputRot.z) * zMulti + origRot.z;
+        float newZ = (inputTransform.localRotation.eulerAngles.z - origInputRot.z);
+        if (newZ > 180f)
+        {
+            newZ -= 360;
+        }
+        newZ = newZ * zMulti + origRot.z;
 
         transform.localRotation = Quaternion.Euler(newX, newY, newZ);
     }

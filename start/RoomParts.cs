@@ -194,7 +194,12 @@ public static partial class Scenes
             populate.updateInitialPositions();
             scroller.refreshScroll();
         }, "Save");
-        Build.Button(presets.transform, "Delete", () => saved.deleteInitialPosition(scroller.selectedRow), "Delete");
+        Build.Button(presets.transform, "Delete", () =>
+        {
+            saved.deleteInitialPosition(scroller.selectedRow);
+            populate.updateInitialPositions();
+            scroller.refreshScroll();
+        }, "Delete");
     }
 
     // The monitor, placed with the mouse on the rail's wall (layer 16) and snapped to the line

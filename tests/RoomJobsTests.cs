@@ -178,6 +178,8 @@ public class RoomJobsTests : EngineTest
         Select("spine");
         Run("hold Canvas/LimbPanel/Flex 0.5");
         Assert.Equal(-5f, Deg(Limb("pelvis").transform.parent.Find("chest").localEulerAngles.x), 0);
+        Run("hold Canvas/LimbPanel/Lateral 1");
+        Assert.Equal(350f, Limb("pelvis").transform.parent.Find("chest").localEulerAngles.z, 0);
 
         // a preset puts the patient on its spot; the move panel moves and turns it within limits
         control.loadInitialPosition(0);
@@ -240,7 +242,7 @@ public class RoomJobsTests : EngineTest
         initialPositions saved = One<initialPositions>();
         Assert.Equal(3, saved.patientPositions.Count);
         Run("click Canvas/Positions/Delete");
-        Assert.Equal(new[] { "Standing", "Supine" }, saved.patientPositions.Select(p => p.name));
+        Assert.Equal(new[] { "Standing", "Supine" }, Find<scrollList>("Canvas/Positions/List").itemsList.Select(i => i.text));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -402,6 +402,7 @@ public class XRayRoomTests : EngineTest
         Crosstales.FB.FileBrowser.Input = new StringReader(shared + "\n");
         Run("click Canvas/MenuGui/Admin/MainAdmin/DataPath", "click Canvas/MenuGui/Admin/DataPath/Browse", "click Canvas/MenuGui/Admin/DataPath/Save");
         Assert.Equal(shared, File.ReadAllLines(cfg)[1]);
+        Assert.Equal("secret1", encryptor.decrypt(File.ReadAllLines(Path.Combine(shared, "obbeNex.cfg"))[0]));
         Assert.Equal(shared, One<standardsManager>().customDir);
         Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);

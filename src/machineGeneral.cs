@@ -47,7 +47,12 @@ public class machineGeneral : MonoBehaviour
         {
             shownPart = selectedPart;
             for (int i = 0; i < controllers.Length; i++)
-                if (controllers[i]) controllers[i].gameObject.SetActive(i == selectedPart);
+            {
+                if (controllers[i])
+                {
+                    controllers[i].gameObject.SetActive(i == selectedPart);
+                }
+            }
         }
     }
 

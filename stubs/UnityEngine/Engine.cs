@@ -45,30 +45,55 @@ namespace UnityEngine
     public class Display
     {
         public int systemWidth, systemHeight;
-        public static Display[] displays { get { return new[] { new Display { systemWidth = Screen.displayWidth, systemHeight = Screen.displayHeight } }; } }
+        public static Display[] displays { get { return Screen.layout.Select(d => new Display { systemWidth = d.info.width, systemHeight = d.info.height }).ToArray(); } }
     }
 
     public static class Screen
     {
-        // the host sets these: the window's size, the display's size and its dpi
-        public static int width = 1920, height = 1080, displayWidth = 1920, displayHeight = 1080;
+        // the host sets these: the window's size and its display's dpi (MoveToDisplay moves the window)
+        public static int width = 1920, height = 1080;
         public static float dpi = 96;
         public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
         public static Vector2Int windowPosition;
+        // the machine's displays with their dpi, and the one the window is on
+        internal static readonly List<(DisplayInfo info, float dpi)> layout = new List<(DisplayInfo info, float dpi)>();
+        static int on;
+        static Screen() { Reset(); }
         public static bool fullScreen
         {
             get { return fullScreenMode != FullScreenMode.Windowed; }
             set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
         }
         public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
-        public static DisplayInfo mainWindowDisplayInfo { get { return new DisplayInfo { width = displayWidth, height = displayHeight, name = "Display 1" }; } }
-        public static void GetDisplayLayout(List<DisplayInfo> displays) { displays.Clear(); displays.Add(mainWindowDisplayInfo); }
-        public static void MoveMainWindowTo(ref DisplayInfo display, Vector2Int position) { windowPosition = position; }
-        // the host's defaults again (a fresh engine per test)
+        public static DisplayInfo mainWindowDisplayInfo { get { return layout[on].info; } }
+        public static void GetDisplayLayout(List<DisplayInfo> displays) { displays.Clear(); displays.AddRange(layout.Select(d => d.info)); }
+        public static void MoveMainWindowTo(ref DisplayInfo display, Vector2Int position)
+        {
+            DisplayInfo to = display;
+            on = Math.Max(0, layout.FindIndex(d => d.info.Equals(to)));
+            windowPosition = position;
+        }
+        // the host's: the window goes to a display of that size and dpi (a new one unless the machine has one);
+        // a full-screen window fills it, a window keeps its size
+        public static void MoveToDisplay(int w, int h, float displayDpi)
+        {
+            on = layout.FindIndex(d => d.info.width == w && d.info.height == h && d.dpi == displayDpi);
+            if (on < 0)
+            {
+                on = layout.Count;
+                layout.Add((new DisplayInfo { width = w, height = h, name = "Display " + (on + 1) }, displayDpi));
+            }
+            dpi = displayDpi;
+            if (fullScreen) { width = w; height = h; }
+        }
+        // the host's defaults again (a fresh engine per test): one 1920x1080 display of 96 dpi
         internal static void Reset()
         {
-            width = displayWidth = 1920; height = displayHeight = 1080; dpi = 96;
-            fullScreenMode = FullScreenMode.FullScreenWindow; windowPosition = default(Vector2Int);
+            layout.Clear();
+            on = 0;
+            fullScreenMode = FullScreenMode.FullScreenWindow;
+            MoveToDisplay(1920, 1080, 96);
+            windowPosition = default(Vector2Int);
         }
     }
 

@@ -34,7 +34,7 @@ namespace UnityEngine
             objects.Clear(); deferred.Clear(); pendingDestroy.Clear(); running.Clear();
             Errors.Clear(); QuitRequested = false; pendingScene = -1; deferDepth = 0; inFrame = false;
             SceneManager.current = new Scene { buildIndex = -1, name = "" };
-            Time.Reset(); Input.Reset(); Screen.Reset();
+            Time.Reset(); Input.Reset(); Screen.Reset(); EventSystems.EventSystem.hostPointerOverUI = false;
         }
 
         public static void Frame() { Frame(1f / 60f); }
@@ -42,6 +42,8 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.Advance(dt);
+            // the player's own key: Alt+Enter switches between full screen and a window
+            if ((Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt)) && Input.GetKeyDown(KeyCode.Return)) Screen.fullScreen = !Screen.fullScreen;
             foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start", null); }
             Message("FixedUpdate");
             PhysicsStep?.Invoke(dt);

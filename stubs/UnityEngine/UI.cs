@@ -110,14 +110,14 @@ namespace UnityEngine.UI
         }
         internal bool Usable => isActiveAndEnabled && m_Interactable && PointerHost.GroupsAllow(gameObject);
         public void Select() { if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject; }
-        void IPointerDownHandler.OnPointerDown(PointerEventData eventData) { if (Usable) Select(); }
+        void IPointerDownHandler.OnPointerDown(PointerEventData eventData) { if (Usable && eventData.button == 0) Select(); }
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        void IPointerClickHandler.OnPointerClick(PointerEventData eventData) { if (Usable) onClick.Invoke(); }
+        void IPointerClickHandler.OnPointerClick(PointerEventData eventData) { if (Usable && eventData.button == 0) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -150,7 +150,7 @@ namespace UnityEngine.UI
             }
         }
 
-        void IPointerClickHandler.OnPointerClick(PointerEventData eventData) { if (Usable) isOn = !isOn; }
+        void IPointerClickHandler.OnPointerClick(PointerEventData eventData) { if (Usable && eventData.button == 0) isOn = !isOn; }
     }
 
     public class ToggleGroup : Behaviour
@@ -221,7 +221,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void OnPointerClick(PointerEventData eventData) { Select(); }
+        public void OnPointerClick(PointerEventData eventData) { if (eventData.button == 0) Select(); }
     }
 
     public class Dropdown : Selectable
@@ -306,6 +306,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 delta;
+        internal int button; // the mouse button: 0 left, 1 right; widgets answer the left one only
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
@@ -360,12 +361,12 @@ namespace UnityEngine.EventSystems
         // A null go is a press over no UI object: it only clears the selection.
         public static bool Click(GameObject go) { return Down(go) && Up(go); }
 
-        public static bool Down(GameObject go)
+        public static bool Down(GameObject go, int button = 0)
         {
             if (go != null && !Usable(go)) return false;
             EventSystem es = EventSystem.current;
             if (es != null && Find<Selectable>(go) != es.currentSelectedGameObject) es.currentSelectedGameObject = null;
-            data = new PointerEventData(es);
+            data = new PointerEventData(es) { button = button };
             over = go;
             dragging = false;
             pressed = Find<IPointerDownHandler>(go);

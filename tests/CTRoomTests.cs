@@ -39,24 +39,19 @@ public class CTRoomTests : EngineTest
         Assert.True(M.topogramTaken);
     }
 
-    // the screen point at fractions of the topogram's size (as scaled by the UI scale)
-    static Vector3 OnTopogram(float x, float y)
+    // the pointer moved to fractions of the topogram's size (as scaled by the UI scale)
+    static string OnTopogram(float x, float y)
     {
         RectTransform image = Find<RectTransform>(Tp + "Background/Image");
         Vector2 size = Quavoro.Rendering.DPIScaleUI.Instance.ScaledSizeDelta(image.sizeDelta);
-        return image.position + new Vector3(x * size.x, -y * size.y, 0);
+        Vector3 p = image.position + new Vector3(x * size.x, -y * size.y, 0);
+        return System.FormattableString.Invariant($"mouse {p.x} {p.y}");
     }
 
-    // draws a scan box on the topogram between two points given as fractions of its size
+    // draws a scan box on the topogram from one point to another, given as fractions of its size
     void Box(float x0, float y0, float x1, float y1)
     {
-        Input.mousePosition = OnTopogram(x0, y0);
-        M.clickDragStart();
-        Frames(1);
-        Input.mousePosition = OnTopogram(x1, y1);
-        Frames(1);
-        M.clickDragEnd();
-        Frames(1);
+        Run(OnTopogram(x0, y0), "press " + Tp + "Background/Image", OnTopogram(x1, y1), "release");
     }
 
     void Scan(float seconds = 2)
@@ -157,10 +152,9 @@ public class CTRoomTests : EngineTest
         Near(new Vector2(0.8f, 0.6f), S.ctScans[0].endPos);
         Assert.Equal("Scan Number 1", TextAt(Sc + "SelectedScan"));
 
-        // the end corner dragged to the pointer, then each setting within its limits
+        // the end corner dragged, then each setting within its limits
         string box = Tp + "Background/Image/ScanBox(Clone)";
-        Vector3 to = OnTopogram(0.9f, 0.7f);
-        Run("mouse " + to.x + " " + to.y, "click " + box + "/Corner2");
+        Run("press " + box + "/Corner2", OnTopogram(0.9f, 0.7f), "release");
         Near(new Vector2(0.9f, 0.7f), S.ctScans[0].endPos);
         Run("click " + Sc + "Thickness/Up", "click " + Sc + "Thickness/Up", "click " + Sc + "Interval/Up");
         for (int i = 0; i < 5; i++) Run("click " + Sc + "KVp/Up", "click " + Sc + "mA/Down");
@@ -171,7 +165,7 @@ public class CTRoomTests : EngineTest
         Assert.Equal(2, first.instructions);
         Assert.Equal("Arms up", first.comments);
 
-        // a second box is selected; selecting the first again shows its settings
+        // a second box is selected; selecting the first again shows its settings, then the second
         Box(0.1f, 0.7f, 0.5f, 0.9f);
         Assert.Equal(1, M.selectedScan);
         Assert.False(Find<Toggle>(Sc + "DoseMod").isOn);
@@ -179,9 +173,11 @@ public class CTRoomTests : EngineTest
         Assert.Equal(0, M.selectedScan);
         Assert.True(Find<Toggle>(Sc + "DoseMod").isOn);
         Assert.Equal("Arms up", Find<InputField>(Sc + "Comments").text);
+        Run("click " + box + "#2");
+        Assert.Equal(1, M.selectedScan);
         Run("click " + Sc + "Delete");
         Assert.Single(S.ctScans);
-        Assert.Equal(0.5f, S.ctScans[0].endPos.x, 3);
+        Assert.Equal(0.9f, S.ctScans[0].endPos.x, 3);
         Run("click " + Sc + "Delete");
         Assert.Empty(S.ctScans);
         Assert.Equal("No scan selected", TextAt(Sc + "SelectedScan"));

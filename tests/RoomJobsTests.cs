@@ -31,24 +31,20 @@ public class RoomJobsTests : EngineTest
     static bodyPart Limb(string name) { return One<patient>().limbs.First(l => l.name == name).GetComponent<bodyPart>(); }
     static void Select(string limb) { One<patientControl>().selectBodyPart(Limb(limb)); Frames(1); }
 
-    // the right mouse button held while the mouse moves right 5 frames
-    static void Look()
+    // the right button pressed mid-screen, the pointer moved right 30 px a frame for 5 frames, released
+    void Look()
     {
-        Input.SetMouseButton(1, true);
-        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse X", 3); Frames(1); }
-        Input.SetMouseButton(1, false);
+        Run("mouse 960 540");
+        Run("wait 0.1");
+        Run("press right");
+        for (int i = 1; i <= 5; i++) Run("mouse " + (960 + 30 * i) + " 540");
+        Run("release");
     }
 
-    // the mouse pressed at one screen point, held there 0.05 s, then moved to another and released
-    static void Drag(int button, Vector2 from, Vector2 to)
+    // the left button pressed mid-screen (on a UI object, if given), held 0.05 s, dragged 300 px left, released
+    void Drag(string on = "")
     {
-        Input.mousePosition = from;
-        Input.SetMouseButton(button, true);
-        Host.Frames(0.05f);
-        Input.mousePosition = to;
-        EngineHost.Frame(Host.Step);
-        Input.SetMouseButton(button, false);
-        EngineHost.Frame(Host.Step);
+        Assert.True(Run("mouse 960 540") && Run("press " + on) && Run("wait 0.05") && Run("mouse 660 540") && Run("release"));
     }
 
     [Fact]
@@ -64,44 +60,40 @@ public class RoomJobsTests : EngineTest
         Frames(1);
         float yaw = Player.eulerAngles.y;
         Assert.True(yaw > 20 && yaw < 31, "look " + yaw);
-        Drag(0, new Vector2(960, 540), new Vector2(660, 540));
+        Drag();
         Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
 
         // frozen by a menu: neither turns the view
         menuManager.menuOn = true;
         Frames(1);
         Look();
-        EventSystem.hostPointerOverUI = true;
-        Drag(0, new Vector2(960, 540), new Vector2(660, 540));
-        EventSystem.hostPointerOverUI = false;
+        Drag("Canvas/MenuGui");
         Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
         menuManager.menuOn = false;
         Frames(1);
 
         Camera eye = Camera.main;
-        Input.mouseScrollDelta = new Vector2(0, 10);
-        Frames(1);
+        Run("wheel 10");
         Assert.Equal(37.5f, eye.fieldOfView, 2);
-        Input.mouseScrollDelta = new Vector2(0, 30);
-        Frames(1);
+        Run("wheel 30");
         Assert.Equal(15f, eye.fieldOfView, 2);
 
         // walk forward half a second at 5 units/s, then stop in a menu
+        Run("keydown w");
         Vector3 start = Player.position;
-        Input.SetKey(KeyCode.W, true);
-        Host.Frames(0.5f);
+        Run("wait 0.5");
         Assert.Equal(2.5f, Vector3.Distance(start, Player.position), 1);
         menuManager.menuOn = true;
         Frames(1);
         start = Player.position;
-        Host.Frames(0.5f);
-        Input.SetKey(KeyCode.W, false);
+        Run("wait 0.5");
+        Run("keyup w");
         Assert.Equal(start, Player.position);
         menuManager.menuOn = false;
         Frames(1);
 
         Run("key space");
-        Host.Frames(0.25f);
+        Run("wait 0.25");
         Assert.True(Player.position.y > 1.6f + 0.5f, "jump " + Player.position.y);
 
         // back to the room view point facing its yaw
@@ -158,9 +150,9 @@ public class RoomJobsTests : EngineTest
         bodyPart hand = Limb("rightHand");
         Run("hold Canvas/LimbPanel/Flex 0.5");
         Assert.Equal(-10f, Deg(hand.eulerRotation.x), 0);
-        Input.SetKey(KeyCode.LeftShift, true);
+        Run("keydown shift");
         Run("hold Canvas/LimbPanel/Extend 1");
-        Input.SetKey(KeyCode.LeftShift, false);
+        Run("keyup shift");
         Assert.Equal(45f, Deg(hand.eulerRotation.x), 0);
 
         // the shoulder follows the raised upper arm, the forearm twist the elbow, the chest the spine
@@ -184,9 +176,9 @@ public class RoomJobsTests : EngineTest
         topPatient top = control.patientParent;
         Run("hold Canvas/GameGui/MovePanel/Right 1");
         Assert.Equal(0.05f, top.patientOffset.x, 2);
-        Input.SetKey(KeyCode.LeftShift, true);
+        Run("keydown shift");
         Run("hold Canvas/GameGui/MovePanel/Right 1");
-        Input.SetKey(KeyCode.LeftShift, false);
+        Run("keyup shift");
         Frames(1);
         Assert.Equal(0.5f, top.patientOffset.x, 2);
         Assert.Equal(0.5f, top.transform.position.x, 2);
@@ -211,9 +203,9 @@ public class RoomJobsTests : EngineTest
         // the list shows the positions; a release over Load loads the selected one (gap 1)
         patientControl control = One<patientControl>();
         Assert.True(Run("click Canvas/GameGui/Positions"));
-        Transform rows = Host.Find("Canvas/Positions/List/Content").transform;
-        Assert.Equal("Standing", rows.GetChild(0).GetComponent<scrollButton>().label.text);
-        Host.Click(rows.GetChild(0).gameObject);
+        const string Row = "Canvas/Positions/List/Content/ListButton(Clone)";
+        Assert.Equal("Standing", TextAt(Row + "/Text"));
+        Assert.True(Run("click " + Row));
         Assert.True(Run("click Canvas/Positions/Load"));
         Assert.True(patientControl.patientInRoom);
         Assert.Equal(Host.Find("PatientSpot").transform, control.patientParent.parent);
@@ -225,11 +217,13 @@ public class RoomJobsTests : EngineTest
         Run("type Canvas/Positions/Name Arm out");
         Assert.True(Run("click Canvas/Positions/Save"));
         Assert.Equal(new[] { "Standing", "Supine", "Arm out" }, Find<scrollList>("Canvas/Positions/List").itemsList.Select(i => i.text));
-        Host.Click(rows.GetChild(0).gameObject);
+        Run("click " + Row);
         Run("click Canvas/Positions/Load");
         Assert.Equal(0f, Limb("leftUpperArm").eulerRotation.z, 1);
         Assert.Equal(0f, control.patientParent.patientOffset.x, 3);
-        Host.Click(rows.GetChild(2).gameObject);
+        Run("show Canvas/Positions/List");
+        Assert.Contains(Row + "#3/Text: Arm out", screen.ToString());
+        Assert.True(Run("click " + Row + "#3"));
         Run("click Canvas/Positions/Load");
         Frames(1);
         Assert.Equal(-10f, Deg(Limb("leftUpperArm").eulerRotation.z), 0);
@@ -292,10 +286,8 @@ public class RoomJobsTests : EngineTest
         Near(new Vector3(1.5f, 1.8f, -1.5f), Host.Find("Monitor").transform.position);
 
         // a release over the room ends placing
-        Input.SetMouseButton(0, true);
+        Assert.True(Run("press") && Run("release"));
         Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(2);
         Assert.False(place.placingObject || placeObject.placing);
         Assert.True(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -317,10 +309,7 @@ public class RoomJobsTests : EngineTest
         Run("key 5");
         Frames(1);
         Assert.True(Run("click ControllerTubeColumn/Model/Lock"));
-        GameObject down = Host.Find("Canvas/GameGui/Controls/TubeColumn/yMinus");
-        EventSystem.hostPointerOverUI = true;
-        Input.SetMouseButton(0, true);
-        Assert.True(PointerHost.Down(down));
+        Assert.True(Run("press Canvas/GameGui/Controls/TubeColumn/yMinus"));
         bool flashed = false;
         for (int i = 0; i < 90; i++)
         {
@@ -328,10 +317,7 @@ public class RoomJobsTests : EngineTest
             flashed |= manager.warning.red.gameObject.activeSelf;
         }
         Assert.False(machine.machineParts[1].moveYon);
-        Input.SetMouseButton(0, false);
-        PointerHost.Up(down);
-        EventSystem.hostPointerOverUI = false;
-        Frames(1);
+        Run("release");
         Assert.True(flashed && manager.bumpSound.isPlaying);
         Assert.False(manager.collisionHappening || manager.warning.red.gameObject.activeSelf);
         Assert.InRange(column.localPosition.y, start - 0.3f, start - 0.2f);
@@ -384,15 +370,13 @@ public class RoomJobsTests : EngineTest
         // the form opened on top drags by its header while moveable, and closes
         form options = Find<form>("Canvas/ViewOptions");
         Assert.Equal(options.transform.parent.childCount - 1, options.transform.GetSiblingIndex());
-        RectTransform panel = options.GetComponent<RectTransform>();
-        Assert.True(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));
-        PointerHost.Up(options.header.gameObject);
-        Assert.Equal(40, panel.anchoredPosition.x, 3);
-        Assert.Equal(-20, panel.anchoredPosition.y, 3);
+        string[] drag = { "mouse 500 500", "press Canvas/ViewOptions/Header", "mouse 540 480", "release", "show Canvas/ViewOptions" };
+        foreach (string c in drag) Run(c);
+        Assert.Contains("Canvas/ViewOptions [place]: at (40, -20)", screen.ToString());
         options.moveable = false;
         options.refreshForm();
-        Assert.False(PointerHost.Drag(options.header.gameObject, new Vector2(40, -20)));
-        PointerHost.Up(options.header.gameObject);
+        foreach (string c in drag) Run(c);
+        Assert.Equal(new Vector2(40, -20), options.GetComponent<RectTransform>().anchoredPosition);
 
         // Skeleton on turns Body off; Skeleton off again brings the first, Body, back on
         Toggle body = Find<Toggle>("Canvas/ViewOptions/Body"), bones = Find<Toggle>("Canvas/ViewOptions/Skeleton");

@@ -59,21 +59,21 @@ public class StartMenuTests : EngineTest
     }
 
     [Fact]
-    public void S5_FullscreenToggleAndDpiScale()
+    public void S5_DisplayDpiScalesTheUIAndAltEnterRefitsTheWindow()
     {
         CanvasScaler overlay = Build.Canvas("Overlay", true).GetComponent<CanvasScaler>();
         Object.DontDestroyOnLoad(overlay);
-        Screen.dpi = 144;
         Open();
+        Host.Execute("window 1920 1080 144", screen);
         Assert.Equal(1.5f, Host.Find("Canvas").GetComponent<CanvasScaler>().scaleFactor, 3);
         Assert.Equal(1f, overlay.scaleFactor);
 
-        ResolutionManager.Instance.ToggleFullscreen();
-        Frames(4);
-        Assert.Equal((1536, 864, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
-        ResolutionManager.Instance.ToggleFullscreen();
-        Frames(1);
-        Assert.Equal((1920, 1080, FullScreenMode.MaximizedWindow), (Screen.width, Screen.height, Screen.fullScreenMode));
+        // a window on a smaller display: back to full screen it takes the display's size
+        Host.Execute("key alt+enter", screen);
+        Host.Execute("window 1280 720 96", screen);
+        Assert.Equal((1920, 1080, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
+        Host.Execute("key alt+enter", screen);
+        Assert.Contains("[window]: 1280x720 MaximizedWindow on a 1280x720 display at 96 dpi, UI scale 1", screen.ToString());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

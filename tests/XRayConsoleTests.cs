@@ -17,20 +17,19 @@ public class XRayConsoleTests : EngineTest
         Assert.Equal(1f, settings.mas);
 
         settings.kvp = 60;
-        Input.SetMouseButton(0, true);
+        Host.Execute("press", screen);
         const float dt = 0.125f;
         for (int i = 0; i < 3; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
         Assert.Equal(60f, settings.kvp);
         for (int i = 0; i < 9; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
         Assert.Equal(69f, settings.kvp, 3);
-        Input.SetKey(KeyCode.LeftShift, true);
+        Host.Execute("keydown shift", screen);
         for (int i = 0; i < 8; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
         Assert.Equal(109f, settings.kvp, 3);
         for (int i = 0; i < 8; i++) { EngineHost.Frame(dt); controls.kvpHold(1); }
         Assert.Equal(120f, settings.kvp);
 
-        Input.SetMouseButton(0, false);
-        EngineHost.Frame(dt);
+        Host.Execute("release", screen);
         controls.masAdd(1);
         Assert.Equal(2f, settings.mas);
         Assert.Equal(0, EngineHost.ErrorCount);

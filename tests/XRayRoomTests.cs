@@ -3,7 +3,6 @@ using System.IO;
 using Quavoro.Score;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using Xunit;
@@ -30,11 +29,10 @@ public class XRayRoomTests : EngineTest
     static string Text(string path) { return TextAt(path); }
     static Transform Part(int i) { return One<machineGeneral>().machineParts[i].transform; }
 
-    // picks list item i of a standards list (1..3)
-    static void Pick(int list, int i = 0)
+    // picks the first item of a standards list (1..3)
+    static void Pick(int list)
     {
-        Assert.True(Host.Click(Find(Std + "List" + list + "/Content").transform.GetChild(i).gameObject));
-        Frames(2);
+        Run("click " + Std + "List" + list + "/Content/ListButton(Clone)", "wait 0.03");
     }
 
     // the tutorial with the shipped Chest/PA/Standard
@@ -63,9 +61,7 @@ public class XRayRoomTests : EngineTest
         Assert.Equal("19", Text("ConsoleDisplay/Mas"));
         Run("hold Console/KvpUp 1.5");
         Assert.InRange(s.kvp, 77.5f, 80f);
-        Input.SetKey(KeyCode.LeftShift, true);
-        Run("hold Console/KvpUp 2", "hold Console/MasDown 1.5");
-        Input.SetKey(KeyCode.LeftShift, false);
+        Run("keydown shift", "hold Console/KvpUp 2", "hold Console/MasDown 1.5", "keyup shift");
         Assert.Equal(120f, s.kvp);
         Assert.Equal(1f, s.mas);
         Run("click Console/ModeTable");
@@ -116,11 +112,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(mark.activeSelf);
         Assert.Equal(Part(6), One<markers3D>().markers[0].transform.parent.parent);
 
-        PointerHost.Down(mark);
-        Input.mousePosition = new Vector3(150, 100, 0);
-        Frames(20);
-        PointerHost.Up(mark);
-        Frames(1);
+        Run("press Canvas/GameGui/MarkerPanel/Receiver/MarkerL", "mouse 150 100", "wait 0.3", "release");
         Assert.Equal(new Vector2(0.75f, 0.5f), s.markerPositions[0]);
 
         Run("hold Canvas/GameGui/MarkerPanel/RotateAddL 0.5");
@@ -146,11 +138,9 @@ public class XRayRoomTests : EngineTest
         Transform crane = Part(0);
         Run("hold ControllerTubeCrane/Model/xPlus 1");
         Assert.InRange(crane.localPosition.x, 0.2f, 0.3f);
-        Input.SetKey(KeyCode.LeftShift, true);
-        Run("hold ControllerTubeCrane/Model/xPlus 1");
+        Run("keydown shift", "hold ControllerTubeCrane/Model/xPlus 1");
         Assert.Equal(1.2f, crane.localPosition.x);
-        Run("hold ControllerTubeCrane/Model/xMinus 1.2");
-        Input.SetKey(KeyCode.LeftShift, false);
+        Run("hold ControllerTubeCrane/Model/xMinus 1.2", "keyup shift");
         Assert.Equal(0f, crane.localPosition.x);
         Assert.True(Find("ControllerTubeCrane/Model/LedX").GetComponent<MeshRenderer>().enabled);
 
@@ -211,9 +201,7 @@ public class XRayRoomTests : EngineTest
         Tutorial();
         Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
         float matching = float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score"));
-        Input.SetKey(KeyCode.LeftShift, true);
-        Run("hold Console/KvpUp 1.5");
-        Input.SetKey(KeyCode.LeftShift, false);
+        Run("keydown shift", "hold Console/KvpUp 1.5", "keyup shift");
         Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
         float off = float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score"));
         Assert.True(matching > off, matching + " > " + off);
@@ -262,16 +250,13 @@ public class XRayRoomTests : EngineTest
         controllerDial dial = Find("ControllerCollimator/Model/Dial1").GetComponent<controllerDial>();
         Transform shutter = Find("TubeCrane/TubeColumn/TubeHead/Collimator/ShutterX").transform;
         Assert.Equal(0.24f, shutter.localScale.x, 3);
-        Input.mousePosition = new Vector3(0, 540, 0);
-        dial.OnMouseDown();
-        Input.mousePosition = new Vector3(0, 648, 0);
-        dial.OnMouseDrag();
-        Frames(2);
+        // pressed on the dial, the pointer dragged up a tenth of the screen, then half of it
+        Run("press ControllerCollimator/Model/Dial1");
+        float y = Input.mousePosition.y;
+        Run(System.FormattableString.Invariant($"mouse 0 {y + 108}"), "wait 0.03");
         Assert.Equal(0.7f, dial.outValue, 3);
         Assert.Equal(0.316f, shutter.localScale.x, 3);
-        Input.mousePosition = new Vector3(0, 1080, 0);
-        dial.OnMouseDrag();
-        Frames(2);
+        Run(System.FormattableString.Invariant($"mouse 0 {y + 540}"), "wait 0.03", "release");
         Assert.Equal(0.43f, shutter.localScale.x, 3);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -421,14 +406,14 @@ public class XRayRoomTests : EngineTest
 
         Run("click Canvas/GameGui/AdminDropDown/ReturnToAdmin", "wait 0.1");
         Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
-        Pick(3, 0);
+        Pick(3);
         Run("click Canvas/MenuGui/Admin/MainAdmin/Edit", "wait 0.1");
         Assert.Equal(2, modes.mode);
         Assert.False(menuManager.menuOn);
         Assert.EndsWith("/Chest/PA/Lateral.dat", standardsManager.standardFile);
 
         Run("click Canvas/GameGui/AdminDropDown/ReturnToAdmin", "wait 0.1");
-        Pick(3, 0);
+        Pick(3);
         Assert.Contains("Title: Confirm", Run("click Canvas/MenuGui/Admin/MainAdmin/Remove"));
         Run("click Canvas/ModalPanel/Panel/No");
         Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));

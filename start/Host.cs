@@ -269,7 +269,7 @@ public static class Host
                 now[PathOf(t.transform)] = t.text;
         Camera c = Camera.main;
         if (under == null && c != null)
-            now["[view]"] = c.name + " at " + V(c.transform.position) + " turned " + Angles(c.transform.eulerAngles) + " fov " + V(c.fieldOfView);
+            now["[view]"] = PathOf(c.transform) + " at " + V(c.transform.position) + " turned " + Angles(c.transform.eulerAngles) + " fov " + V(c.fieldOfView);
         if (under == null)
         {
             DisplayInfo d = Screen.mainWindowDisplayInfo;

@@ -9,10 +9,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The player's body gets its collider, GroundCheck at the feet and Jump, its camera Zoom; a floor
-    // the machine ignores; an orbit camera round orbitAt (cameraRotate, step buttons) joins the
-    // cameras; the room view (jumpToRoom) is the player's start.
-    static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
+    // The player's body (tag "Player") gets its collider, standing on a floor the machine ignores,
+    // GroundCheck at the feet and Jump.
+    static void PlayerBody(Room r)
     {
         GameObject body = r.cameras.cameraGOs[0];
         float height = body.transform.position.y;
@@ -24,10 +23,17 @@ public static partial class Scenes
         GroundCheck ground = Build.Add<GroundCheck>("GroundCheck", body.transform);
         ground.transform.localPosition = new Vector3(0, -height, 0);
         Set(body.AddComponent<Jump>(), "groundCheck", ground);
-        r.camera.gameObject.AddComponent<Zoom>();
         GameObject floor = Box("Floor", null, new Vector3(0, -0.05f, 0), new Vector3(20, 0.1f, 20));
         noPhysicsCollisionManager collisions = Object.FindObjectOfType<noPhysicsCollisionManager>();
         collisions.objectsToIgnore = collisions.objectsToIgnore.Append(floor.GetComponent<Collider>()).ToArray();
+    }
+
+    // The player's camera gets Zoom; an orbit camera round orbitAt (cameraRotate, step buttons) joins
+    // the cameras; the room view (jumpToRoom) is the player's start.
+    static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
+    {
+        GameObject body = r.cameras.cameraGOs[0];
+        r.camera.gameObject.AddComponent<Zoom>();
 
         GameObject pivot = Build.Obj("OrbitCamera", null, false);
         pivot.transform.position = orbitAt;

@@ -103,6 +103,8 @@ public class RoomJobsTests : EngineTest
         Run("key space");
         Host.Frames(0.25f);
         Assert.True(Player.position.y > 1.6f + 0.5f, "jump " + Player.position.y);
+        Host.Frames(1);
+        Assert.True(Mathf.Abs(Player.position.y - 1.6f) < 0.01f && One<GroundCheck>().isGrounded, "landed " + Player.position.y);
 
         // back to the room view point facing its yaw
         Assert.True(Run("click Canvas/GameGui/View") && Run("click Canvas/GameGui/ViewPanel/Room view"));

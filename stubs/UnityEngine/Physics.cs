@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: colliders as world boxes, raycasts against them, trigger messages, rigidbodies moved by their velocity.
+// Stand-in for UnityEngine's physics: colliders as world boxes, raycasts against them, trigger messages, rigidbodies moved by their velocity and falling onto what is beneath.
 using System;
 using System.Collections.Generic;
 
@@ -49,17 +49,47 @@ namespace UnityEngine
         // ForceMode.Force with mass 1 over Unity's default fixed step of 0.02 s
         public void AddForce(Vector3 force) { velocity += force * 0.02f; }
 
-        // moves non-kinematic bodies of active objects by their velocities (no gravity, no collisions)
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+        // moves non-kinematic bodies of active objects by their velocities, falling under gravity
+        // (useGravity) onto the first solid collider beneath (no other collisions)
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in FindObjectsOfType<Rigidbody>())
             {
                 if (rb.isKinematic) continue;
                 Transform t = rb.transform;
-                t.position += rb.velocity * dt;
+                if (rb.useGravity) rb.velocity += gravity * dt;
+                Vector3 move = rb.velocity * dt;
+                if (rb.useGravity && move.y < 0) move.y = rb.Fall(move.y);
+                t.position += move;
                 float w = rb.angularVelocity.magnitude;
                 if (w > 0) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity / w) * t.rotation;
             }
+        }
+
+        // the drop dy (< 0) cut short on the top of the highest enabled, non-trigger collider under
+        // the body's own solid colliders, stopping the fall there; a body without colliders falls on
+        const float Skin = 1e-3f;
+        float Fall(float dy)
+        {
+            List<Collider> own = new List<Collider>();
+            foreach (Collider c in GetComponentsInChildren<Collider>())
+                if (c.enabled && !c.isTrigger && c.attachedRigidbody == this) own.Add(c);
+            if (own.Count == 0) return dy;
+            Bounds body = own[0].bounds;
+            foreach (Collider c in own) body.Encapsulate(c.bounds);
+            float floor = float.NegativeInfinity;
+            foreach (Collider c in Physics.Live())
+            {
+                if (c.isTrigger || own.Contains(c) || own.Exists(o => Physics.Ignored(o, c))) continue;
+                Bounds b = c.bounds;
+                if (b.max.y <= body.min.y + Skin && b.max.y > floor && b.min.x < body.max.x && b.max.x > body.min.x && b.min.z < body.max.z && b.max.z > body.min.z)
+                    floor = b.max.y;
+            }
+            if (body.min.y + dy > floor) return dy;
+            velocity.y = 0;
+            return MathF.Min(0, floor - body.min.y);
         }
     }
 
@@ -117,7 +147,8 @@ namespace UnityEngine
         public static void SyncTransforms() { }
 
         static (Collider, Collider) Key(Collider a, Collider b) { return a.id < b.id ? (a, b) : (b, a); }
-        static List<Collider> Live()
+        internal static bool Ignored(Collider a, Collider b) { return ignored.Contains(Key(a, b)); }
+        internal static List<Collider> Live()
         {
             List<Collider> list = new List<Collider>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled) list.Add(c);

@@ -17,8 +17,9 @@ public static partial class Scenes
         Transform headFirst = Build.Obj("HeadFirst", bed).transform, feetFirst = Build.Obj("FeetFirst", bed).transform;
         feetFirst.localRotation = Quaternion.Euler(0, 180, 0);
 
-        // the machine first, then the patient lying on the bed, whose patientControl is made (and
-        // so starts) before cArmControls, whose Start loads position 0
+        // the machine first, then the patient lying on the bed, posed with the positions form and
+        // the limb and move panels; its patientControl is made (and so starts) before cArmControls,
+        // whose Start loads position 0
         GameObject carm = Build.Obj("CArm");
         carm.transform.position = new Vector3(1.2f, 0, 0);
         machineGeneral machine = carm.AddComponent<machineGeneral>();
@@ -26,6 +27,7 @@ public static partial class Scenes
         patientPosition[] positions = patients.initialPositionsList.GetComponents<patientPosition>();
         positions[0].parent = headFirst;
         positions[1].parent = feetFirst;
+        PatientParts(r);
         goldPatient patientGold = r.patient.gameObject.AddComponent<goldPatient>();
         Build.Add<CAScore>("CAScore");
 

@@ -71,6 +71,8 @@ public static partial class Scenes
             pos.position = new Vector3(pos.feetFirst ? -1.2f : 0.5f, 0.05f, 0);
             pos.rotation = new Vector3(pos.feetFirst ? 90 : -90, 0, 0);
         }
+        // posed with the positions form (its Load brings the patient in), the limb and move panels
+        PatientParts(r);
         // the standard's view moves the patient and the machine to it too
         r.patient.gameObject.AddComponent<goldPatient>();
         machine.gameObject.AddComponent<goldMachineParts>().machine = machine;

@@ -97,8 +97,10 @@ public static partial class Scenes
         bodyPart Limb(string part) { return r.patient.limbs.First(l => l.name == part).GetComponent<bodyPart>(); }
         Transform Joint(string part) { return Limb(part).transform.parent; }
         if (!r.patient.GetComponent<goldPatient>()) r.patient.gameObject.AddComponent<goldPatient>();
-        Transform spot = Build.Obj("PatientSpot").transform;
-        foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>()) pos.parent = spot;
+        // presets the room has not put on a place of its own (a bed, a table) stand on a spot
+        Transform spot = null;
+        foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>())
+            if (pos.parent == null) pos.parent = spot ?? (spot = Build.Obj("PatientSpot").transform);
         foreach (string side in new[] { "left", "right" })
         {
             bodyPart plain = Limb(side + "UpperArm");

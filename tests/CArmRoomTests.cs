@@ -177,6 +177,12 @@ public class CArmRoomTests : EngineTest
         Assert.True(Vector3.Distance(new Vector3(-0.8f, 0, -1), Host.Find("Surgeon").transform.position) < 0.02f);
         Do("hold Canvas/GameGui/CArmGui/SurgeonBack 1.5");
         Assert.InRange(arm.surgeonPosition, 0.94f, 0.97f);
+
+        // the positions form's second preset lays the patient feet first on the bed
+        Do("click Canvas/GameGui/Positions");
+        Host.Click(Host.Find("Canvas/Positions/List/Content").transform.GetChild(1).gameObject);
+        Do("click Canvas/Positions/Load");
+        Assert.Equal(Host.Find("Bed/FeetFirst").transform, patientControl.Instance().patientParent.parent);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -18,18 +18,28 @@ public class CTRoomTests : EngineTest
 
     void Open() { OpenRoom(2); }
 
-    // the tutorial started, then the given mode; the patient in, the table moved in by 0.4
+    // edit mode (2: admin login, a new standard Brain) or the tutorial started (0); the patient
+    // in, the table moved in by 0.4
     void Play(int mode = 2)
     {
         Open();
-        Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
-        modes.mode = mode;
+        if (mode == 2)
+        {
+            One<menuManager>().adminMenuOn();
+            Frames(1);
+            Run("type Canvas/MenuGui/Admin/Password/PasswordInput obbeNex", "click Canvas/MenuGui/Admin/Password/Submit", "click Canvas/MenuGui/Admin/MainAdmin/New",
+                "type Canvas/MenuGui/Admin/NewStandard/NameInput Brain", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
+            Assert.Equal(2, modes.mode);
+        }
+        else Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
         PatientIn();
     }
 
+    // the first preset (supine, head first) loaded with the positions form
     void PatientIn()
     {
-        patientControl.Instance().loadInitialPosition(0);
+        Run("click " + G + "Positions", "click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load");
+        Assert.True(patientControl.patientInRoom);
         Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
     }
 
@@ -75,7 +85,6 @@ public class CTRoomTests : EngineTest
         Box(0.2f, 0.1f, 0.8f, 0.6f);
         Run("click " + Sc + "KVp/Up", "set " + Sc + "Instructions 1", "type " + Sc + "Comments Arms up");
         Scan();
-        standardsManager.standardFile = StandardFile;
         Run("click " + G + "AdminDropDown/SaveStandard");
         Assert.True(File.Exists(StandardFile));
     }
@@ -334,7 +343,6 @@ public class CTRoomTests : EngineTest
     public void T6_SaveRefusedIncompleteThenLoadsBack()
     {
         Play();
-        standardsManager.standardFile = StandardFile;
         Run("click " + G + "AdminDropDown/SaveStandard");
         Assert.Equal("Please take a valid topogram and CT scan before saving", TextAt(Modal + "Message"));
         Assert.False(File.Exists(StandardFile));

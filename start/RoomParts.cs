@@ -72,10 +72,20 @@ public static partial class Scenes
     }
 
     // The moving parts stop and back off on contact (noPhysicsCollision, a trigger collider); the
-    // parts each touches at rest (its own column and collimator) are ignored.
+    // parts each touches at rest (its own column and collimator) are ignored. The machine's colliders
+    // ignore the player (ignoreCollision), again when the player's body comes back from another
+    // camera (ignoreCollisionOnEnable).
     static void Collisions(params GameObject[] parts)
     {
         noPhysicsCollisionManager manager = Object.FindObjectOfType<noPhysicsCollisionManager>();
+        machineGeneral machine = Object.FindObjectOfType<machineGeneral>();
+        GameObject player = GameObject.FindWithTag("Player");
+        ignoreCollision ignore = machine.gameObject.AddComponent<ignoreCollision>();
+        ignore.characterController = player;
+        ignore.characterCollider = player.GetComponent<Collider>();
+        ignore.objectsToIgnore = machine.machineParts.Select(p => p.transform).ToArray();
+        ignore.colliders = machine.machineParts.SelectMany(p => p.GetComponentsInChildren<Collider>(true)).ToArray();
+        player.AddComponent<ignoreCollisionOnEnable>().parentScript = ignore;
         foreach (GameObject part in parts)
         {
             Collider own = part.GetComponent<Collider>();

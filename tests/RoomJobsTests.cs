@@ -338,6 +338,18 @@ public class RoomJobsTests : EngineTest
         Assert.False(manager.collisionHappening || manager.warning.red.gameObject.activeSelf);
         Assert.InRange(column.localPosition.y, start - 0.3f, start - 0.2f);
         Assert.InRange(head.bounds.min.y - top.bounds.max.y, 0, 0.03f);
+
+        // the player walking into the tube head sets off no warning: the machine ignores the player
+        Input.SetKey(KeyCode.W, true);
+        for (int i = 0; i < 50; i++)
+        {
+            EngineHost.Frame(Host.Step);
+            flashed = manager.warning.red.gameObject.activeSelf || manager.collisionHappening;
+            if (flashed) break;
+        }
+        Input.SetKey(KeyCode.W, false);
+        Assert.True(Player.GetComponent<Collider>().bounds.Intersects(head.bounds));
+        Assert.False(flashed);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

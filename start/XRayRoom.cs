@@ -141,10 +141,14 @@ public static partial class Scenes
         tx.freeMask = Box("FreeMask", machine.machineParts[8].transform, Vector3.zero, Vector3.one, 14);
         foreach (GameObject m in new[] { tx.standMask, tx.tableMask, tx.freeMask }) { Object.Destroy(m.GetComponent<BoxCollider>()); m.SetActive(false); }
 
-        // the patient, standing at the stand, and the score; the free receiver, which the presets
-        // show and hide, ignores the player again as it shows
-        Patient(r, machine, new Vector3(0, 0, 1.7f), new[] { "Standing", "Supine" });
-        machine.machineParts[8].gameObject.AddComponent<ignoreCollisionIndividual>();
+        // the patient, standing at the stand, and the score; the free receiver is shown (at its
+        // place) by the supine preset only, and ignores the player again as it shows
+        patientControl pc = Patient(r, machine, new Vector3(0, 0, 1.7f), new[] { "Standing", "Supine" });
+        pc.freeReceiver = machine.machineParts[8].gameObject;
+        pc.freeReceiver.AddComponent<ignoreCollisionIndividual>();
+        patientPosition supine = pc.initialPositionsList.GetComponents<patientPosition>()[1];
+        supine.freeReceiver = true;
+        supine.freeReceiverPosition = XParts[8].pos;
         r.patient.gameObject.AddComponent<goldPatient>();
         Exposure(tx, r, 256);
         Build.Add<XRayScore>("XRayScore");

@@ -277,7 +277,8 @@ public static partial class Scenes
         return w;
     }
 
-    // the stand's paired folding detector panels, each with its slider and main plate, folded by the stand's controller
+    // the stand's paired folding detector panels, each with its slider and main plate, folded (a click)
+    // and slid out, in, up and down (held) by the stand's controller
     static void ReceiverPanels(machinePart stand, controller c)
     {
         receiver[] pair = new receiver[2];
@@ -291,6 +292,14 @@ public static partial class Scenes
             controllerButton fold = Box("Fold" + (i == 0 ? "L" : "R"), c.controllerModel.transform, new Vector3(0.12f * i, -0.15f, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();
             fold.machinePart = g.transform;
             fold.customMPartFunctionUp = "receiverToggle";
+            string[] slides = { "slideOut", "slideIn", "slideUp", "slideDown" };
+            for (int k = 0; k < slides.Length; k++)
+            {
+                string n = "Slide" + slides[k].Substring(5) + (i == 0 ? "L" : "R");
+                controllerButton slide = Box(n, c.controllerModel.transform, new Vector3(0.12f * (4 * i + k), -0.45f, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();
+                slide.machinePart = g.transform;
+                slide.customMPartFunctionDrag = slides[k];
+            }
         }
         pair[0].otherReceiver = pair[1]; pair[1].otherReceiver = pair[0];
     }

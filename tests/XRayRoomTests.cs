@@ -178,6 +178,9 @@ public class XRayRoomTests : EngineTest
         Run("key 6", "wait 0.05", "click ControllerStandReceiver/Model/FoldL", "wait 1");
         Assert.Equal(6, One<machineGeneral>().selectedPart);
         Assert.True(panel.opened);
+        float slid = panel.slider.localPosition.x;
+        Run("hold ControllerStandReceiver/Model/SlideOutL 0.1");
+        Assert.InRange(panel.slider.localPosition.x, slid - 0.6f, slid - 0.2f);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -131,7 +131,7 @@ public static partial class Scenes
         Build.Add<shutter>("LightField", collimator.transform).dial = dial;
 
         // the monitor: the image with its brightness material, flips, rotation, shutter and iris
-        // overlay, the copied image, the flipped-image logo
+        // overlay, the copied image
         Transform monitor = Build.Canvas("Monitor").transform;
         displayCarmXray display = monitor.gameObject.AddComponent<displayCarmXray>();
         display.imageRotText = Build.Text(monitor, "Rotation");
@@ -151,10 +151,6 @@ public static partial class Scenes
         display.irisCurve = new AnimationCurve(new Keyframe(0, 2), new Keyframe(1, 0.3f));
         display.irisRotMinMax = new Vector2(0, 90);
         Build.UI("Copy", monitor).AddComponent<RawImage>().texture = controls.xrayCopy;
-        xRayGUIdisplay gui = Build.UI("XRayImage", monitor).AddComponent<xRayGUIdisplay>();
-        gui.gameObject.AddComponent<RawImage>();
-        gui.xRay = xray;
-        Build.UI("Logo", monitor).AddComponent<Image>().gameObject.AddComponent<flippedLogo>().xrayDisplay = gui;
 
         // the bed sections, with the stirrups that show when a leg or foot section is down
         hideBedParts sections = bed.gameObject.AddComponent<hideBedParts>();

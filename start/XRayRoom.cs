@@ -187,12 +187,14 @@ public static partial class Scenes
             }
         }
 
-        // the image: UI display with rotate/flip/reset, the raw view, the room monitor
+        // the image: UI display with rotate/flip/reset and the logo showing it flipped, the raw view,
+        // the room monitor
         GameObject output = Build.Panel(r.gameGui, "XRayOutput");
         xRayGUIdisplay shown = Build.UI("Image", output.transform).AddComponent<xRayGUIdisplay>();
         shown.gameObject.AddComponent<RawImage>();
         shown.GetComponent<RectTransform>().sizeDelta = new Vector2(500, 500);
         shown.xRay = tx;
+        Build.UI("Logo", shown.transform).AddComponent<Image>().gameObject.AddComponent<flippedLogo>().xrayDisplay = shown;
         Build.Button(output.transform, "RotateLeft", () => shown.rotate(-1), "Rotate left");
         Build.Button(output.transform, "RotateRight", () => shown.rotate(1), "Rotate right");
         Build.Button(output.transform, "Flip", shown.flipH, "Flip");

@@ -98,9 +98,12 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/GameGui/XRayOutput/RotateRight", "click Canvas/GameGui/XRayOutput/Flip");
         Assert.Equal(90f, shown.transform.localEulerAngles.z, 3);
         Assert.Equal(new Vector3(1, -1, 1), shown.transform.localScale);
+        Image logo = Find("Canvas/GameGui/XRayOutput/Image/Logo").GetComponent<Image>();
+        Assert.True(logo.enabled);
         Run("click Canvas/GameGui/XRayOutput/Reset");
         Assert.Equal(Quaternion.identity, shown.transform.localRotation);
         Assert.Equal(Vector3.one, shown.transform.localScale);
+        Assert.False(logo.enabled);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

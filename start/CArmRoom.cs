@@ -46,7 +46,9 @@ public static partial class Scenes
         controls.xrayTex = xray.xRayTex4;
         controls.xrayCopy = new RenderTexture(64, 64, 24);
 
-        // the parts (trolley, column, arm, C), each with a controller whose two buttons move it
+        // the parts (trolley, column, arm, C), each with a controller whose two buttons move it, seen
+        // by the controller camera
+        Camera controllerCam = ControllerCamera();
         (string name, Vector3 pos, Vector3 move, Vector3 rotate)[] parts =
         {
             ("Trolley", Vector3.zero, Vector3.forward, Vector3.zero), ("Column", new Vector3(0, 0.6f, 0), Vector3.up, Vector3.zero),
@@ -57,10 +59,10 @@ public static partial class Scenes
         for (int i = 0; i < parts.Length; i++)
         {
             machinePart part = machine.machineParts[i] = Box(parts[i].name, i == 0 ? carm.transform : machine.machineParts[i - 1].transform, parts[i].pos, Vector3.one).AddComponent<machinePart>();
-            controller c = machine.controllers[i] = Build.Add<controller>(parts[i].name + "Controller", carm.transform);
+            controller c = machine.controllers[i] = ModelController(parts[i].name + "Controller", carm.transform, controllerCam);
             for (int s = -1; s <= 1; s += 2)
             {
-                controllerButton b = Box(s < 0 ? "Minus" : "Plus", c.transform, new Vector3(0.1f * s, 1, -0.5f), Vector3.one * 0.05f).AddComponent<controllerButton>();
+                controllerButton b = Box(s < 0 ? "Minus" : "Plus", c.controllerModel.transform, new Vector3(0.1f * s, 0, 0), Vector3.one * 0.05f).AddComponent<controllerButton>();
                 b.machinePart = part.transform;
                 b.moveSpeed = parts[i].move * s;
                 b.rotateSpeed = parts[i].rotate * s;
@@ -70,7 +72,11 @@ public static partial class Scenes
         cPart.limitRot = true;
         cPart.rotMin = new Vector3(0, 0, -90);
         cPart.rotMax = new Vector3(0, 0, 90);
-        Build.Add<cSupport>("CSupport", machine.machineParts[2].transform).cArm = cPart;
+        // the support takes over the C's turn past -45 degrees, from its own rest angle 0: it
+        // follows at the C's angle + 45, so it starts at 0 with no jump
+        cSupport support = Build.Add<cSupport>("CSupport", machine.machineParts[2].transform);
+        support.cArm = cPart;
+        support.startSlideRot = -45;
         Build.Add<trolleyWheel>("Wheel", carm.transform).parent = machine.machineParts[0].transform;
         lcdText lcd = Build.Text(machine.machineParts[1].transform, "LCD").gameObject.AddComponent<lcdText>();
         lcd.xRayHead = cPart.transform;

@@ -76,9 +76,7 @@ public static partial class Scenes
         machineGeneral machine = Build.Add<machineGeneral>("machineGeneral");
         machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         standard.machine = machine;
-        Camera controllerCam = Build.Camera("ControllerCamera");
-        controllerCam.tag = "controllerCamera";
-        controllerCam.transform.position = new Vector3(0, -50, -1);
+        Camera controllerCam = ControllerCamera();
         Transform controls = Build.UI("Controls", r.gameGui).transform;
         machine.machineParts = new machinePart[XParts.Length];
         machine.controllers = new controller[XParts.Length];
@@ -226,10 +224,7 @@ public static partial class Scenes
     // a part's controller: 3D model buttons per moved axis, a lock releasing the panel's held buttons, LEDs
     static controller Controller(XPart x, machinePart part, Transform controls, Camera cam)
     {
-        controller c = Build.Add<controller>("Controller" + x.name);
-        c.controllerCamera = cam;
-        c.controllerModel = Build.Obj("Model", c.transform);
-        c.controllerModel.transform.position = new Vector3(0, -50, 0);
+        controller c = ModelController("Controller" + x.name, null, cam);
         c.controllerPanel = Build.Panel(controls, x.name);
         Button[] held = new Button[x.axes.Length * 2];
         for (int i = 0; i < held.Length; i++)
@@ -268,6 +263,26 @@ public static partial class Scenes
         if (x.name == "TubeColumn") Widget<controllerWheel>("Wheel", c, part, Vector3.up).rotationAxis = Vector3.forward;
         if (x.name == "TableTop") Widget<controllerTwoWaySwitch>("Switch", c, part, Vector3.forward).rotationAxis = Vector3.right;
         if (x.name == "Table") { Widget<tableHeightPedal>("PedalUp", c, part, Vector3.up).activeRotation = 10; Widget<tableHeightPedal>("PedalDown", c, part, Vector3.down).activeRotation = -10; }
+        return c;
+    }
+
+    // the camera (tag "controllerCamera") that alone sees the controllers' models, out of the room
+    static Camera ControllerCamera()
+    {
+        Camera cam = Build.Camera("ControllerCamera");
+        cam.tag = "controllerCamera";
+        cam.transform.position = new Vector3(0, -50, -1);
+        return cam;
+    }
+
+    // a controller whose model (its buttons' parent) stands before the controller camera, where no
+    // part stands in front of its buttons
+    static controller ModelController(string name, Transform parent, Camera cam)
+    {
+        controller c = Build.Add<controller>(name, parent);
+        c.controllerCamera = cam;
+        c.controllerModel = Build.Obj("Model", c.transform);
+        c.controllerModel.transform.position = new Vector3(0, -50, 0);
         return c;
     }
 

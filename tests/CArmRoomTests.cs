@@ -266,6 +266,19 @@ public class CArmRoomTests : EngineTest
         Assert.Equal(rate / 60f * 0.1f / 6, trace.uvRect.x - x, 4);
         Assert.Matches(@"^\d\d:\d\d  \d\d$", TextAt("HeartMonitor/Clock"));
         Assert.StartsWith(DateTime.Now.ToString("HH:"), TextAt("HeartMonitor/Clock"));
+
+        // the C's controller, seen by its own camera: its held button turns the C (Shift faster),
+        // the part stays selected, and past -45 degrees the C support follows it
+        Tutorial();
+        Do("key 3");
+        Do("wait 0.05");
+        Input.SetKey(KeyCode.LeftShift, true);
+        Do("hold CArm/CController/Model/Minus 1.5");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Assert.Equal(3, machine.selectedPart);
+        float c = Mathf.DeltaAngle(0, machine.machineParts[3].transform.localEulerAngles.z);
+        Assert.InRange(c, -90, -60);
+        Assert.Equal(c + 45, Mathf.DeltaAngle(0, Host.Find("CArm/Trolley/Column/Arm/CSupport").transform.localEulerAngles.z), 1);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -207,12 +207,14 @@ public static partial class Scenes
             OnPointer(b, EventTriggerType.PointerUp, surgeon.stopMove);
         }
 
-        // the standard: the tutorial moves only the locked trolley to it; the gold view, next projection
+        // the standard: the tutorial moves only the locked trolley to it; the gold view moves every
+        // part and the settings; next projection
         loadLockedObjects locked = carm.AddComponent<loadLockedObjects>();
         locked.ignore = true;
         locked.cGold = standard;
         locked.partsToMove = new[] { machine.machineParts[0] };
         menus.thingsToMove = new showGold[] { locked };
+        machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         goldCArm gold = carm.AddComponent<goldCArm>();
         gold.cGold = standard;
         gold.cArmXray = cxray;

@@ -220,8 +220,10 @@ public class CArmRoomTests : EngineTest
         Do("click Canvas/GameGui/Gold");
         Assert.Equal((80f, 5f, 2, true, 0.5f), (arm.kvp, arm.mas, arm.zoom, arm.imageFlipH, arm.imageBrightness));
         Do("wait 0.6");
+        Assert.Equal(Quaternion.Euler(0, 0, 30), c.localRotation);
         Do("click Canvas/GameGui/Gold");
         Assert.Equal((70f, 0, false), (arm.kvp, arm.zoom, arm.imageFlipH));
+        Assert.Equal(Quaternion.identity, c.localRotation);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

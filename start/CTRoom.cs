@@ -362,7 +362,10 @@ public static partial class Scenes
         goldCT gold = std.AddComponent<goldCT>();
         standardsUI sui = std.AddComponent<standardsUI>();
         sui.goldPanel = Build.Panel(ui, "Reference");
-        ((CTstandardsManager)r.standards).goldPanel = sui.goldPanel.GetComponent<RectTransform>();
+        // its screen rect at the left (position its bottom-left corner): a click outside it closes it
+        RectTransform rect = ((CTstandardsManager)r.standards).goldPanel = sui.goldPanel.GetComponent<RectTransform>();
+        rect.position = new Vector3(40, 120, 0);
+        rect.sizeDelta = new Vector2(600, 880);
         Build.Button(ui, "ShowReference", r.standards.displayGold, "Reference");
         // the CT save refuses a standard without a topogram and a scan
         Button save = r.adminDropDown.transform.Find("SaveStandard").GetComponent<Button>();
@@ -374,6 +377,7 @@ public static partial class Scenes
         sui.scanBox = CTScanBox(prefabs, "ReferenceBox", true);
         sui.topoBackground = Build.UI("Background", p).GetComponent<RectTransform>();
         sui.topoBackground.sizeDelta = new Vector2(256, 512);
+        sui.topoBackground.localPosition = new Vector3(20, 860, 0); // its top-left corner, below the panel's top
         sui.topoImage = gold.goldTopoImage = Build.UI("Image", sui.topoBackground).AddComponent<RawImage>();
         sui.topoImage.GetComponent<RectTransform>().sizeDelta = new Vector2(256, 512);
         sui.instructionsDropDown = instructions;

@@ -323,7 +323,12 @@ public class CTRoomTests : EngineTest
         Assert.Equal(Color.green, Find<Text>(p + "SliceThickness").color);
         Assert.Equal("Breathe in", TextAt(p + "Instructions"));
         Assert.Equal("Arms up", TextAt(p + "Comments"));
-        Run("wait 0.6", "mouse 10 10", "click Room/Gantry");
+        // a click on the reference box, inside the panel, leaves it open; a click on the room closes it
+        RectTransform box = Find<RectTransform>(p + "Background/Image/ReferenceBox(Clone)");
+        Vector3 at = box.position + new Vector3(box.sizeDelta.x / 2, -box.sizeDelta.y / 2, 0);
+        Run("wait 0.6", "mouse " + at.x + " " + at.y, "click " + p + "Background/Image/ReferenceBox(Clone)");
+        Assert.True(Host.Find(G + "Reference").activeSelf);
+        Run("mouse 10 10", "click Room/Gantry");
         Assert.False(Host.Find(G + "Reference").activeSelf);
 
         // the standard edited in admin mode: replayed into the live settings, comments included

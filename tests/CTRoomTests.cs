@@ -133,7 +133,7 @@ public class CTRoomTests : EngineTest
         Run("click " + Tp + "TakeTopogram");
         Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
         Run("click " + Modal + "OK");
-        modes.mode = 2;
+        Play();
         Transform table = Host.Find("Room/Table/TableTop").transform;
         float start = table.localPosition.z;
         Run("click " + Tp + "250mmGroup/500mm", "click " + Tp + "APGroup/Lat", "click " + Tp + "TakeTopogram", "wait 0.5");

@@ -17,8 +17,9 @@ public static partial class Scenes
         Transform headFirst = Build.Obj("HeadFirst", bed).transform, feetFirst = Build.Obj("FeetFirst", bed).transform;
         feetFirst.localRotation = Quaternion.Euler(0, 180, 0);
 
-        // the machine first, then the patient lying on the bed, whose patientControl is made (and
-        // so starts) before cArmControls, whose Start loads position 0
+        // the machine first, then the patient lying on the bed, posed with the positions form and
+        // the limb and move panels; its patientControl is made (and so starts) before cArmControls,
+        // whose Start loads position 0
         GameObject carm = Build.Obj("CArm");
         carm.transform.position = new Vector3(1.2f, 0, 0);
         machineGeneral machine = carm.AddComponent<machineGeneral>();
@@ -26,6 +27,7 @@ public static partial class Scenes
         patientPosition[] positions = patients.initialPositionsList.GetComponents<patientPosition>();
         positions[0].parent = headFirst;
         positions[1].parent = feetFirst;
+        PatientParts(r);
         goldPatient patientGold = r.patient.gameObject.AddComponent<goldPatient>();
         Build.Add<CAScore>("CAScore");
 
@@ -44,7 +46,9 @@ public static partial class Scenes
         controls.xrayTex = xray.xRayTex4;
         controls.xrayCopy = new RenderTexture(64, 64, 24);
 
-        // the parts (trolley, column, arm, C), each with a controller whose two buttons move it
+        // the parts (trolley, column, arm, C), each with a controller whose two buttons move it, seen
+        // by the controller camera
+        Camera controllerCam = ControllerCamera();
         (string name, Vector3 pos, Vector3 move, Vector3 rotate)[] parts =
         {
             ("Trolley", Vector3.zero, Vector3.forward, Vector3.zero), ("Column", new Vector3(0, 0.6f, 0), Vector3.up, Vector3.zero),
@@ -55,10 +59,10 @@ public static partial class Scenes
         for (int i = 0; i < parts.Length; i++)
         {
             machinePart part = machine.machineParts[i] = Box(parts[i].name, i == 0 ? carm.transform : machine.machineParts[i - 1].transform, parts[i].pos, Vector3.one).AddComponent<machinePart>();
-            controller c = machine.controllers[i] = Build.Add<controller>(parts[i].name + "Controller", carm.transform);
+            controller c = machine.controllers[i] = ModelController(parts[i].name + "Controller", carm.transform, controllerCam);
             for (int s = -1; s <= 1; s += 2)
             {
-                controllerButton b = Box(s < 0 ? "Minus" : "Plus", c.transform, new Vector3(0.1f * s, 1, -0.5f), Vector3.one * 0.05f).AddComponent<controllerButton>();
+                controllerButton b = Box(s < 0 ? "Minus" : "Plus", c.controllerModel.transform, new Vector3(0.1f * s, 0, 0), Vector3.one * 0.05f).AddComponent<controllerButton>();
                 b.machinePart = part.transform;
                 b.moveSpeed = parts[i].move * s;
                 b.rotateSpeed = parts[i].rotate * s;
@@ -68,7 +72,11 @@ public static partial class Scenes
         cPart.limitRot = true;
         cPart.rotMin = new Vector3(0, 0, -90);
         cPart.rotMax = new Vector3(0, 0, 90);
-        Build.Add<cSupport>("CSupport", machine.machineParts[2].transform).cArm = cPart;
+        // the support takes over the C's turn past -45 degrees, from its own rest angle 0: it
+        // follows at the C's angle + 45, so it starts at 0 with no jump
+        cSupport support = Build.Add<cSupport>("CSupport", machine.machineParts[2].transform);
+        support.cArm = cPart;
+        support.startSlideRot = -45;
         Build.Add<trolleyWheel>("Wheel", carm.transform).parent = machine.machineParts[0].transform;
         lcdText lcd = Build.Text(machine.machineParts[1].transform, "LCD").gameObject.AddComponent<lcdText>();
         lcd.xRayHead = cPart.transform;
@@ -129,7 +137,7 @@ public static partial class Scenes
         Build.Add<shutter>("LightField", collimator.transform).dial = dial;
 
         // the monitor: the image with its brightness material, flips, rotation, shutter and iris
-        // overlay, the copied image, the flipped-image logo
+        // overlay, the copied image
         Transform monitor = Build.Canvas("Monitor").transform;
         displayCarmXray display = monitor.gameObject.AddComponent<displayCarmXray>();
         display.imageRotText = Build.Text(monitor, "Rotation");
@@ -149,10 +157,6 @@ public static partial class Scenes
         display.irisCurve = new AnimationCurve(new Keyframe(0, 2), new Keyframe(1, 0.3f));
         display.irisRotMinMax = new Vector2(0, 90);
         Build.UI("Copy", monitor).AddComponent<RawImage>().texture = controls.xrayCopy;
-        xRayGUIdisplay gui = Build.UI("XRayImage", monitor).AddComponent<xRayGUIdisplay>();
-        gui.gameObject.AddComponent<RawImage>();
-        gui.xRay = xray;
-        Build.UI("Logo", monitor).AddComponent<Image>().gameObject.AddComponent<flippedLogo>().xrayDisplay = gui;
 
         // the bed sections, with the stirrups that show when a leg or foot section is down
         hideBedParts sections = bed.gameObject.AddComponent<hideBedParts>();
@@ -203,12 +207,14 @@ public static partial class Scenes
             OnPointer(b, EventTriggerType.PointerUp, surgeon.stopMove);
         }
 
-        // the standard: the tutorial moves only the locked trolley to it; the gold view, next projection
+        // the standard: the tutorial moves only the locked trolley to it; the gold view moves every
+        // part and the settings; next projection
         loadLockedObjects locked = carm.AddComponent<loadLockedObjects>();
         locked.ignore = true;
         locked.cGold = standard;
         locked.partsToMove = new[] { machine.machineParts[0] };
         menus.thingsToMove = new showGold[] { locked };
+        machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         goldCArm gold = carm.AddComponent<goldCArm>();
         gold.cGold = standard;
         gold.cArmXray = cxray;

@@ -71,6 +71,8 @@ public static partial class Scenes
             pos.position = new Vector3(pos.feetFirst ? -1.2f : 0.5f, 0.05f, 0);
             pos.rotation = new Vector3(pos.feetFirst ? 90 : -90, 0, 0);
         }
+        // posed with the positions form (its Load brings the patient in), the limb and move panels
+        PatientParts(r);
         // the standard's view moves the patient and the machine to it too
         r.patient.gameObject.AddComponent<goldPatient>();
         machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
@@ -360,7 +362,10 @@ public static partial class Scenes
         goldCT gold = std.AddComponent<goldCT>();
         standardsUI sui = std.AddComponent<standardsUI>();
         sui.goldPanel = Build.Panel(ui, "Reference");
-        ((CTstandardsManager)r.standards).goldPanel = sui.goldPanel.GetComponent<RectTransform>();
+        // its screen rect at the left (position its bottom-left corner): a click outside it closes it
+        RectTransform rect = ((CTstandardsManager)r.standards).goldPanel = sui.goldPanel.GetComponent<RectTransform>();
+        rect.position = new Vector3(40, 120, 0);
+        rect.sizeDelta = new Vector2(600, 880);
         Build.Button(ui, "ShowReference", r.standards.displayGold, "Reference");
         // the CT save refuses a standard without a topogram and a scan
         Button save = r.adminDropDown.transform.Find("SaveStandard").GetComponent<Button>();
@@ -372,6 +377,7 @@ public static partial class Scenes
         sui.scanBox = CTScanBox(prefabs, "ReferenceBox", true);
         sui.topoBackground = Build.UI("Background", p).GetComponent<RectTransform>();
         sui.topoBackground.sizeDelta = new Vector2(256, 512);
+        sui.topoBackground.localPosition = new Vector3(20, 860, 0); // its top-left corner, below the panel's top
         sui.topoImage = gold.goldTopoImage = Build.UI("Image", sui.topoBackground).AddComponent<RawImage>();
         sui.topoImage.GetComponent<RectTransform>().sizeDelta = new Vector2(256, 512);
         sui.instructionsDropDown = instructions;

@@ -9,10 +9,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The player's body gets its collider, GroundCheck at the feet and Jump, its camera Zoom; a floor
-    // the machine ignores; an orbit camera round orbitAt (cameraRotate, step buttons) joins the
-    // cameras; the room view (jumpToRoom) is the player's start.
-    static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
+    // The player's body (tag "Player") gets its collider, standing on a floor the machine ignores,
+    // GroundCheck at the feet and Jump.
+    static void PlayerBody(Room r)
     {
         GameObject body = r.cameras.cameraGOs[0];
         float height = body.transform.position.y;
@@ -24,10 +23,17 @@ public static partial class Scenes
         GroundCheck ground = Build.Add<GroundCheck>("GroundCheck", body.transform);
         ground.transform.localPosition = new Vector3(0, -height, 0);
         Set(body.AddComponent<Jump>(), "groundCheck", ground);
-        r.camera.gameObject.AddComponent<Zoom>();
         GameObject floor = Box("Floor", null, new Vector3(0, -0.05f, 0), new Vector3(20, 0.1f, 20));
         noPhysicsCollisionManager collisions = Object.FindObjectOfType<noPhysicsCollisionManager>();
         collisions.objectsToIgnore = collisions.objectsToIgnore.Append(floor.GetComponent<Collider>()).ToArray();
+    }
+
+    // The player's camera gets Zoom; an orbit camera round orbitAt (cameraRotate, step buttons) joins
+    // the cameras; the room view (jumpToRoom) is the player's start.
+    static jumpToRoom CameraRig(Room r, Vector3 orbitAt)
+    {
+        GameObject body = r.cameras.cameraGOs[0];
+        r.camera.gameObject.AddComponent<Zoom>();
 
         GameObject pivot = Build.Obj("OrbitCamera", null, false);
         pivot.transform.position = orbitAt;
@@ -66,10 +72,20 @@ public static partial class Scenes
     }
 
     // The moving parts stop and back off on contact (noPhysicsCollision, a trigger collider); the
-    // parts each touches at rest (its own column and collimator) are ignored.
+    // parts each touches at rest (its own column and collimator) are ignored. The machine's colliders
+    // ignore the player (ignoreCollision), again when the player's body comes back from another
+    // camera (ignoreCollisionOnEnable).
     static void Collisions(params GameObject[] parts)
     {
         noPhysicsCollisionManager manager = Object.FindObjectOfType<noPhysicsCollisionManager>();
+        machineGeneral machine = Object.FindObjectOfType<machineGeneral>();
+        GameObject player = GameObject.FindWithTag("Player");
+        ignoreCollision ignore = machine.gameObject.AddComponent<ignoreCollision>();
+        ignore.characterController = player;
+        ignore.characterCollider = player.GetComponent<Collider>();
+        ignore.objectsToIgnore = machine.machineParts.Select(p => p.transform).ToArray();
+        ignore.colliders = machine.machineParts.SelectMany(p => p.GetComponentsInChildren<Collider>(true)).ToArray();
+        player.AddComponent<ignoreCollisionOnEnable>().parentScript = ignore;
         foreach (GameObject part in parts)
         {
             Collider own = part.GetComponent<Collider>();
@@ -91,8 +107,10 @@ public static partial class Scenes
         bodyPart Limb(string part) { return r.patient.limbs.First(l => l.name == part).GetComponent<bodyPart>(); }
         Transform Joint(string part) { return Limb(part).transform.parent; }
         if (!r.patient.GetComponent<goldPatient>()) r.patient.gameObject.AddComponent<goldPatient>();
-        Transform spot = Build.Obj("PatientSpot").transform;
-        foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>()) pos.parent = spot;
+        // presets the room has not put on a place of its own (a bed, a table) stand on a spot
+        Transform spot = null;
+        foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>())
+            if (pos.parent == null) pos.parent = spot ?? (spot = Build.Obj("PatientSpot").transform);
         foreach (string side in new[] { "left", "right" })
         {
             bodyPart plain = Limb(side + "UpperArm");

@@ -76,9 +76,7 @@ public static partial class Scenes
         machineGeneral machine = Build.Add<machineGeneral>("machineGeneral");
         machine.gameObject.AddComponent<goldMachineParts>().machine = machine;
         standard.machine = machine;
-        Camera controllerCam = Build.Camera("ControllerCamera");
-        controllerCam.tag = "controllerCamera";
-        controllerCam.transform.position = new Vector3(0, -50, -1);
+        Camera controllerCam = ControllerCamera();
         Transform controls = Build.UI("Controls", r.gameGui).transform;
         machine.machineParts = new machinePart[XParts.Length];
         machine.controllers = new controller[XParts.Length];
@@ -141,8 +139,14 @@ public static partial class Scenes
         tx.freeMask = Box("FreeMask", machine.machineParts[8].transform, Vector3.zero, Vector3.one, 14);
         foreach (GameObject m in new[] { tx.standMask, tx.tableMask, tx.freeMask }) { Object.Destroy(m.GetComponent<BoxCollider>()); m.SetActive(false); }
 
-        // the patient, standing at the stand, and the score
-        Patient(r, machine, new Vector3(0, 0, 1.7f), new[] { "Standing", "Supine" });
+        // the patient, standing at the stand, and the score; the free receiver is shown (at its
+        // place) by the supine preset only, and ignores the player again as it shows
+        patientControl pc = Patient(r, machine, new Vector3(0, 0, 1.7f), new[] { "Standing", "Supine" });
+        pc.freeReceiver = machine.machineParts[8].gameObject;
+        pc.freeReceiver.AddComponent<ignoreCollisionIndividual>();
+        patientPosition supine = pc.initialPositionsList.GetComponents<patientPosition>()[1];
+        supine.freeReceiver = true;
+        supine.freeReceiverPosition = XParts[8].pos;
         r.patient.gameObject.AddComponent<goldPatient>();
         Exposure(tx, r, 256);
         Build.Add<XRayScore>("XRayScore");
@@ -181,12 +185,14 @@ public static partial class Scenes
             }
         }
 
-        // the image: UI display with rotate/flip/reset, the raw view, the room monitor
+        // the image: UI display with rotate/flip/reset and the logo showing it flipped, the raw view,
+        // the room monitor
         GameObject output = Build.Panel(r.gameGui, "XRayOutput");
         xRayGUIdisplay shown = Build.UI("Image", output.transform).AddComponent<xRayGUIdisplay>();
         shown.gameObject.AddComponent<RawImage>();
         shown.GetComponent<RectTransform>().sizeDelta = new Vector2(500, 500);
         shown.xRay = tx;
+        Build.UI("Logo", shown.transform).AddComponent<Image>().gameObject.AddComponent<flippedLogo>().xrayDisplay = shown;
         Build.Button(output.transform, "RotateLeft", () => shown.rotate(-1), "Rotate left");
         Build.Button(output.transform, "RotateRight", () => shown.rotate(1), "Rotate right");
         Build.Button(output.transform, "Flip", shown.flipH, "Flip");
@@ -218,10 +224,7 @@ public static partial class Scenes
     // a part's controller: 3D model buttons per moved axis, a lock releasing the panel's held buttons, LEDs
     static controller Controller(XPart x, machinePart part, Transform controls, Camera cam)
     {
-        controller c = Build.Add<controller>("Controller" + x.name);
-        c.controllerCamera = cam;
-        c.controllerModel = Build.Obj("Model", c.transform);
-        c.controllerModel.transform.position = new Vector3(0, -50, 0);
+        controller c = ModelController("Controller" + x.name, null, cam);
         c.controllerPanel = Build.Panel(controls, x.name);
         Button[] held = new Button[x.axes.Length * 2];
         for (int i = 0; i < held.Length; i++)
@@ -263,6 +266,26 @@ public static partial class Scenes
         return c;
     }
 
+    // the camera (tag "controllerCamera") that alone sees the controllers' models, out of the room
+    static Camera ControllerCamera()
+    {
+        Camera cam = Build.Camera("ControllerCamera");
+        cam.tag = "controllerCamera";
+        cam.transform.position = new Vector3(0, -50, -1);
+        return cam;
+    }
+
+    // a controller whose model (its buttons' parent) stands before the controller camera, where no
+    // part stands in front of its buttons
+    static controller ModelController(string name, Transform parent, Camera cam)
+    {
+        controller c = Build.Add<controller>(name, parent);
+        c.controllerCamera = cam;
+        c.controllerModel = Build.Obj("Model", c.transform);
+        c.controllerModel.transform.position = new Vector3(0, -50, 0);
+        return c;
+    }
+
     static T Widget<T>(string name, controller c, machinePart part, Vector3 move) where T : controllerButton
     {
         T w = Box(name, c.controllerModel.transform, new Vector3(0.12f * c.controllerModel.transform.childCount, -0.3f, 0), Vector3.one * 0.1f).AddComponent<T>();
@@ -271,7 +294,8 @@ public static partial class Scenes
         return w;
     }
 
-    // the stand's paired folding detector panels, each with its slider and main plate, folded by the stand's controller
+    // the stand's paired folding detector panels, each with its slider and main plate, folded (a click)
+    // and slid out, in, up and down (held) by the stand's controller
     static void ReceiverPanels(machinePart stand, controller c)
     {
         receiver[] pair = new receiver[2];
@@ -285,6 +309,14 @@ public static partial class Scenes
             controllerButton fold = Box("Fold" + (i == 0 ? "L" : "R"), c.controllerModel.transform, new Vector3(0.12f * i, -0.15f, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();
             fold.machinePart = g.transform;
             fold.customMPartFunctionUp = "receiverToggle";
+            string[] slides = { "slideOut", "slideIn", "slideUp", "slideDown" };
+            for (int k = 0; k < slides.Length; k++)
+            {
+                string n = "Slide" + slides[k].Substring(5) + (i == 0 ? "L" : "R");
+                controllerButton slide = Box(n, c.controllerModel.transform, new Vector3(0.12f * (4 * i + k), -0.45f, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();
+                slide.machinePart = g.transform;
+                slide.customMPartFunctionDrag = slides[k];
+            }
         }
         pair[0].otherReceiver = pair[1]; pair[1].otherReceiver = pair[0];
     }

@@ -177,6 +177,12 @@ public class CArmRoomTests : EngineTest
         Assert.True(Vector3.Distance(new Vector3(-0.8f, 0, -1), Host.Find("Surgeon").transform.position) < 0.02f);
         Do("hold Canvas/GameGui/CArmGui/SurgeonBack 1.5");
         Assert.InRange(arm.surgeonPosition, 0.94f, 0.97f);
+
+        // the positions form's second preset lays the patient feet first on the bed
+        Do("click Canvas/GameGui/Positions");
+        Host.Click(Host.Find("Canvas/Positions/List/Content").transform.GetChild(1).gameObject);
+        Do("click Canvas/Positions/Load");
+        Assert.Equal(Host.Find("Bed/FeetFirst").transform, patientControl.Instance().patientParent.parent);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -214,8 +220,10 @@ public class CArmRoomTests : EngineTest
         Do("click Canvas/GameGui/Gold");
         Assert.Equal((80f, 5f, 2, true, 0.5f), (arm.kvp, arm.mas, arm.zoom, arm.imageFlipH, arm.imageBrightness));
         Do("wait 0.6");
+        Assert.Equal(Quaternion.Euler(0, 0, 30), c.localRotation);
         Do("click Canvas/GameGui/Gold");
         Assert.Equal((70f, 0, false), (arm.kvp, arm.zoom, arm.imageFlipH));
+        Assert.Equal(Quaternion.identity, c.localRotation);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -260,6 +268,19 @@ public class CArmRoomTests : EngineTest
         Assert.Equal(rate / 60f * 0.1f / 6, trace.uvRect.x - x, 4);
         Assert.Matches(@"^\d\d:\d\d  \d\d$", TextAt("HeartMonitor/Clock"));
         Assert.StartsWith(DateTime.Now.ToString("HH:"), TextAt("HeartMonitor/Clock"));
+
+        // the C's controller, seen by its own camera: its held button turns the C (Shift faster),
+        // the part stays selected, and past -45 degrees the C support follows it
+        Tutorial();
+        Do("key 3");
+        Do("wait 0.05");
+        Input.SetKey(KeyCode.LeftShift, true);
+        Do("hold CArm/CController/Model/Minus 1.5");
+        Input.SetKey(KeyCode.LeftShift, false);
+        Assert.Equal(3, machine.selectedPart);
+        float c = Mathf.DeltaAngle(0, machine.machineParts[3].transform.localEulerAngles.z);
+        Assert.InRange(c, -90, -60);
+        Assert.Equal(c + 45, Mathf.DeltaAngle(0, Host.Find("CArm/Trolley/Column/Arm/CSupport").transform.localEulerAngles.z), 1);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

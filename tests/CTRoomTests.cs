@@ -18,18 +18,28 @@ public class CTRoomTests : EngineTest
 
     void Open() { OpenRoom(2); }
 
-    // the tutorial started, then the given mode; the patient in, the table moved in by 0.4
+    // edit mode (2: admin login, a new standard Brain) or the tutorial started (0); the patient
+    // in, the table moved in by 0.4
     void Play(int mode = 2)
     {
         Open();
-        Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
-        modes.mode = mode;
+        if (mode == 2)
+        {
+            One<menuManager>().adminMenuOn();
+            Frames(1);
+            Run("type Canvas/MenuGui/Admin/Password/PasswordInput obbeNex", "click Canvas/MenuGui/Admin/Password/Submit", "click Canvas/MenuGui/Admin/MainAdmin/New",
+                "type Canvas/MenuGui/Admin/NewStandard/NameInput Brain", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
+            Assert.Equal(2, modes.mode);
+        }
+        else Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
         PatientIn();
     }
 
+    // the first preset (supine, head first) loaded with the positions form
     void PatientIn()
     {
-        patientControl.Instance().loadInitialPosition(0);
+        Run("click " + G + "Positions", "click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load");
+        Assert.True(patientControl.patientInRoom);
         Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
     }
 
@@ -70,7 +80,6 @@ public class CTRoomTests : EngineTest
         Box(0.2f, 0.1f, 0.8f, 0.6f);
         Run("click " + Sc + "KVp/Up", "set " + Sc + "Instructions 1", "type " + Sc + "Comments Arms up");
         Scan();
-        standardsManager.standardFile = StandardFile;
         Run("click " + G + "AdminDropDown/SaveStandard");
         Assert.True(File.Exists(StandardFile));
     }
@@ -119,7 +128,7 @@ public class CTRoomTests : EngineTest
         Run("click " + Tp + "TakeTopogram");
         Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
         Run("click " + Modal + "OK");
-        modes.mode = 2;
+        Play();
         Transform table = Host.Find("Room/Table/TableTop").transform;
         float start = table.localPosition.z;
         Run("click " + Tp + "250mmGroup/500mm", "click " + Tp + "APGroup/Lat", "click " + Tp + "TakeTopogram", "wait 0.5");
@@ -310,7 +319,12 @@ public class CTRoomTests : EngineTest
         Assert.Equal(Color.green, Find<Text>(p + "SliceThickness").color);
         Assert.Equal("Breathe in", TextAt(p + "Instructions"));
         Assert.Equal("Arms up", TextAt(p + "Comments"));
-        Run("wait 0.6", "mouse 10 10", "click Room/Gantry");
+        // a click on the reference box, inside the panel, leaves it open; a click on the room closes it
+        RectTransform box = Find<RectTransform>(p + "Background/Image/ReferenceBox(Clone)");
+        Vector3 at = box.position + new Vector3(box.sizeDelta.x / 2, -box.sizeDelta.y / 2, 0);
+        Run("wait 0.6", "mouse " + at.x + " " + at.y, "click " + p + "Background/Image/ReferenceBox(Clone)");
+        Assert.True(Host.Find(G + "Reference").activeSelf);
+        Run("mouse 10 10", "click Room/Gantry");
         Assert.False(Host.Find(G + "Reference").activeSelf);
 
         // the standard edited in admin mode: replayed into the live settings, comments included
@@ -330,7 +344,6 @@ public class CTRoomTests : EngineTest
     public void T6_SaveRefusedIncompleteThenLoadsBack()
     {
         Play();
-        standardsManager.standardFile = StandardFile;
         Run("click " + G + "AdminDropDown/SaveStandard");
         Assert.Equal("Please take a valid topogram and CT scan before saving", TextAt(Modal + "Message"));
         Assert.False(File.Exists(StandardFile));

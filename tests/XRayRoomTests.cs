@@ -94,9 +94,12 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/GameGui/XRayOutput/RotateRight", "click Canvas/GameGui/XRayOutput/Flip");
         Assert.Equal(90f, shown.transform.localEulerAngles.z, 3);
         Assert.Equal(new Vector3(1, -1, 1), shown.transform.localScale);
+        Image logo = Find("Canvas/GameGui/XRayOutput/Image/Logo").GetComponent<Image>();
+        Assert.True(logo.enabled);
         Run("click Canvas/GameGui/XRayOutput/Reset");
         Assert.Equal(Quaternion.identity, shown.transform.localRotation);
         Assert.Equal(Vector3.one, shown.transform.localScale);
+        Assert.False(logo.enabled);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -120,6 +123,13 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/GameGui/MarkerPanel/Receiver/MarkerL");
         Assert.Equal(-1, s.markerIDs[0]);
         Assert.False(mark.activeSelf);
+
+        // a preset without the free receiver hides it: a table marker goes on the table's receiver
+        Run("click Canvas/GameGui/Positions");
+        Assert.True(Host.Click(Find("Canvas/Positions/List/Content").transform.GetChild(0).gameObject));
+        Run("click Canvas/Positions/Load", "key 4", "click Canvas/GameGui/MarkerPanel/PlaceR", "click Canvas/GameGui/MarkerPanel/Receiver", "wait 0.1");
+        Assert.False(Part(8).gameObject.activeSelf);
+        Assert.Equal(Part(7), One<markers3D>().markers[1].transform.parent.parent);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -161,6 +171,9 @@ public class XRayRoomTests : EngineTest
         Run("key 6", "wait 0.05", "click ControllerStandReceiver/Model/FoldL", "wait 1");
         Assert.Equal(6, One<machineGeneral>().selectedPart);
         Assert.True(panel.opened);
+        float slid = panel.slider.localPosition.x;
+        Run("hold ControllerStandReceiver/Model/SlideOutL 0.1");
+        Assert.InRange(panel.slider.localPosition.x, slid - 0.6f, slid - 0.2f);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -180,7 +180,7 @@ public class CArmRoomTests : EngineTest
 
         // the positions form's second preset lays the patient feet first on the bed
         Do("click Canvas/GameGui/Positions");
-        Host.Click(Host.Find("Canvas/Positions/List/Content").transform.GetChild(1).gameObject);
+        Do("click Canvas/Positions/List/Content/ListButton(Clone)#2");
         Do("click Canvas/Positions/Load");
         Assert.Equal(Host.Find("Bed/FeetFirst").transform, patientControl.Instance().patientParent.parent);
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -270,13 +270,14 @@ public class CArmRoomTests : EngineTest
         Assert.StartsWith(DateTime.Now.ToString("HH:"), TextAt("HeartMonitor/Clock"));
 
         // the C's controller, seen by its own camera: its held button turns the C (Shift faster),
-        // the part stays selected, and past -45 degrees the C support follows it
+        // the part stays selected though the trolley stands behind the pointer, and past -45 degrees the C support follows it
         Tutorial();
         Do("key 3");
         Do("wait 0.05");
-        Input.SetKey(KeyCode.LeftShift, true);
+        Camera.main.transform.LookAt(Host.Find("CArm/Trolley").transform);
+        Do("keydown shift");
         Do("hold CArm/CController/Model/Minus 1.5");
-        Input.SetKey(KeyCode.LeftShift, false);
+        Do("keyup shift");
         Assert.Equal(3, machine.selectedPart);
         float c = Mathf.DeltaAngle(0, machine.machineParts[3].transform.localEulerAngles.z);
         Assert.InRange(c, -90, -60);

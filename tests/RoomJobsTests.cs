@@ -328,14 +328,14 @@ public class RoomJobsTests : EngineTest
         Assert.InRange(head.bounds.min.y - top.bounds.max.y, 0, 0.03f);
 
         // the player walking into the tube head sets off no warning: the machine ignores the player
-        Input.SetKey(KeyCode.W, true);
+        Run("keydown w");
         for (int i = 0; i < 50; i++)
         {
             EngineHost.Frame(Host.Step);
             flashed = manager.warning.red.gameObject.activeSelf || manager.collisionHappening;
             if (flashed) break;
         }
-        Input.SetKey(KeyCode.W, false);
+        Run("keyup w");
         Assert.True(Player.GetComponent<Collider>().bounds.Intersects(head.bounds));
         Assert.False(flashed);
         Assert.Equal(0, EngineHost.ErrorCount);

@@ -126,8 +126,7 @@ public class XRayRoomTests : EngineTest
 
         // a preset without the free receiver hides it: a table marker goes on the table's receiver
         Run("click Canvas/GameGui/Positions");
-        Assert.True(Host.Click(Find("Canvas/Positions/List/Content").transform.GetChild(0).gameObject));
-        Run("click Canvas/Positions/Load", "key 4", "click Canvas/GameGui/MarkerPanel/PlaceR", "click Canvas/GameGui/MarkerPanel/Receiver", "wait 0.1");
+        Run("click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load", "key 4", "click Canvas/GameGui/MarkerPanel/PlaceR", "click Canvas/GameGui/MarkerPanel/Receiver", "wait 0.1");
         Assert.False(Part(8).gameObject.activeSelf);
         Assert.Equal(Part(7), One<markers3D>().markers[1].transform.parent.parent);
         Assert.Equal(0, EngineHost.ErrorCount);

@@ -21,13 +21,11 @@ public class CArmRoomTests : EngineTest
     // a tutorial with the first standard of the shipped Hip/AP folder
     void Tutorial()
     {
-        Do("click Canvas/MenuGui/Main/Tutorial");
-        Do("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
-        Do("click Canvas/MenuGui/Tutorial/Start");
-        Do("wait 0.05");
+        Run("click Canvas/MenuGui/Main/Tutorial");
+        Run("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
+        Run("click Canvas/MenuGui/Tutorial/Start");
+        Run("wait 0.05");
     }
-
-    void Do(string command) { Host.Execute(command, screen); }
 
 
     static void Fill(RenderTexture rt, Color c)
@@ -54,38 +52,38 @@ public class CArmRoomTests : EngineTest
         Renderer prepLed = Host.Find("CArmPanel/PrepLed").GetComponent<Renderer>();
 
         // prep takes the whole timeToPrep (0.8 s), with the LED lit once ready
-        Do("click CArmPanel/Prep");
-        Do("wait 0.7");
+        Run("click CArmPanel/Prep");
+        Run("wait 0.7");
         Assert.Equal(1, xray.prepStage);
-        Do("wait 0.15");
+        Run("wait 0.15");
         Assert.Equal(2, xray.prepStage);
         Assert.Equal(Color.green, prepLed.material.color);
 
         // a single pulse after xRayLength, then back to stage 0 with the score shown
         Fill(xray.xRayTex4, Color.white);
-        Do("click CArmPanel/Expose");
+        Run("click CArmPanel/Expose");
         Assert.True(cxray.cArmGoing);
-        Do("wait 0.4");
+        Run("wait 0.4");
         Assert.Equal(Color.white, Pixel(xray.xRayTex4));
-        Do("wait 0.15");
+        Run("wait 0.15");
         Assert.False(cxray.cArmGoing);
         Assert.Equal(0, xray.prepStage);
         Assert.Equal(Color.black, Pixel(xray.xRayTex4));
         Assert.Contains("Canvas/ScoreDisplay/ScorePanel/Score: 100", screen.ToString());
 
         // continuous screening until the expose button is pressed again
-        Do("click CArmPanel/Screen");
+        Run("click CArmPanel/Screen");
         Assert.Equal(1, arm.mode);
-        Do("click CArmPanel/Prep");
-        Do("wait 0.85");
-        Do("click CArmPanel/Expose");
-        Do("wait 1");
+        Run("click CArmPanel/Prep");
+        Run("wait 0.85");
+        Run("click CArmPanel/Expose");
+        Run("wait 1");
         Assert.True(cxray.cArmGoing);
         Fill(xray.xRayTex4, Color.white);
-        Do("wait 0.02");
+        Run("wait 0.02");
         Assert.Equal(Color.black, Pixel(xray.xRayTex4));
         Assert.Equal(Color.red, Host.Find("CArmPanel/XrayLed").GetComponent<Renderer>().material.color);
-        Do("click CArmPanel/Expose");
+        Run("click CArmPanel/Expose");
         Assert.False(cxray.cArmGoing);
         Assert.Equal(0, xray.prepStage);
 
@@ -93,7 +91,7 @@ public class CArmRoomTests : EngineTest
         float[] angles = { 30, 22, 15 };
         foreach (int zoom in new[] { 1, 2, 0 })
         {
-            Do("click CArmPanel/Zoom");
+            Run("click CArmPanel/Zoom");
             Assert.Equal(zoom, arm.zoom);
             Assert.Equal(angles[zoom], xray.xRayCamera.fieldOfView);
         }
@@ -104,21 +102,21 @@ public class CArmRoomTests : EngineTest
     public void A2_CollimationMovesAndEasesBack()
     {
         Open();
-        Do("hold CArmPanel/ShutterClose 1");
+        Run("hold CArmPanel/ShutterClose 1");
         Assert.Equal(0.125f, arm.shutterPos, 2);
         Assert.InRange(Host.Find("Monitor/Shutters/Left").transform.localPosition.x, -264f, -261f);
-        Do("hold CArmPanel/ShutterRight 0.5");
-        Do("hold CArmPanel/ShutterLeft 1");
+        Run("hold CArmPanel/ShutterRight 0.5");
+        Run("hold CArmPanel/ShutterLeft 1");
         Assert.Equal(-0.0625f, arm.shutterRot, 2);
-        Do("hold CArmPanel/IrisOpen 0.2");
+        Run("hold CArmPanel/IrisOpen 0.2");
         Assert.Equal(0f, arm.iris);
-        Do("hold CArmPanel/IrisClose 2");
+        Run("hold CArmPanel/IrisClose 2");
         Assert.Equal(0.25f, arm.iris, 2);
         Assert.True(Host.Find("Monitor/Iris").activeSelf);
 
-        foreach (string reset in new[] { "ShutterReset", "ShutterRotReset", "IrisReset" }) Do("hold CArmPanel/" + reset + " 0.1");
+        foreach (string reset in new[] { "ShutterReset", "ShutterRotReset", "IrisReset" }) Run("hold CArmPanel/" + reset + " 0.1");
         Assert.True(arm.shutterPos > 0 && arm.iris > 0);
-        Do("wait 0.6");
+        Run("wait 0.6");
         Assert.Equal(0f, arm.shutterPos);
         Assert.Equal(0f, arm.shutterRot);
         Assert.Equal(0f, arm.iris);
@@ -131,24 +129,24 @@ public class CArmRoomTests : EngineTest
     public void A3_ImageRotationFlipsBrightnessCopy()
     {
         Open();
-        Do("hold CArmPanel/RotateLeft 1");
+        Run("hold CArmPanel/RotateLeft 1");
         int rot = int.Parse(TextAt("Monitor/Rotation").Substring("Image Rotation: ".Length));
         Assert.InRange(rot, -46, -43);
-        Do("hold CArmPanel/RotateReset 0.1");
+        Run("hold CArmPanel/RotateReset 0.1");
         Assert.Equal("Image Rotation: 0", TextAt("Monitor/Rotation"));
 
-        Do("click CArmPanel/FlipH");
+        Run("click CArmPanel/FlipH");
         Assert.True(arm.imageFlipH);
         Assert.True(Host.Find("Monitor/FlipH").GetComponent<Image>().enabled);
         Assert.Equal(new Vector3(-1, 1, 1), Host.Find("Monitor/Flip").transform.localScale);
-        Do("click CArmPanel/FlipH");
+        Run("click CArmPanel/FlipH");
         Assert.False(arm.imageFlipH);
 
-        Do("hold CArmPanel/Darker 1");
+        Run("hold CArmPanel/Darker 1");
         Assert.Equal("Image Brightness: 88%", TextAt("Monitor/Brightness"));
 
         Fill(cxray.xRayScript.xRayTex4, Color.white);
-        Do("click CArmPanel/Copy");
+        Run("click CArmPanel/Copy");
         Assert.Equal(Color.white, Pixel(cArmControls.Instance().xrayCopy));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -160,28 +158,28 @@ public class CArmRoomTests : EngineTest
         Tutorial();
         GameObject leftPole = Host.Find("Bed/Stirrups/Poles/LeftPole");
         Assert.False(leftPole.activeSelf);
-        Do("click Canvas/GameGui/CArmGui/LegSection");
-        Do("wait 0.05");
+        Run("click Canvas/GameGui/CArmGui/LegSection");
+        Run("wait 0.05");
         Assert.False(arm.legSection);
         Assert.False(Host.Find("Bed/LegSection").activeSelf);
         Assert.True(leftPole.activeSelf);
-        Do("click Canvas/GameGui/CArmGui/LegSection");
-        Do("click Canvas/GameGui/CArmGui/HeadSection");
-        Do("wait 0.05");
+        Run("click Canvas/GameGui/CArmGui/LegSection");
+        Run("click Canvas/GameGui/CArmGui/HeadSection");
+        Run("wait 0.05");
         Assert.False(leftPole.activeSelf);
         Assert.False(Host.Find("Bed/HeadSection").activeSelf);
 
-        Do("hold Canvas/GameGui/CArmGui/SurgeonOn 0.75");
+        Run("hold Canvas/GameGui/CArmGui/SurgeonOn 0.75");
         Assert.Equal(0.05f, arm.surgeonPosition, 2);
-        Do("wait 0.05");
+        Run("wait 0.05");
         Assert.True(Vector3.Distance(new Vector3(-0.8f, 0, -1), Host.Find("Surgeon").transform.position) < 0.02f);
-        Do("hold Canvas/GameGui/CArmGui/SurgeonBack 1.5");
+        Run("hold Canvas/GameGui/CArmGui/SurgeonBack 1.5");
         Assert.InRange(arm.surgeonPosition, 0.94f, 0.97f);
 
         // the positions form's second preset lays the patient feet first on the bed
-        Do("click Canvas/GameGui/Positions");
-        Do("click Canvas/Positions/List/Content/ListButton(Clone)#2");
-        Do("click Canvas/Positions/Load");
+        Run("click Canvas/GameGui/Positions");
+        Run("click Canvas/Positions/List/Content/ListButton(Clone)#2");
+        Run("click Canvas/Positions/Load");
         Assert.Equal(Host.Find("Bed/FeetFirst").transform, patientControl.Instance().patientParent.parent);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -202,12 +200,12 @@ public class CArmRoomTests : EngineTest
         Open();
         trolley = machineGeneral.Instance().machineParts[0].transform;
         c = machineGeneral.Instance().machineParts[3].transform;
-        Do("click Canvas/MenuGui/Main/Tutorial");
-        Do("click Canvas/MenuGui/Tutorial/Start");
+        Run("click Canvas/MenuGui/Main/Tutorial");
+        Run("click Canvas/MenuGui/Tutorial/Start");
         Assert.Equal("Invalid selection", TextAt("Canvas/ModalPanel/Panel/Title"));
-        Do("click Canvas/ModalPanel/Panel/OK");
-        Do("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
-        Do("click Canvas/MenuGui/Tutorial/Start");
+        Run("click Canvas/ModalPanel/Panel/OK");
+        Run("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
+        Run("click Canvas/MenuGui/Tutorial/Start");
         cArmStandard loaded = (cArmStandard)technicalStandard.Instance;
         Assert.Equal((80f, 5f, 1, 2, 0.3f, -0.5f, 0.4f), (loaded.kvp, loaded.mas, loaded.mode, loaded.zoom, loaded.shutterPos, loaded.shutterRot, loaded.iris));
         Assert.Equal((true, false, 0.25f, 0.5f, true, false, true, 0.6f), (loaded.imageFlipH, loaded.imageFlipV, loaded.imageRot, loaded.imageBrightness, loaded.headSection, loaded.legSection, loaded.footSection, loaded.surgeonPosition));
@@ -216,12 +214,12 @@ public class CArmRoomTests : EngineTest
         Assert.Equal((0.6f, false, 70f, 0), (arm.surgeonPosition, arm.legSection, arm.kvp, arm.zoom));
 
         // the gold view puts the standard's settings in place; a click after the move brings one's own back
-        Do("wait 0.05");
-        Do("click Canvas/GameGui/Gold");
+        Run("wait 0.05");
+        Run("click Canvas/GameGui/Gold");
         Assert.Equal((80f, 5f, 2, true, 0.5f), (arm.kvp, arm.mas, arm.zoom, arm.imageFlipH, arm.imageBrightness));
-        Do("wait 0.6");
+        Run("wait 0.6");
         Assert.Equal(Quaternion.Euler(0, 0, 30), c.localRotation);
-        Do("click Canvas/GameGui/Gold");
+        Run("click Canvas/GameGui/Gold");
         Assert.Equal((70f, 0, false), (arm.kvp, arm.zoom, arm.imageFlipH));
         Assert.Equal(Quaternion.identity, c.localRotation);
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -247,16 +245,16 @@ public class CArmRoomTests : EngineTest
     {
         Open();
         machineGeneral machine = machineGeneral.Instance();
-        Do("key 2");
+        Run("key 2");
         Frames(1);
         Assert.Equal(2, machine.selectedPart);
         Assert.True(machine.controllers[2].gameObject.activeSelf);
         Assert.False(machine.controllers[1].gameObject.activeSelf);
-        Do("key ctrl+3");
+        Run("key ctrl+3");
         GameObject[] cams = cameraManager.Instance().cameraGOs;
         Assert.Equal(7, cams.Length);
         for (int i = 0; i < cams.Length; i++) Assert.Equal(i == 2, cams[i].activeSelf);
-        Do("key ctrl+8");
+        Run("key ctrl+8");
         Assert.True(Host.Find("Patient/Skeleton").activeSelf);
 
         // the trace moves rate/60 pulses a second, six pulses to the image
@@ -272,12 +270,12 @@ public class CArmRoomTests : EngineTest
         // the C's controller, seen by its own camera: its held button turns the C (Shift faster),
         // the part stays selected though the trolley stands behind the pointer, and past -45 degrees the C support follows it
         Tutorial();
-        Do("key 3");
-        Do("wait 0.05");
+        Run("key 3");
+        Run("wait 0.05");
         Camera.main.transform.LookAt(Host.Find("CArm/Trolley").transform);
-        Do("keydown shift");
-        Do("hold CArm/CController/Model/Minus 1.5");
-        Do("keyup shift");
+        Run("keydown shift");
+        Run("hold CArm/CController/Model/Minus 1.5");
+        Run("keyup shift");
         Assert.Equal(3, machine.selectedPart);
         float c = Mathf.DeltaAngle(0, machine.machineParts[3].transform.localEulerAngles.z);
         Assert.InRange(c, -90, -60);

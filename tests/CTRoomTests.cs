@@ -14,7 +14,6 @@ public class CTRoomTests : EngineTest
     static ctSettingsManager M => ctSettingsManager.Instance();
     static ctSettings S => ctSettings.Instance();
     static void Near(Vector2 expected, Vector2 actual) { Assert.True(Mathf.Abs(expected.x - actual.x) + Mathf.Abs(expected.y - actual.y) < 1e-3f, expected.x + "," + expected.y + " != " + actual.x + "," + actual.y); }
-    void Run(params string[] commands) { foreach (string c in commands) Host.Execute(c, screen); }
 
     void Open() { OpenRoom(2); }
 

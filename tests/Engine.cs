@@ -48,6 +48,16 @@ public abstract class EngineTest : IDisposable
     // what the host printed
     protected readonly StringWriter screen = new StringWriter();
 
+    // runs host commands, none refused; returns what the screen printed for them
+    protected string Run(params string[] commands)
+    {
+        int from = screen.GetStringBuilder().Length;
+        foreach (string c in commands) Host.Execute(c, screen);
+        string printed = screen.ToString().Substring(from);
+        Assert.DoesNotContain("refused", printed);
+        return printed;
+    }
+
     // the start menu, then a room directly (behind the licence check), with the shipped standards
     protected void OpenRoom(int buildIndex)
     {

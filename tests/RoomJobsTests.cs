@@ -19,13 +19,6 @@ public class RoomJobsTests : EngineTest
 
     static float Deg(float angle) { return Mathf.DeltaAngle(0, angle); }
     static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual); }
-    // runs a host command; false when the host refuses it
-    bool Run(string command)
-    {
-        int from = screen.GetStringBuilder().Length;
-        Host.Execute(command, screen);
-        return !screen.ToString().Substring(from).Contains("refused");
-    }
     static Transform Player => Host.Find("Player").transform;
     static string Selected => EventSystem.current.currentSelectedGameObject.name;
     static bodyPart Limb(string name) { return One<patient>().limbs.First(l => l.name == name).GetComponent<bodyPart>(); }
@@ -44,7 +37,7 @@ public class RoomJobsTests : EngineTest
     // the left button pressed mid-screen (on a UI object, if given), held 0.05 s, dragged 300 px left, released
     void Drag(string on = "")
     {
-        Assert.True(Run("mouse 960 540") && Run("press " + on) && Run("wait 0.05") && Run("mouse 660 540") && Run("release"));
+        Run("mouse 960 540", "press " + on, "wait 0.05", "mouse 660 540", "release");
     }
 
     [Fact]
@@ -99,7 +92,7 @@ public class RoomJobsTests : EngineTest
         Assert.True(Mathf.Abs(Player.position.y - 1.6f) < 0.01f && One<GroundCheck>().isGrounded, "landed " + Player.position.y);
 
         // back to the room view point facing its yaw
-        Assert.True(Run("click Canvas/GameGui/View") && Run("click Canvas/GameGui/ViewPanel/Room view"));
+        Run("click Canvas/GameGui/View", "click Canvas/GameGui/ViewPanel/Room view");
         jumpToRoom room = One<jumpToRoom>();
         Near(room.pos, Player.position);
         Assert.Equal(room.rot, Player.eulerAngles.y, 1);
@@ -117,7 +110,7 @@ public class RoomJobsTests : EngineTest
         setCameraTransform pose = One<setCameraTransform>();
         foreach ((string button, int mode) in new[] { ("ModeFree", 2), ("ModeTable", 1), ("ModeStand", 0) })
         {
-            Assert.True(Run("click Console/" + button));
+            Run("click Console/" + button);
             Assert.Equal(pose.parents[mode], pose.transform.parent);
             Near(pose.positions[mode], pose.transform.localPosition);
             Near(Quaternion.Euler(pose.rotations[mode]) * Vector3.forward, pose.transform.localRotation * Vector3.forward);
@@ -145,7 +138,7 @@ public class RoomJobsTests : EngineTest
 
         // a click on the right hand selects it: the limb panel shows its name; Flex held 0.5 s turns
         // it 10 degrees, with Shift three times faster up to its 45 degree limit
-        Assert.True(Run("click Patient/Dude/Hips/pelvisJoint/spineJoint/rightUpperArmJoint/rightForeArmJoint/rightHandJoint/rightHand"));
+        Run("click Patient/Dude/Hips/pelvisJoint/spineJoint/rightUpperArmJoint/rightForeArmJoint/rightHandJoint/rightHand");
         Frames(1);
         Assert.True(Host.Find("Canvas/LimbPanel/Part").activeSelf);
         Assert.Equal("rightHand", Find<Text>("Canvas/LimbPanel/Part/Title").text);
@@ -206,11 +199,11 @@ public class RoomJobsTests : EngineTest
     {
         // the list shows the positions; a release over Load loads the selected one (gap 1)
         patientControl control = One<patientControl>();
-        Assert.True(Run("click Canvas/GameGui/Positions"));
+        Run("click Canvas/GameGui/Positions");
         const string Row = "Canvas/Positions/List/Content/ListButton(Clone)";
         Assert.Equal("Standing", TextAt(Row + "/Text"));
-        Assert.True(Run("click " + Row));
-        Assert.True(Run("click Canvas/Positions/Load"));
+        Run("click " + Row);
+        Run("click Canvas/Positions/Load");
         Assert.True(patientControl.patientInRoom);
         Assert.Equal(Host.Find("PatientSpot").transform, control.patientParent.parent);
 
@@ -219,7 +212,7 @@ public class RoomJobsTests : EngineTest
         Run("hold Canvas/LimbPanel/Lateral 0.5");
         Run("hold Canvas/GameGui/MovePanel/Right 1");
         Run("type Canvas/Positions/Name Arm out");
-        Assert.True(Run("click Canvas/Positions/Save"));
+        Run("click Canvas/Positions/Save");
         Assert.Equal(new[] { "Standing", "Supine", "Arm out" }, Find<scrollList>("Canvas/Positions/List").itemsList.Select(i => i.text));
         Run("click " + Row);
         Run("click Canvas/Positions/Load");
@@ -227,7 +220,7 @@ public class RoomJobsTests : EngineTest
         Assert.Equal(0f, control.patientParent.patientOffset.x, 3);
         Run("show Canvas/Positions/List");
         Assert.Contains(Row + "#3/Text: Arm out", screen.ToString());
-        Assert.True(Run("click " + Row + "#3"));
+        Run("click " + Row + "#3");
         Run("click Canvas/Positions/Load");
         Frames(1);
         Assert.Equal(-10f, Deg(Limb("leftUpperArm").eulerRotation.z), 0);
@@ -280,7 +273,7 @@ public class RoomJobsTests : EngineTest
     {
         placeObject place = One<placeObject>();
         Run("click Canvas/GameGui/View");
-        Assert.True(Run("click Canvas/GameGui/ViewPanel/Place monitor"));
+        Run("click Canvas/GameGui/ViewPanel/Place monitor");
         Assert.True(place.placingObject && placeObject.placing);
         Assert.False(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
 
@@ -290,7 +283,7 @@ public class RoomJobsTests : EngineTest
         Near(new Vector3(1.5f, 1.8f, -1.5f), Host.Find("Monitor").transform.position);
 
         // a release over the room ends placing
-        Assert.True(Run("press") && Run("release"));
+        Run("press", "release");
         Frames(1);
         Assert.False(place.placingObject || placeObject.placing);
         Assert.True(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
@@ -312,8 +305,8 @@ public class RoomJobsTests : EngineTest
         float start = column.localPosition.y;
         Run("key 5");
         Frames(1);
-        Assert.True(Run("click ControllerTubeColumn/Model/Lock"));
-        Assert.True(Run("press Canvas/GameGui/Controls/TubeColumn/yMinus"));
+        Run("click ControllerTubeColumn/Model/Lock");
+        Run("press Canvas/GameGui/Controls/TubeColumn/yMinus");
         bool flashed = false;
         for (int i = 0; i < 90; i++)
         {
@@ -345,7 +338,7 @@ public class RoomJobsTests : EngineTest
     public void R12_LightSwitchesToggleTheRoom()
     {
         roomLights lights = One<roomLights>();
-        Assert.True(Run("click Lights/LightSwitch"));
+        Run("click Lights/LightSwitch");
         Assert.False(lights.lightsOn || Host.Find("Lights/CeilingLights").activeSelf);
         Assert.True(Host.Find("Lights/NightLights").activeSelf);
         Assert.Equal(-1, Find<Renderer>("Lights/Walls").lightmapIndex);
@@ -363,7 +356,7 @@ public class RoomJobsTests : EngineTest
         // the CT room's lasers turn the room light off, and back
         SceneManager.LoadScene(2);
         Frames(2);
-        Assert.True(Run("click Room/LaserSwitch"));
+        Run("click Room/LaserSwitch");
         Assert.True(Host.Find("Room/LaserAxial").activeSelf && !Host.Find("Room/CeilingLights").activeSelf);
         Run("click Room/LaserSwitch");
         Assert.True(!Host.Find("Room/LaserAxial").activeSelf && Host.Find("Room/CeilingLights").activeSelf);
@@ -374,10 +367,10 @@ public class RoomJobsTests : EngineTest
     public void R13_ComboBoxDropDownFormTabCycleAndMultiCheckBox()
     {
         // the combo box's drop-down opens over the form; an option sets the choice and the camera
-        Assert.True(Run("click Canvas/GameGui/ViewOptions"));
-        Assert.True(Run("click Canvas/ViewOptions/CameraView/Open"));
+        Run("click Canvas/GameGui/ViewOptions");
+        Run("click Canvas/ViewOptions/CameraView/Open");
         Frames(1);
-        Assert.True(Run("click Canvas/ViewOptions/CameraViewOptions/OrbitCamera"));
+        Run("click Canvas/ViewOptions/CameraViewOptions/OrbitCamera");
         Assert.Equal(6, Find<comboBox>("Canvas/ViewOptions/CameraView").selection);
         Assert.Equal("OrbitCamera", Find<Text>("Canvas/ViewOptions/CameraView/Selected").text);
         Assert.True(Host.Find("OrbitCamera").activeSelf);
@@ -400,7 +393,7 @@ public class RoomJobsTests : EngineTest
         Assert.True(bones.isOn && !body.isOn && Host.Find("Patient/Skeleton").activeSelf);
         Run("click Canvas/ViewOptions/Skeleton");
         Assert.True(body.isOn && !bones.isOn && !Host.Find("Patient/Skeleton").activeSelf);
-        Assert.True(Run("click Canvas/ViewOptions/Close"));
+        Run("click Canvas/ViewOptions/Close");
         Assert.False(options.gameObject.activeSelf);
 
         // the View menu takes its widest option's width and closes on release

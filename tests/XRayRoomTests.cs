@@ -16,27 +16,16 @@ public class XRayRoomTests : EngineTest
         OpenRoom(1);
     }
 
-    // runs host commands, none refused; returns what the screen printed
-    static string Run(params string[] lines)
-    {
-        StringWriter w = new StringWriter();
-        foreach (string line in lines) Host.Execute(line, w);
-        Assert.DoesNotContain("refused", w.ToString());
-        return w.ToString();
-    }
-
-    static GameObject Find(string path) { return Host.Find(path); }
-    static string Text(string path) { return TextAt(path); }
     static Transform Part(int i) { return One<machineGeneral>().machineParts[i].transform; }
 
     // picks the first item of a standards list (1..3)
-    static void Pick(int list)
+    void Pick(int list)
     {
         Run("click " + Std + "List" + list + "/Content/ListButton(Clone)", "wait 0.03");
     }
 
     // the tutorial with the shipped Chest/PA/Standard
-    static void Tutorial()
+    void Tutorial()
     {
         Run("click Canvas/MenuGui/Main/Tutorial");
         Pick(3);
@@ -44,7 +33,7 @@ public class XRayRoomTests : EngineTest
     }
 
     // the admin menu (its button is hidden without an admin licence), logged in
-    static string Admin(string password = "obbeNex")
+    string Admin(string password = "obbeNex")
     {
         One<xrayMenus>().adminMenuOn();
         Frames(1);
@@ -57,8 +46,8 @@ public class XRayRoomTests : EngineTest
         Tutorial();
         xRaySettings s = One<xRaySettings>();
         Run("click Console/KvpUp", "click Console/KvpUp", "click Console/MasDown", "wait 0.1");
-        Assert.Equal("72", Text("ConsoleDisplay/Kvp"));
-        Assert.Equal("19", Text("ConsoleDisplay/Mas"));
+        Assert.Equal("72", TextAt("ConsoleDisplay/Kvp"));
+        Assert.Equal("19", TextAt("ConsoleDisplay/Mas"));
         Run("hold Console/KvpUp 1.5");
         Assert.InRange(s.kvp, 77.5f, 80f);
         Run("keydown shift", "hold Console/KvpUp 2", "hold Console/MasDown 1.5", "keyup shift");
@@ -66,7 +55,7 @@ public class XRayRoomTests : EngineTest
         Assert.Equal(1f, s.mas);
         Run("click Console/ModeTable");
         Assert.Equal(1, s.mode);
-        Assert.Equal(Color.green, Find("Console/ModeLed1").GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.green, Host.Find("Console/ModeLed1").GetComponent<Renderer>().material.color);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -79,22 +68,22 @@ public class XRayRoomTests : EngineTest
         Run("click Console/Go", "click Console/Prep", "wait 1");
         Assert.False(tx.xRayGoing);
         Assert.Equal(2, tx.prepStage);
-        Assert.Equal(Color.green, Find("Console/PrepLed").GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.green, Host.Find("Console/PrepLed").GetComponent<Renderer>().material.color);
         Run("click Console/Go");
         Assert.True(tx.xRayGoing);
         Run("wait 0.6");
         Assert.Equal(0, tx.prepStage);
         Assert.NotSame(before, tx.xRayOutTex);
-        Assert.Same(tx.xRayOutTex, Find("Canvas/GameGui/XRayOutput/Image").GetComponent<RawImage>().texture);
-        Assert.Same(tx.xRayOutTex, Find("Monitor").GetComponent<Renderer>().material.GetTexture("_xRayTex"));
-        Assert.True(Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
-        Assert.InRange(float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score")), 0, 100);
+        Assert.Same(tx.xRayOutTex, Host.Find("Canvas/GameGui/XRayOutput/Image").GetComponent<RawImage>().texture);
+        Assert.Same(tx.xRayOutTex, Host.Find("Monitor").GetComponent<Renderer>().material.GetTexture("_xRayTex"));
+        Assert.True(Host.Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
+        Assert.InRange(float.Parse(TextAt("Canvas/ScoreDisplay/ScorePanel/Score")), 0, 100);
 
         xRayGUIdisplay shown = One<xRayGUIdisplay>();
         Run("click Canvas/GameGui/XRayOutput/RotateRight", "click Canvas/GameGui/XRayOutput/Flip");
         Assert.Equal(90f, shown.transform.localEulerAngles.z, 3);
         Assert.Equal(new Vector3(1, -1, 1), shown.transform.localScale);
-        Image logo = Find("Canvas/GameGui/XRayOutput/Image/Logo").GetComponent<Image>();
+        Image logo = Host.Find("Canvas/GameGui/XRayOutput/Image/Logo").GetComponent<Image>();
         Assert.True(logo.enabled);
         Run("click Canvas/GameGui/XRayOutput/Reset");
         Assert.Equal(Quaternion.identity, shown.transform.localRotation);
@@ -111,7 +100,7 @@ public class XRayRoomTests : EngineTest
         Run("key 6", "click Canvas/GameGui/MarkerPanel/PlaceL", "mouse 100 50", "click Canvas/GameGui/MarkerPanel/Receiver", "wait 1.1");
         Assert.Equal(0, s.markerIDs[0]);
         Assert.Equal(new Vector2(0.5f, 0.25f), s.markerPositions[0]);
-        GameObject mark = Find("Canvas/GameGui/MarkerPanel/Receiver/MarkerL");
+        GameObject mark = Host.Find("Canvas/GameGui/MarkerPanel/Receiver/MarkerL");
         Assert.True(mark.activeSelf);
         Assert.Equal(Part(6), One<markers3D>().markers[0].transform.parent.parent);
 
@@ -141,8 +130,8 @@ public class XRayRoomTests : EngineTest
         Assert.Equal(4, machine.selectedPart);
         Run("click TubeCrane");
         Assert.Equal(0, machine.selectedPart);
-        Assert.True(Find("ControllerTubeCrane").activeSelf);
-        Assert.True(Find("Canvas/GameGui/Controls/TubeCrane").activeSelf);
+        Assert.True(Host.Find("ControllerTubeCrane").activeSelf);
+        Assert.True(Host.Find("Canvas/GameGui/Controls/TubeCrane").activeSelf);
 
         Transform crane = Part(0);
         Run("hold ControllerTubeCrane/Model/xPlus 1");
@@ -151,7 +140,7 @@ public class XRayRoomTests : EngineTest
         Assert.Equal(1.2f, crane.localPosition.x);
         Run("hold ControllerTubeCrane/Model/xMinus 1.2", "keyup shift");
         Assert.Equal(0f, crane.localPosition.x);
-        Assert.True(Find("ControllerTubeCrane/Model/LedX").GetComponent<MeshRenderer>().enabled);
+        Assert.True(Host.Find("ControllerTubeCrane/Model/LedX").GetComponent<MeshRenderer>().enabled);
 
         StringWriter w = new StringWriter();
         Host.Execute("hold Canvas/GameGui/Controls/TubeCrane/zPlus 1", w);
@@ -159,13 +148,13 @@ public class XRayRoomTests : EngineTest
         Run("click ControllerTubeCrane/Model/Lock", "hold Canvas/GameGui/Controls/TubeCrane/zPlus 1");
         Assert.InRange(crane.localPosition.z, 0.2f, 0.3f);
         Run("click ControllerTubeCrane/Model/Lock");
-        Assert.False(Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
+        Assert.False(Host.Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
 
         Run("key 7", "wait 0.05", "hold ControllerTable/Model/PedalUp 0.5");
         Assert.InRange(Part(4).localPosition.y, 0.8f, 0.85f);
-        Assert.InRange(Find("TableLegs").transform.localPosition.y, 0.4f, 0.42f);
+        Assert.InRange(Host.Find("TableLegs").transform.localPosition.y, 0.4f, 0.42f);
 
-        receiver panel = Find("StandReceiver/PanelL").GetComponent<receiver>();
+        receiver panel = Host.Find("StandReceiver/PanelL").GetComponent<receiver>();
         Assert.False(panel.opened);
         Run("key 6", "wait 0.05", "click ControllerStandReceiver/Model/FoldL", "wait 1");
         Assert.Equal(6, One<machineGeneral>().selectedPart);
@@ -212,10 +201,10 @@ public class XRayRoomTests : EngineTest
     {
         Tutorial();
         Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
-        float matching = float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score"));
+        float matching = float.Parse(TextAt("Canvas/ScoreDisplay/ScorePanel/Score"));
         Run("keydown shift", "hold Console/KvpUp 1.5", "keyup shift");
         Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
-        float off = float.Parse(Text("Canvas/ScoreDisplay/ScorePanel/Score"));
+        float off = float.Parse(TextAt("Canvas/ScoreDisplay/ScorePanel/Score"));
         Assert.True(matching > off, matching + " > " + off);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -232,11 +221,11 @@ public class XRayRoomTests : EngineTest
         }
         Run("key ctrl+2");
         Assert.Equal("StandView", Camera.main.name);
-        Assert.False(Find("Player").activeSelf);
+        Assert.False(Host.Find("Player").activeSelf);
         Run("key ctrl+1");
         Assert.Equal("Camera", Camera.main.name);
         Run("key ctrl+8");
-        Assert.True(Find("Patient/Skeleton").activeSelf);
+        Assert.True(Host.Find("Patient/Skeleton").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -247,10 +236,10 @@ public class XRayRoomTests : EngineTest
         Assert.Contains("Canvas/MeasureLabel: 182cm", Run("key ctrl+9"));
         Run("key 3", "wait 0.05", "hold ControllerTubeCrane/Model/zPlus 1");
         float sid = 2 - 0.025f - One<takeXray>().xRayCamera.transform.position.z;
-        Assert.Equal(Mathf.Round(sid * 100) + "cm", Text("Canvas/MeasureLabel"));
+        Assert.Equal(Mathf.Round(sid * 100) + "cm", TextAt("Canvas/MeasureLabel"));
         Assert.InRange(sid, 1.5f, 1.65f);
         Run("key ctrl+9");
-        Assert.False(Find("Canvas/MeasureLabel").activeSelf);
+        Assert.False(Host.Find("Canvas/MeasureLabel").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -259,8 +248,8 @@ public class XRayRoomTests : EngineTest
     {
         Tutorial();
         Run("key 2", "wait 0.05");
-        controllerDial dial = Find("ControllerCollimator/Model/Dial1").GetComponent<controllerDial>();
-        Transform shutter = Find("TubeCrane/TubeColumn/TubeHead/Collimator/ShutterX").transform;
+        controllerDial dial = Host.Find("ControllerCollimator/Model/Dial1").GetComponent<controllerDial>();
+        Transform shutter = Host.Find("TubeCrane/TubeColumn/TubeHead/Collimator/ShutterX").transform;
         Assert.Equal(0.24f, shutter.localScale.x, 3);
         // pressed on the dial, the pointer dragged up a tenth of the screen, then half of it
         Run("press ControllerCollimator/Model/Dial1");
@@ -276,25 +265,25 @@ public class XRayRoomTests : EngineTest
     [Fact]
     public void R1_MenusFollowMenuOnAndReturnToMainReloads()
     {
-        Assert.True(Find("Canvas/MenuGui").activeSelf);
-        Assert.False(Find("Canvas/GameGui").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui").activeSelf);
+        Assert.False(Host.Find("Canvas/GameGui").activeSelf);
         Assert.True(One<cameraManager>().cameraFrozen);
         Assert.True(One<PostProcessVolume>().profile.GetSetting<DepthOfField>().active);
         Run("click Canvas/MenuGui/Main/Assessment");
-        Assert.True(Find("Canvas/MenuGui/Assessment").activeSelf);
-        Assert.False(Find("Canvas/MenuGui/Main").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Assessment").activeSelf);
+        Assert.False(Host.Find("Canvas/MenuGui/Main").activeSelf);
         Run("click Canvas/MenuGui/Assessment/Back");
         Tutorial();
-        Assert.False(Find("Canvas/MenuGui").activeSelf);
-        Assert.True(Find("Canvas/GameGui").activeSelf);
+        Assert.False(Host.Find("Canvas/MenuGui").activeSelf);
+        Assert.True(Host.Find("Canvas/GameGui").activeSelf);
         Assert.False(One<cameraManager>().cameraFrozen);
         Assert.True(One<FirstPersonMovement>().enabled);
         Assert.False(One<PostProcessVolume>().profile.GetSetting<DepthOfField>().active);
-        GameObject console = Find("Console");
+        GameObject console = Host.Find("Console");
         Run("click Canvas/GameGui/Menu");
         Assert.True(console == null);
         Assert.True(menuManager.menuOn);
-        Assert.True(Find("Canvas/MenuGui/Main").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Main").activeSelf);
         Assert.True(One<cameraManager>().cameraFrozen);
         Run("click Canvas/MenuGui/Main/Exit");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
@@ -305,17 +294,17 @@ public class XRayRoomTests : EngineTest
     public void R2_BrowserListsTreeAndTopBarNamesAFullPick()
     {
         Run("click Canvas/MenuGui/Main/Tutorial");
-        Assert.Equal("Chest", Text(Std + "List1/Content/ListButton(Clone)/Text"));
-        Assert.Equal("PA", Text(Std + "List2/Content/ListButton(Clone)/Text"));
-        Assert.Equal("Standard", Text(Std + "List3/Content/ListButton(Clone)/Text"));
+        Assert.Equal("Chest", TextAt(Std + "List1/Content/ListButton(Clone)/Text"));
+        Assert.Equal("PA", TextAt(Std + "List2/Content/ListButton(Clone)/Text"));
+        Assert.Equal("Standard", TextAt(Std + "List3/Content/ListButton(Clone)/Text"));
         fillGoldPanel gold = One<fillGoldPanel>();
         Assert.False(gold.valid);
-        Assert.Equal("", Text("Canvas/TopBar"));
+        Assert.Equal("", TextAt("Canvas/TopBar"));
         Pick(3);
         Assert.True(gold.valid);
         Assert.Equal(gold.baseDir + "/Chest/PA/Standard", gold.fileString);
-        Assert.Equal("Chest, PA, Standard", Text("Canvas/TopBar"));
-        Assert.Equal("Chest - PA - Standard", Text(Std + "PatientInfo"));
+        Assert.Equal("Chest, PA, Standard", TextAt("Canvas/TopBar"));
+        Assert.Equal("Chest - PA - Standard", TextAt(Std + "PatientInfo"));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -335,7 +324,7 @@ public class XRayRoomTests : EngineTest
         Assert.False(menuManager.menuOn);
         Run("click Canvas/GameGui/Next", "click Canvas/ModalPanel/Panel/Yes");
         Assert.True(menuManager.menuOn);
-        Assert.True(Find("Canvas/MenuGui/Tutorial").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Tutorial").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -353,7 +342,7 @@ public class XRayRoomTests : EngineTest
         Run("wait 0.7");
         Assert.Equal(70f, s.kvp);
         Assert.Equal(One<xRayStandard>().machinePos[0], Part(0).localPosition);
-        Assert.Equal("Return", Text("Canvas/GameGui/Gold/Text"));
+        Assert.Equal("Return", TextAt("Canvas/GameGui/Gold/Text"));
         Assert.NotSame(before, tx.xRayOutTex);
         Run("click Canvas/GameGui/XRayOutput");
         Assert.False(standardsManager.goldBool);
@@ -370,17 +359,17 @@ public class XRayRoomTests : EngineTest
         modes.mode = 0;
         QuavoroScore.Instance.ShowScore();
         Frames(1);
-        Assert.False(Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
-        Assert.Equal("", Text("Canvas/ScoreDisplay/ScorePanel/Score"));
+        Assert.False(Host.Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
+        Assert.Equal("", TextAt("Canvas/ScoreDisplay/ScorePanel/Score"));
     }
 
     [Fact]
     public void R6_AdminPasswordAndDataFolder()
     {
         Assert.Contains("Title: Incorrect password", Admin("guess"));
-        Assert.Equal("", Find("Canvas/MenuGui/Admin/Password/PasswordInput").GetComponent<InputField>().text);
+        Assert.Equal("", Host.Find("Canvas/MenuGui/Admin/Password/PasswordInput").GetComponent<InputField>().text);
         Run("click Canvas/ModalPanel/Panel/OK", "type Canvas/MenuGui/Admin/Password/PasswordInput obbeNex", "click Canvas/MenuGui/Admin/Password/Submit");
-        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
 
         const string P = "Canvas/MenuGui/Admin/ChangePassword/";
         Assert.Contains("Title: Too short", Run("click Canvas/MenuGui/Admin/MainAdmin/ChangePassword", "type " + P + "CurrentInput obbeNex", "type " + P + "NewInput abcd", "click " + P + "Submit"));
@@ -392,7 +381,7 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/MenuGui/Admin/Back");
         Assert.Contains("Title: Incorrect password", Admin());
         Run("click Canvas/ModalPanel/Panel/OK", "type Canvas/MenuGui/Admin/Password/PasswordInput secret1", "click Canvas/MenuGui/Admin/Password/Submit");
-        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
 
         string shared = Path.Combine(Path.GetDirectoryName(dataDir), "Shared");
         Directory.CreateDirectory(shared);
@@ -401,7 +390,7 @@ public class XRayRoomTests : EngineTest
         Assert.Equal(shared, File.ReadAllLines(cfg)[1]);
         Assert.Equal("secret1", encryptor.decrypt(File.ReadAllLines(Path.Combine(shared, "obbeNex.cfg"))[0]));
         Assert.Equal(shared, One<standardsManager>().customDir);
-        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -418,7 +407,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));
 
         Run("click Canvas/GameGui/AdminDropDown/ReturnToAdmin", "wait 0.1");
-        Assert.True(Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+        Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
         Pick(3);
         Run("click Canvas/MenuGui/Admin/MainAdmin/Edit", "wait 0.1");
         Assert.Equal(2, modes.mode);
@@ -432,7 +421,7 @@ public class XRayRoomTests : EngineTest
         Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));
         Run("click Canvas/MenuGui/Admin/MainAdmin/Remove", "click Canvas/ModalPanel/Panel/Yes", "wait 0.1");
         Assert.False(File.Exists(Path.Combine(dir, "Lateral.dat")));
-        Assert.Equal(1, Find(Std + "List3/Content").transform.childCount);
+        Assert.Equal(1, Host.Find(Std + "List3/Content").transform.childCount);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -446,7 +435,7 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/ModalPanel/Panel/OK", "type " + N + "NameInput Erect", "click " + N + "Rename", "click " + N + "Cancel");
         string dir = Path.Combine(Path.GetDirectoryName(dataDir), "Standards", "xrays", "Chest", "PA");
         Assert.Equal(new[] { Path.Combine(dir, "Erect.dat") }, Directory.GetFiles(dir));
-        Assert.Equal("Erect", Text(Std + "List3/Content/ListButton(Clone)/Text"));
+        Assert.Equal("Erect", TextAt(Std + "List3/Content/ListButton(Clone)/Text"));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

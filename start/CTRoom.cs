@@ -95,7 +95,7 @@ public static partial class Scenes
         {
             // the standard's injection time (admin): a click steps it, a press held runs it
             Button time = Build.Button(doseUi, d > 0 ? "TimeUp" : "TimeDown", () => dose.correctTimeAdd(d), d > 0 ? "+" : "-");
-            CTTrigger(time.gameObject, EventTriggerType.PointerDown, () => dose.correctTimeHold(d));
+            OnPointer(time.gameObject, EventTriggerType.PointerDown, () => dose.correctTimeHold(d));
         }
 
         // the room lights and the laser switch that turns them off; the head rest see-through from the gantry camera
@@ -143,8 +143,8 @@ public static partial class Scenes
         manager.topogramImage = topoImage.gameObject;
         showTopoImage sti = topoImage.gameObject.AddComponent<showTopoImage>();
         sti.manager = manager; sti.background = topoBack;
-        CTTrigger(topoImage.gameObject, EventTriggerType.PointerDown, manager.clickDragStart);
-        CTTrigger(topoImage.gameObject, EventTriggerType.PointerUp, manager.clickDragEnd);
+        OnPointer(topoImage.gameObject, EventTriggerType.PointerDown, manager.clickDragStart);
+        OnPointer(topoImage.gameObject, EventTriggerType.PointerUp, manager.clickDragEnd);
         manager.scanBox = CTScanBox(prefabs, "ScanBox", false);
 
         // the selected scan's settings
@@ -207,21 +207,12 @@ public static partial class Scenes
     // a placeholder machine part: renderer, box collider, machinePart within its limits
     static machinePart CTPart(string name, Transform parent, Vector3 pos, float speed)
     {
-        GameObject g = CTBox(name, parent, pos);
+        GameObject g = Box(name, parent, pos, Vector3.one);
         machinePart p = g.AddComponent<machinePart>();
         p.limitPos = true;
         p.moveSpeed = speed;
         p.posMin = p.posMax = pos;
         return p;
-    }
-
-    static GameObject CTBox(string name, Transform parent, Vector3 pos)
-    {
-        GameObject g = Build.Obj(name, parent);
-        g.transform.localPosition = pos;
-        g.AddComponent<MeshRenderer>();
-        g.AddComponent<BoxCollider>();
-        return g;
     }
 
     // a controller (shown while its part is selected) and the model its buttons sit on
@@ -234,17 +225,9 @@ public static partial class Scenes
 
     static T CTButton<T>(string name, Transform controllerModel, machinePart part) where T : controllerButton
     {
-        T b = CTBox(name, controllerModel, Vector3.zero).AddComponent<T>();
+        T b = Box(name, controllerModel, Vector3.zero, Vector3.one).AddComponent<T>();
         if (part != null) b.machinePart = part.transform;
         return b;
-    }
-
-    static void CTTrigger(GameObject g, EventTriggerType type, UnityAction action)
-    {
-        EventTrigger t = g.GetComponent<EventTrigger>() ?? g.AddComponent<EventTrigger>();
-        EventTrigger.Entry e = new EventTrigger.Entry { eventID = type };
-        e.callback.AddListener(d => action());
-        t.triggers.Add(e);
     }
 
     static uiManager.toggleGroup CTGroup(Transform parent, params string[] names)
@@ -280,10 +263,10 @@ public static partial class Scenes
             topogramBoxCorner c = Build.Panel(g.transform, "Corner" + i).AddComponent<topogramBoxCorner>();
             c.corner = i;
             c.onColour = new Color(1, 0.92f, 0.016f, 1);
-            CTTrigger(c.gameObject, EventTriggerType.PointerEnter, c.mouseEnter);
-            CTTrigger(c.gameObject, EventTriggerType.PointerExit, c.mouseLeave);
-            CTTrigger(c.gameObject, EventTriggerType.PointerDown, c.onDragStart);
-            CTTrigger(c.gameObject, EventTriggerType.PointerUp, c.onDragEnd);
+            OnPointer(c.gameObject, EventTriggerType.PointerEnter, c.mouseEnter);
+            OnPointer(c.gameObject, EventTriggerType.PointerExit, c.mouseLeave);
+            OnPointer(c.gameObject, EventTriggerType.PointerDown, c.onDragStart);
+            OnPointer(c.gameObject, EventTriggerType.PointerUp, c.onDragEnd);
             box.corners[i] = c.gameObject;
         }
         return g;
@@ -326,8 +309,8 @@ public static partial class Scenes
         {
             dragSlider slider = Build.Panel(body, end ? "EndSlider" : "StartSlider").AddComponent<dragSlider>();
             slider.endPoint = end; slider.patientImage = body; slider.ctManager = data;
-            CTTrigger(slider.gameObject, EventTriggerType.PointerDown, slider.onClickDown);
-            CTTrigger(slider.gameObject, EventTriggerType.PointerUp, slider.onClickUp);
+            OnPointer(slider.gameObject, EventTriggerType.PointerDown, slider.onClickDown);
+            OnPointer(slider.gameObject, EventTriggerType.PointerUp, slider.onClickUp);
             if (end) data.endSlider = slider.transform; else data.startSlider = slider.transform;
         }
         data.optionsPanel = Build.UI("Options", panel);

@@ -321,15 +321,8 @@ public static partial class Scenes
         data.topoToggle = Build.Toggle(data.optionsPanel.transform, "UseInTopogram", true);
         data.topoToggle.onValueChanged.AddListener(data.setTopo);
         // the list of data sets, a scrollList like the browser's
-        GameObject list = Build.UI("DataSets", panel);
-        list.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
-        list.AddComponent<ScrollRect>();
-        scrollList sl = list.AddComponent<scrollList>();
-        sl.listButton = r.gold.scrollers[0].listButton;
-        sl.contentArea = Build.UI("Content", list.transform).transform;
-        sl.scrollBar = Build.UI("Scrollbar", list.transform).AddComponent<Scrollbar>();
-        sl.scroller = sl.scrollBar.gameObject;
-        populateDataSetsScroll pop = list.AddComponent<populateDataSetsScroll>();
+        scrollList sl = ScrollList(panel, "DataSets", 200, r.gold.scrollers[0].listButton);
+        populateDataSetsScroll pop = sl.gameObject.AddComponent<populateDataSetsScroll>();
         pop.scroller = sl;
         pop.dataSets = sets[0].gameObject;
         return data;

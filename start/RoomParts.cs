@@ -187,16 +187,8 @@ public static partial class Scenes
 
         form presets = Form(r.canvas, "Positions", "Positions", r.gameGui);
         presets.gameObject.AddComponent<tabCycleGroup>();
-        GameObject list = Build.UI("List", presets.transform);
-        list.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
-        list.AddComponent<ScrollRect>();
-        // populateInitialScroll fills the list before scrollList's Start makes its rows
-        populateInitialScroll populate = list.AddComponent<populateInitialScroll>();
-        scrollList scroller = pc.initialScroller = list.AddComponent<scrollList>();
-        scroller.listButton = r.gold.scrollers[0].listButton;
-        scroller.contentArea = Build.UI("Content", list.transform).transform;
-        scroller.scrollBar = Build.UI("Scrollbar", list.transform).AddComponent<Scrollbar>();
-        scroller.scroller = scroller.scrollBar.gameObject;
+        scrollList scroller = pc.initialScroller = ScrollList(presets.transform, "List", 200, r.gold.scrollers[0].listButton, typeof(populateInitialScroll));
+        populateInitialScroll populate = scroller.GetComponent<populateInitialScroll>();
         populate.scroller = scroller;
         populate.initialPositions = pc.initialPositionsList;
         guiSetInitialPose load = Build.Button(presets.transform, "Load", null, "Load").gameObject.AddComponent<guiSetInitialPose>();

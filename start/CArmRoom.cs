@@ -218,10 +218,7 @@ public static partial class Scenes
         goldCArm gold = carm.AddComponent<goldCArm>();
         gold.cGold = standard;
         gold.cArmXray = cxray;
-        goldButton label = Build.Button(r.gameGui, "Gold", r.standards.displayGold, "").transform.Find("Text").gameObject.AddComponent<goldButton>();
-        label.normalText = "Show standard";
-        label.goldText = "Return";
-        Build.Button(r.gameGui, "Next", menus.nextXray, "Next projection");
+        GoldNext(r, menus.nextXray);
 
         // hotkeys and the room's props: heart monitor, clocks, monitor stand
         cArmHotkeys keys = Build.Add<cArmHotkeys>("Hotkeys");

@@ -205,10 +205,7 @@ public static partial class Scenes
         Box("Monitor", null, new Vector3(3, 1.8f, -2.2f), new Vector3(0.6f, 0.4f, 0.05f)).AddComponent<xRayScreenDisplay>().xRay = tx;
 
         // the game UI: show the standard, next projection; hotkeys, room view, tube measure
-        Build.Button(r.gameGui, "Gold", r.standards.displayGold, "").transform.Find("Text").gameObject.AddComponent<goldButton>();
-        goldButton gb = r.gameGui.Find("Gold/Text").GetComponent<goldButton>();
-        gb.normalText = "Show standard"; gb.goldText = "Return";
-        Build.Button(r.gameGui, "Next", menus.nextXray, "Next projection");
+        GoldNext(r, menus.nextXray);
         jumpToRoom room = Build.Add<jumpToRoom>("jumpToRoom");
         room.pos = new Vector3(0, 1.6f, -4);
         tubeMeasure tube = Build.Add<tubeMeasure>("TubeMeasure");

@@ -44,6 +44,12 @@ public static partial class Scenes
         Build.Button(menu, "About", () => about.SetActive(true), "About");
         Build.Button(menu, "Quit", exit.closeApp, "Quit");
 
+        LogBox(canvas);
+    }
+
+    // the debug log box (Log) on a canvas: the start menu's and every room's
+    static void LogBox(Transform canvas)
+    {
         Log log = Build.Add<Log>("Log", canvas);
         log.logObject = Build.Panel(canvas, "LogBox");
         log.textbox = Build.Text(log.logObject.transform, "Text");

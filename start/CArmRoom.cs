@@ -1,7 +1,6 @@
 // Build index 3, the C-arm room: built in code as its absent scene would hold it.
 using Quavoro.CA;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -202,9 +201,7 @@ public static partial class Scenes
         for (int s = -1; s <= 1; s += 2)
         {
             float speed = s;
-            GameObject b = Build.Button(armGui, s < 0 ? "SurgeonBack" : "SurgeonOn", null, s < 0 ? "< Surgeon" : "Surgeon >").gameObject;
-            OnPointer(b, EventTriggerType.PointerDown, () => surgeon.startMove(speed));
-            OnPointer(b, EventTriggerType.PointerUp, surgeon.stopMove);
+            HeldButton(armGui, s < 0 ? "SurgeonBack" : "SurgeonOn", s < 0 ? "< Surgeon" : "Surgeon >", () => surgeon.startMove(speed), surgeon.stopMove);
         }
 
         // the standard: the tutorial moves only the locked trolley to it; the gold view moves every

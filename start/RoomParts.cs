@@ -4,7 +4,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -180,9 +179,7 @@ public static partial class Scenes
             ("TurnLeft", mover.startRotate, -1, mover.stopRotate), ("TurnRight", mover.startRotate, 1, mover.stopRotate),
         })
         {
-            GameObject b = Build.Button(move, name, null, name).gameObject;
-            OnPointer(b, EventTriggerType.PointerDown, () => start(speed));
-            OnPointer(b, EventTriggerType.PointerUp, stop);
+            HeldButton(move, name, name, () => start(speed), stop);
         }
 
         form presets = Form(r.canvas, "Positions", "Positions", r.gameGui);

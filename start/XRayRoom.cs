@@ -178,11 +178,7 @@ public static partial class Scenes
             int index = i;
             Build.Button(mp, "Place" + n, () => rc.placeMarker(index), "Place " + n);
             foreach (bool add in new[] { true, false })
-            {
-                GameObject rb = Build.Button(mp, (add ? "RotateAdd" : "RotateSub") + n, null, add ? "Rotate " + n + " >" : "< Rotate " + n).gameObject;
-                OnPointer(rb, EventTriggerType.PointerDown, () => { if (add) rc.rotateAdd(index); else rc.rotateSub(index); });
-                OnPointer(rb, EventTriggerType.PointerUp, rc.rotateStop);
-            }
+                HeldButton(mp, (add ? "RotateAdd" : "RotateSub") + n, add ? "Rotate " + n + " >" : "< Rotate " + n, () => { if (add) rc.rotateAdd(index); else rc.rotateSub(index); }, rc.rotateStop);
         }
 
         // the image: UI display with rotate/flip/reset and the logo showing it flipped, the raw view,
@@ -235,14 +231,12 @@ public static partial class Scenes
             controllerButton b = Box(n, c.controllerModel.transform, new Vector3(0.12f * i, 0, 0), Vector3.one * 0.1f).AddComponent<controllerButton>();
             b.machinePart = part.transform;
             if (rot) b.rotateSpeed = v; else b.moveSpeed = v;
-            held[i] = Build.Button(c.controllerPanel.transform, n, null, n);
-            OnPointer(held[i].gameObject, EventTriggerType.PointerDown, () =>
+            held[i] = HeldButton(c.controllerPanel.transform, n, n, () =>
             {
                 if (axis == 0) { if (rot) part.startRotateX(sign); else part.startMoveX(sign); }
                 else if (axis == 1) { if (rot) part.startRotateY(sign); else part.startMoveY(sign); }
                 else if (rot) part.startRotateZ(sign); else part.startMoveZ(sign);
-            });
-            OnPointer(held[i].gameObject, EventTriggerType.PointerUp, () => { part.stopMoveX(); part.stopMoveY(); part.stopMoveZ(); part.stopRotateX(); part.stopRotateY(); part.stopRotateZ(); });
+            }, () => { part.stopMoveX(); part.stopMoveY(); part.stopMoveZ(); part.stopRotateX(); part.stopRotateY(); part.stopRotateZ(); });
         }
         // the lock: a lever on the tube head, a pedal on the table, else a button
         System.Type lockType = x.name == "TubeHead" ? typeof(lockLever) : x.name == "Table" ? typeof(tableLockPedal) : typeof(lockButton);

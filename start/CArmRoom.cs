@@ -1,7 +1,6 @@
 // Build index 3, the C-arm room: built in code as its absent scene would hold it.
 using Quavoro.CA;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -202,9 +201,7 @@ public static partial class Scenes
         for (int s = -1; s <= 1; s += 2)
         {
             float speed = s;
-            GameObject b = Build.Button(armGui, s < 0 ? "SurgeonBack" : "SurgeonOn", null, s < 0 ? "< Surgeon" : "Surgeon >").gameObject;
-            OnPointer(b, EventTriggerType.PointerDown, () => surgeon.startMove(speed));
-            OnPointer(b, EventTriggerType.PointerUp, surgeon.stopMove);
+            HeldButton(armGui, s < 0 ? "SurgeonBack" : "SurgeonOn", s < 0 ? "< Surgeon" : "Surgeon >", () => surgeon.startMove(speed), surgeon.stopMove);
         }
 
         // the standard: the tutorial moves only the locked trolley to it; the gold view moves every
@@ -218,10 +215,7 @@ public static partial class Scenes
         goldCArm gold = carm.AddComponent<goldCArm>();
         gold.cGold = standard;
         gold.cArmXray = cxray;
-        goldButton label = Build.Button(r.gameGui, "Gold", r.standards.displayGold, "").transform.Find("Text").gameObject.AddComponent<goldButton>();
-        label.normalText = "Show standard";
-        label.goldText = "Return";
-        Build.Button(r.gameGui, "Next", menus.nextXray, "Next projection");
+        GoldNext(r, menus.nextXray);
 
         // hotkeys and the room's props: heart monitor, clocks, monitor stand
         cArmHotkeys keys = Build.Add<cArmHotkeys>("Hotkeys");

@@ -4,7 +4,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -180,23 +179,13 @@ public static partial class Scenes
             ("TurnLeft", mover.startRotate, -1, mover.stopRotate), ("TurnRight", mover.startRotate, 1, mover.stopRotate),
         })
         {
-            GameObject b = Build.Button(move, name, null, name).gameObject;
-            OnPointer(b, EventTriggerType.PointerDown, () => start(speed));
-            OnPointer(b, EventTriggerType.PointerUp, stop);
+            HeldButton(move, name, name, () => start(speed), stop);
         }
 
         form presets = Form(r.canvas, "Positions", "Positions", r.gameGui);
         presets.gameObject.AddComponent<tabCycleGroup>();
-        GameObject list = Build.UI("List", presets.transform);
-        list.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
-        list.AddComponent<ScrollRect>();
-        // populateInitialScroll fills the list before scrollList's Start makes its rows
-        populateInitialScroll populate = list.AddComponent<populateInitialScroll>();
-        scrollList scroller = pc.initialScroller = list.AddComponent<scrollList>();
-        scroller.listButton = r.gold.scrollers[0].listButton;
-        scroller.contentArea = Build.UI("Content", list.transform).transform;
-        scroller.scrollBar = Build.UI("Scrollbar", list.transform).AddComponent<Scrollbar>();
-        scroller.scroller = scroller.scrollBar.gameObject;
+        scrollList scroller = pc.initialScroller = ScrollList(presets.transform, "List", 200, r.gold.scrollers[0].listButton, typeof(populateInitialScroll));
+        populateInitialScroll populate = scroller.GetComponent<populateInitialScroll>();
         populate.scroller = scroller;
         populate.initialPositions = pc.initialPositionsList;
         guiSetInitialPose load = Build.Button(presets.transform, "Load", null, "Load").gameObject.AddComponent<guiSetInitialPose>();

@@ -24,21 +24,6 @@ namespace UnityEngine
         public override Bounds bounds { get { return Physics.Box(transform, center, size); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * r));
-            }
-        }
-    }
-
     public class CharacterController : Collider { }
 
     public class Rigidbody : Component

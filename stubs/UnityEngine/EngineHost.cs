@@ -25,8 +25,6 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         public static int ErrorCount { get { return Errors.Count; } }
         public static bool QuitRequested;
-        // hooks that other stand-ins run each frame after FixedUpdate (rigidbodies, triggers)
-        static event Action<float> PhysicsStep = dt => { Rigidbody.Step(dt); Physics.StepTriggers(); };
 
         public static void Reset()
         {
@@ -37,7 +35,6 @@ namespace UnityEngine
             Time.Reset(); Input.Reset(); Screen.Reset(); EventSystems.EventSystem.hostPointerOverUI = false;
         }
 
-        public static void Frame() { Frame(1f / 60f); }
         public static void Frame(float dt)
         {
             inFrame = true;
@@ -46,7 +43,9 @@ namespace UnityEngine
             if ((Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt)) && Input.GetKeyDown(KeyCode.Return)) Screen.fullScreen = !Screen.fullScreen;
             foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start", null); }
             Message("FixedUpdate");
-            PhysicsStep?.Invoke(dt);
+            // the physics step: rigidbodies, then trigger messages
+            Rigidbody.Step(dt);
+            Physics.StepTriggers();
             Message("Update");
             StepCoroutines(false);
             Message("LateUpdate");
@@ -56,11 +55,6 @@ namespace UnityEngine
             pendingDestroy.Clear();
             if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; SceneManager.LoadScene(s); }
             Input.EndFrame();
-        }
-
-        public static void Run(float seconds, float dt = 1f / 60f)
-        {
-            for (float t = 0; t < seconds - 1e-5f; t += dt) Frame(dt);
         }
 
         static void Message(string name)

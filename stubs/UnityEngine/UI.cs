@@ -13,7 +13,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 anchoredPosition, sizeDelta;
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 
     public sealed class Canvas : Behaviour
@@ -24,7 +23,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
 
@@ -39,14 +37,12 @@ namespace UnityEngine.Events
         internal List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() { calls.Clear(); }
         internal void Add(Delegate d) { calls.Add(d); }
-        internal void Remove(Delegate d) { calls.RemoveAll(c => c.Equals(d)); }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
     }
 
@@ -54,7 +50,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
     }
 }
@@ -85,13 +80,8 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier;
-        public static ColorBlock defaultColorBlock => new ColorBlock
-        {
-            normalColor = new Color32(255, 255, 255, 255), highlightedColor = new Color32(245, 245, 245, 255),
-            pressedColor = new Color32(200, 200, 200, 255), disabledColor = new Color32(200, 200, 200, 128), colorMultiplier = 1
-        };
+        public Color normalColor, highlightedColor;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = new Color32(255, 255, 255, 255), highlightedColor = new Color32(245, 245, 245, 255) };
     }
 
     public class Selectable : Behaviour, IPointerDownHandler
@@ -108,7 +98,7 @@ namespace UnityEngine.UI
                 if (!value && es != null && es.currentSelectedGameObject == gameObject) es.currentSelectedGameObject = null;
             }
         }
-        internal bool Usable => isActiveAndEnabled && m_Interactable && PointerHost.GroupsAllow(gameObject);
+        internal bool Usable => isActiveAndEnabled && m_Interactable;
         public void Select() { if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject; }
         void IPointerDownHandler.OnPointerDown(PointerEventData eventData) { if (Usable && eventData.button == 0) Select(); }
     }
@@ -129,7 +119,6 @@ namespace UnityEngine.UI
 
         public ToggleGroup group
         {
-            get => m_Group;
             set { m_Group = value; if (value != null && m_IsOn && isActiveAndEnabled) value.NotifyToggleOn(this); }
         }
 
@@ -167,7 +156,7 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         public bool wholeNumbers;
         float m_Min, m_Max = 1, m_Value;
-        public float minValue { get => m_Min; set { m_Min = value; Set(m_Value); } }
+        public float minValue { set { m_Min = value; Set(m_Value); } }
         public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value); } }
         public float value { get => wholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
 
@@ -183,28 +172,19 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
-        public ScrollEvent onValueChanged = new ScrollEvent();
         public int numberOfSteps;
         float m_Value;
         public float value
         {
             get => numberOfSteps > 1 ? Mathf.Round(m_Value * (numberOfSteps - 1)) / (numberOfSteps - 1) : m_Value;
-            set
-            {
-                float old = this.value;
-                m_Value = Mathf.Clamp01(value);
-                if (this.value != old) onValueChanged.Invoke(this.value);
-            }
+            set => m_Value = Mathf.Clamp01(value);
         }
     }
 
     public class InputField : Selectable, IPointerClickHandler
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public Text textComponent;
         string m_Text = "";
 
@@ -234,7 +214,6 @@ namespace UnityEngine.UI
 
         public int value
         {
-            get => m_Value;
             set
             {
                 if (value == m_Value || options.Count == 0) return;
@@ -314,8 +293,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -326,8 +303,8 @@ namespace UnityEngine.EventSystems
         Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler,
+        IDragHandler, IEndDragHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable] public class Entry
@@ -341,8 +318,6 @@ namespace UnityEngine.EventSystems
         {
             foreach (Entry e in triggers.ToArray()) if (e.eventID == id) e.callback?.Invoke(data);
         }
-        void IPointerEnterHandler.OnPointerEnter(PointerEventData d) { Execute(EventTriggerType.PointerEnter, d); }
-        void IPointerExitHandler.OnPointerExit(PointerEventData d) { Execute(EventTriggerType.PointerExit, d); }
         void IPointerDownHandler.OnPointerDown(PointerEventData d) { Execute(EventTriggerType.PointerDown, d); }
         void IPointerUpHandler.OnPointerUp(PointerEventData d) { Execute(EventTriggerType.PointerUp, d); }
         void IPointerClickHandler.OnPointerClick(PointerEventData d) { Execute(EventTriggerType.PointerClick, d); }
@@ -402,12 +377,12 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
-        // Click the field, put the text in (onValueChanged) and end the edit as Enter does (onEndEdit).
+        // Click the field and put the text in (onValueChanged).
         public static bool Type(GameObject go, string text)
         {
             InputField field = go != null ? go.GetComponent<InputField>() : null;
             if (field == null || !Click(go)) return false;
-            try { field.text = text; field.onEndEdit.Invoke(field.text); }
+            try { field.text = text; }
             catch (Exception e) { EngineHost.LogException(e); }
             return true;
         }
@@ -415,17 +390,7 @@ namespace UnityEngine.EventSystems
         public static bool Usable(GameObject go)
         {
             Selectable s = go.activeInHierarchy ? go.GetComponent<Selectable>() : null;
-            return go.activeInHierarchy && (s == null || s.interactable) && GroupsAllow(go, true);
-        }
-
-        internal static bool GroupsAllow(GameObject go, bool raycast = false)
-        {
-            for (Transform t = go.transform; t != null; t = t.parent)
-            {
-                CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled && (!g.interactable || raycast && !g.blocksRaycasts)) return false;
-            }
-            return true;
+            return go.activeInHierarchy && (s == null || s.interactable);
         }
 
         static bool Live(Component c) { return c is not Behaviour b || b.isActiveAndEnabled; }

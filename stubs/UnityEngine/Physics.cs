@@ -11,11 +11,8 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        // world box: from the object's renderer, else a unit cube under the transform
-        public virtual Bounds bounds
-        {
-            get { Renderer r = GetComponent<Renderer>(); return r ? r.bounds : Physics.Box(transform, Vector3.zero, Vector3.one); }
-        }
+        // world box: a unit cube under the transform, as the object's renderer has it
+        public virtual Bounds bounds { get { return Physics.Box(transform, Vector3.zero, Vector3.one); } }
     }
 
     public class BoxCollider : Collider

@@ -166,7 +166,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) { return pixels[Wrap(y, height) * width + Wrap(x, width)]; }
         static int Wrap(int v, int n) { return (v % n + n) % n; }
-        internal void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
         public void SetPixels(Color[] colors)
         {
             if (colors.Length < pixels.Length) throw new ArgumentException("SetPixels: array size is smaller than width*height");
@@ -259,10 +258,9 @@ namespace UnityEngine
         public bool useLightProbes = true;
         Material[] mats = { new Material(Shader.Find("Standard")) };
         [NonSerialized] Material instance;
-        Bounds? setBounds;
 
-        // unless set: the world box of a unit cube under the transform
-        public Bounds bounds { get { return setBounds ?? Physics.Box(transform, Vector3.zero, Vector3.one); } set { setBounds = value; } }
+        // the world box of a unit cube under the transform
+        public Bounds bounds { get { return Physics.Box(transform, Vector3.zero, Vector3.one); } }
 
         public Material sharedMaterial
         {
@@ -279,7 +277,6 @@ namespace UnityEngine
                 if (!instance || sharedMaterial != instance) sharedMaterial = instance = new Material(sharedMaterial);
                 return instance;
             }
-            set { sharedMaterial = instance = value; }
         }
     }
 

@@ -54,7 +54,6 @@ namespace UnityEngine
         public static int width = 1920, height = 1080;
         public static float dpi = 96;
         public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
-        public static Vector2Int windowPosition;
         // the machine's displays with their dpi, and the one the window is on
         internal static readonly List<(DisplayInfo info, float dpi)> layout = new List<(DisplayInfo info, float dpi)>();
         static int on;
@@ -71,7 +70,6 @@ namespace UnityEngine
         {
             DisplayInfo to = display;
             on = Math.Max(0, layout.FindIndex(d => d.info.Equals(to)));
-            windowPosition = position;
         }
         // the host's: the window goes to a display of that size and dpi (a new one unless the machine has one);
         // a full-screen window fills it, a window keeps its size
@@ -93,7 +91,6 @@ namespace UnityEngine
             on = 0;
             fullScreenMode = FullScreenMode.FullScreenWindow;
             MoveToDisplay(1920, 1080, 96);
-            windowPosition = default(Vector2Int);
         }
     }
 

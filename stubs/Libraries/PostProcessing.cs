@@ -32,7 +32,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public class ParameterOverride<T>
     {
         public bool overrideState;
-        public T value;
     }
 
     public class DepthOfField : PostProcessEffectSettings { }

@@ -71,7 +71,6 @@ namespace Dicom
 
     public class DicomPixelData
     {
-        internal DicomDataset Dataset;
         internal int Rows, Columns, BitsAllocated, BitsStored;
         internal bool Signed;
 
@@ -79,7 +78,6 @@ namespace Dicom
         {
             var px = new DicomPixelData
             {
-                Dataset = dataset,
                 Rows = dataset.UShort(0x00280010, 0),
                 Columns = dataset.UShort(0x00280011, 0),
                 BitsAllocated = dataset.UShort(0x00280100, 16),

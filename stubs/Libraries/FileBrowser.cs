@@ -6,14 +6,7 @@ namespace Crosstales.FB
 {
     public struct ExtensionFilter
     {
-        public string Name;
-        public string[] Extensions;
-
-        public ExtensionFilter(string filterName, params string[] filterExtensions)
-        {
-            Name = filterName;
-            Extensions = filterExtensions;
-        }
+        public ExtensionFilter(string filterName, params string[] filterExtensions) { }
     }
 
     public static class FileBrowser

@@ -31,7 +31,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); deferred.Clear(); pendingDestroy.Clear(); running.Clear();
             Errors.Clear(); QuitRequested = false; pendingScene = -1; deferDepth = 0; inFrame = false;
-            SceneManager.current = new Scene { buildIndex = -1, name = "" };
+            SceneManager.current = new Scene { buildIndex = -1 };
             Time.Reset(); Input.Reset(); Screen.Reset(); EventSystems.EventSystem.hostPointerOverUI = false;
         }
 
@@ -392,14 +392,13 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name;
         public int buildIndex;
     }
 
     public static class SceneManager
     {
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
-        internal static Scene current = new Scene { buildIndex = -1, name = "" };
+        internal static Scene current = new Scene { buildIndex = -1 };
         public static event Action<Scene, Scene> activeSceneChanged;
 
         // the host registers each scene of the build with its builder
@@ -413,7 +412,7 @@ namespace UnityEngine.SceneManagement
             if (EngineHost.InFrame) { EngineHost.pendingScene = buildIndex; return; }
             Scene old = current;
             EngineHost.UnloadScene();
-            current = new Scene { buildIndex = buildIndex, name = scenes[buildIndex].name };
+            current = new Scene { buildIndex = buildIndex };
             EngineHost.Build(scenes[buildIndex].build);
             activeSceneChanged?.Invoke(old, current);
         }

@@ -25,19 +25,16 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         public static int ErrorCount { get { return Errors.Count; } }
         public static bool QuitRequested;
-        // hooks that other stand-ins run each frame after FixedUpdate (rigidbodies, triggers)
-        static event Action<float> PhysicsStep = dt => { Rigidbody.Step(dt); Physics.StepTriggers(); };
 
         public static void Reset()
         {
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); deferred.Clear(); pendingDestroy.Clear(); running.Clear();
             Errors.Clear(); QuitRequested = false; pendingScene = -1; deferDepth = 0; inFrame = false;
-            SceneManager.current = new Scene { buildIndex = -1, name = "" };
+            SceneManager.current = new Scene { buildIndex = -1 };
             Time.Reset(); Input.Reset(); Screen.Reset(); EventSystems.EventSystem.hostPointerOverUI = false;
         }
 
-        public static void Frame() { Frame(1f / 60f); }
         public static void Frame(float dt)
         {
             inFrame = true;
@@ -46,7 +43,9 @@ namespace UnityEngine
             if ((Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt)) && Input.GetKeyDown(KeyCode.Return)) Screen.fullScreen = !Screen.fullScreen;
             foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start", null); }
             Message("FixedUpdate");
-            PhysicsStep?.Invoke(dt);
+            // the physics step: rigidbodies, then trigger messages
+            Rigidbody.Step(dt);
+            Physics.StepTriggers();
             Message("Update");
             StepCoroutines(false);
             Message("LateUpdate");
@@ -56,11 +55,6 @@ namespace UnityEngine
             pendingDestroy.Clear();
             if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; SceneManager.LoadScene(s); }
             Input.EndFrame();
-        }
-
-        public static void Run(float seconds, float dt = 1f / 60f)
-        {
-            for (float t = 0; t < seconds - 1e-5f; t += dt) Frame(dt);
         }
 
         static void Message(string name)
@@ -398,14 +392,13 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name;
         public int buildIndex;
     }
 
     public static class SceneManager
     {
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
-        internal static Scene current = new Scene { buildIndex = -1, name = "" };
+        internal static Scene current = new Scene { buildIndex = -1 };
         public static event Action<Scene, Scene> activeSceneChanged;
 
         // the host registers each scene of the build with its builder
@@ -419,7 +412,7 @@ namespace UnityEngine.SceneManagement
             if (EngineHost.InFrame) { EngineHost.pendingScene = buildIndex; return; }
             Scene old = current;
             EngineHost.UnloadScene();
-            current = new Scene { buildIndex = buildIndex, name = scenes[buildIndex].name };
+            current = new Scene { buildIndex = buildIndex };
             EngineHost.Build(scenes[buildIndex].build);
             activeSceneChanged?.Invoke(old, current);
         }

@@ -11,32 +11,14 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        // world box: from the object's renderer, else a unit cube under the transform
-        public virtual Bounds bounds
-        {
-            get { Renderer r = GetComponent<Renderer>(); return r ? r.bounds : Physics.Box(transform, Vector3.zero, Vector3.one); }
-        }
+        // world box: a unit cube under the transform, as the object's renderer has it
+        public virtual Bounds bounds { get { return Physics.Box(transform, Vector3.zero, Vector3.one); } }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
         public override Bounds bounds { get { return Physics.Box(transform, center, size); } }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * r));
-            }
-        }
     }
 
     public class CharacterController : Collider { }

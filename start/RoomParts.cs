@@ -105,7 +105,6 @@ public static partial class Scenes
         patientControl pc = r.patientControl;
         bodyPart Limb(string part) { return r.patient.limbs.First(l => l.name == part).GetComponent<bodyPart>(); }
         Transform Joint(string part) { return Limb(part).transform.parent; }
-        if (!r.patient.GetComponent<goldPatient>()) r.patient.gameObject.AddComponent<goldPatient>();
         // presets the room has not put on a place of its own (a bed, a table) stand on a spot
         Transform spot = null;
         foreach (patientPosition pos in pc.initialPositionsList.GetComponents<patientPosition>())

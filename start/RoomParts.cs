@@ -194,18 +194,10 @@ public static partial class Scenes
         saved.initialPositionsObject = pc.initialPositionsList;
         saved.patientPositions = pc.initialPositionsList.GetComponents<patientPosition>().ToList();
         InputField title = Build.Input(presets.transform, "Name");
-        Build.Button(presets.transform, "Save", () =>
-        {
-            saved.saveInitialPosition(title.text);
-            populate.updateInitialPositions();
-            scroller.refreshScroll();
-        }, "Save");
-        Build.Button(presets.transform, "Delete", () =>
-        {
-            saved.deleteInitialPosition(scroller.selectedRow);
-            populate.updateInitialPositions();
-            scroller.refreshScroll();
-        }, "Delete");
+        // Save and Delete refill the list from the saved positions
+        void Refresh() { populate.updateInitialPositions(); scroller.refreshScroll(); }
+        Build.Button(presets.transform, "Save", () => { saved.saveInitialPosition(title.text); Refresh(); }, "Save");
+        Build.Button(presets.transform, "Delete", () => { saved.deleteInitialPosition(scroller.selectedRow); Refresh(); }, "Delete");
     }
 
     // The monitor, placed with the mouse on the rail's wall (layer 16) and snapped to the line

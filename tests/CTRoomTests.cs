@@ -128,9 +128,7 @@ public class CTRoomTests : EngineTest
         Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
         Run("click " + Modal + "OK");
         // the shipped Head/Routine standard starts the tutorial
-        Open();
-        Run("click Canvas/MenuGui/Main/Tutorial", "click " + Pick, "click Canvas/MenuGui/Tutorial/Start");
-        Assert.True(M.ctGoldSelector.valid);
+        PickStandard();
         Play();
         Transform table = Host.Find("Room/Table/TableTop").transform;
         float start = table.localPosition.z;

@@ -282,10 +282,16 @@ public static class Host
         if (under == null) shown = now;
     }
 
-    // a UI object's anchored position and size, another object's local position, angles and scale
+    // a UI object's screen point, where `mouse` puts the pointer on it (its place, moved by its anchored
+    // offset at the UI scale), and size; another object's local position, angles and scale
     static string Place(Transform t)
     {
-        if (t is RectTransform r) return "at " + V(r.anchoredPosition.x, r.anchoredPosition.y) + " size " + V(r.sizeDelta.x, r.sizeDelta.y);
+        if (t is RectTransform r)
+        {
+            CanvasScaler scaler = r.GetComponentInParent<CanvasScaler>();
+            Vector3 at = r.position + (Vector3)r.anchoredPosition * (scaler != null ? scaler.scaleFactor : 1);
+            return "at " + V(at.x, at.y) + " size " + V(r.sizeDelta.x, r.sizeDelta.y);
+        }
         return "at " + V(t.localPosition) + " turned " + Angles(t.localEulerAngles) + " scale " + V(t.localScale);
     }
 

@@ -124,59 +124,60 @@ public class patientGui : MonoBehaviour
             }
 
             // An empty label falls back to the text read in Start, so labels don't carry over from
-            // a previous part.
+            // a previous part. The panel is still hidden in the frame a part is first selected, so
+            // the labels are found with inactive children too.
             if (!string.IsNullOrEmpty(patientController.currentBodyPart.flexionText))
             {
-                buttons[0].GetComponentInChildren<Text>().text = patientController.currentBodyPart.flexionText;
+                buttons[0].GetComponentInChildren<Text>(true).text = patientController.currentBodyPart.flexionText;
             }
             else
             {
-                buttons[0].GetComponentInChildren<Text>().text = originalButtonNames[0];
+                buttons[0].GetComponentInChildren<Text>(true).text = originalButtonNames[0];
             }
 
             if (!string.IsNullOrEmpty(patientController.currentBodyPart.extensionText))
             {
-                buttons[1].GetComponentInChildren<Text>().text = patientController.currentBodyPart.extensionText;
+                buttons[1].GetComponentInChildren<Text>(true).text = patientController.currentBodyPart.extensionText;
             }
             else
             {
-                buttons[1].GetComponentInChildren<Text>().text = originalButtonNames[1];
+                buttons[1].GetComponentInChildren<Text>(true).text = originalButtonNames[1];
             }
 
             if (!string.IsNullOrEmpty(patientController.currentBodyPart.abductionText))
             {
-                buttons[2].GetComponentInChildren<Text>().text = patientController.currentBodyPart.abductionText;
+                buttons[2].GetComponentInChildren<Text>(true).text = patientController.currentBodyPart.abductionText;
             }
             else
             {
-                buttons[2].GetComponentInChildren<Text>().text = originalButtonNames[2];
+                buttons[2].GetComponentInChildren<Text>(true).text = originalButtonNames[2];
             }
 
             if (!string.IsNullOrEmpty(patientController.currentBodyPart.adductionText))
             {
-                buttons[3].GetComponentInChildren<Text>().text = patientController.currentBodyPart.adductionText;
+                buttons[3].GetComponentInChildren<Text>(true).text = patientController.currentBodyPart.adductionText;
             }
             else
             {
-                buttons[3].GetComponentInChildren<Text>().text = originalButtonNames[3];
+                buttons[3].GetComponentInChildren<Text>(true).text = originalButtonNames[3];
             }
 
             if (!string.IsNullOrEmpty(patientController.currentBodyPart.lateralText))
             {
-                buttons[4].GetComponentInChildren<Text>().text = patientController.currentBodyPart.lateralText;
+                buttons[4].GetComponentInChildren<Text>(true).text = patientController.currentBodyPart.lateralText;
             }
             else
             {
-                buttons[4].GetComponentInChildren<Text>().text = originalButtonNames[4];
+                buttons[4].GetComponentInChildren<Text>(true).text = originalButtonNames[4];
             }
 
             if (!string.IsNullOrEmpty(patientController.currentBodyPart.medialText))
             {
-                buttons[5].GetComponentInChildren<Text>().text = patientController.currentBodyPart.medialText;
+                buttons[5].GetComponentInChildren<Text>(true).text = patientController.currentBodyPart.medialText;
             }
             else
             {
-                buttons[5].GetComponentInChildren<Text>().text = originalButtonNames[5];
+                buttons[5].GetComponentInChildren<Text>(true).text = originalButtonNames[5];
             }
         }
         previousBodyPart = patientController.currentBodyPart;

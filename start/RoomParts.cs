@@ -153,14 +153,15 @@ public static partial class Scenes
         mouth.rightMouth = Build.Obj("rightMouth", mouth.transform).transform;
         mouth.maxSmile = new Vector3(0, 0, 15);
 
-        // the limb buttons stay active for patientGui to read and relabel; its panel shows the part
+        // the limb buttons sit in the panel patientGui shows while a part is selected (active at first,
+        // for its Start to read their labels)
         patientGui gui = pc.gameObject.AddComponent<patientGui>();
         Transform limbs = Build.UI("LimbPanel", r.canvas).transform;
         gui.patientGuiObject = Build.Panel(limbs, "Part");
         gui.textTitle = Build.Text(gui.patientGuiObject.transform, "Title");
         gui.buttons = new[] { "Flex", "Extend", "Abduct", "Adduct", "Lateral", "Medial" }.Select(n =>
         {
-            Button b = Build.Button(limbs, n, null, n);
+            Button b = Build.Button(gui.patientGuiObject.transform, n, null, n);
             b.gameObject.AddComponent<limbButtonEvents>();
             return b;
         }).ToArray();

@@ -143,10 +143,10 @@ public class RoomJobsTests : EngineTest
         Assert.True(Host.Find("Canvas/LimbPanel/Part").activeSelf);
         Assert.Equal("rightHand", Find<Text>("Canvas/LimbPanel/Part/Title").text);
         bodyPart hand = Limb("rightHand");
-        Run("hold Canvas/LimbPanel/Flex 0.5");
+        Run("hold Canvas/LimbPanel/Part/Flex 0.5");
         Assert.Equal(-10f, Deg(hand.eulerRotation.x), 0);
         Run("keydown shift");
-        Run("hold Canvas/LimbPanel/Extend 1");
+        Run("hold Canvas/LimbPanel/Part/Extend 1");
         Run("keyup shift");
         Assert.Equal(45f, Deg(hand.eulerRotation.x), 0);
 
@@ -155,18 +155,22 @@ public class RoomJobsTests : EngineTest
         Transform shoulder = Limb("spine").transform.parent.Find("leftShoulder");
         Quaternion shoulderStart = shoulder.localRotation;
         Select("leftUpperArm");
-        Run("hold Canvas/LimbPanel/Lateral 0.5");
+        Run("hold Canvas/LimbPanel/Part/Lateral 0.5");
         Assert.Equal(-10f, Deg(Limb("leftUpperArm").eulerRotation.z), 0);
         Assert.True(Vector3.Angle(shoulderStart * Vector3.up, shoulder.localRotation * Vector3.up) > 1);
         Select("leftForeArm");
-        Run("hold Canvas/LimbPanel/Medial 0.5");
+        Run("hold Canvas/LimbPanel/Part/Medial 0.5");
         Transform twist = Limb("leftForeArm").transform.parent.Find("leftForeArmTwist");
         Assert.Equal(10f, Deg(twist.localEulerAngles.x), 0);
         Select("spine");
-        Run("hold Canvas/LimbPanel/Flex 0.5");
+        Run("hold Canvas/LimbPanel/Part/Flex 0.5");
         Assert.Equal(-5f, Deg(Limb("pelvis").transform.parent.Find("chest").localEulerAngles.x), 0);
-        Run("hold Canvas/LimbPanel/Lateral 1");
+        Run("hold Canvas/LimbPanel/Part/Lateral 1");
         Assert.Equal(350f, Limb("pelvis").transform.parent.Find("chest").localEulerAngles.z, 0);
+        // a click on the floor hides the limb buttons with their panel
+        Run("click Floor", "wait 0.05");
+        Host.Execute("hold Canvas/LimbPanel/Part/Flex 0.5", screen);
+        Assert.Contains("refused: Canvas/LimbPanel/Part/Flex", screen.ToString());
 
         // a preset puts the patient on its spot; the move panel moves and turns it within limits
         control.loadInitialPosition(0);
@@ -209,7 +213,7 @@ public class RoomJobsTests : EngineTest
 
         // a pose saved under a name joins the list (gap 3) and loads back after a change
         Select("leftUpperArm");
-        Run("hold Canvas/LimbPanel/Lateral 0.5");
+        Run("hold Canvas/LimbPanel/Part/Lateral 0.5");
         Run("hold Canvas/GameGui/MovePanel/Right 1");
         Run("type Canvas/Positions/Name Arm out");
         Run("click Canvas/Positions/Save");

@@ -30,14 +30,13 @@ public static partial class Scenes
         goldPatient patientGold = r.patient.gameObject.AddComponent<goldPatient>();
         Build.Add<CAScore>("CAScore");
 
-        // the C-arm: settings, controls and the exposure; takeCArmXray advances takeXray's prep
-        // timer itself, so takeXray is switched off once started
+        // the C-arm: settings, controls and the exposure; takeXray and takeCArmXray both advance the
+        // prep timer
         cArmSettings settings = carm.AddComponent<cArmSettings>();
         takeXray xray = carm.AddComponent<takeXray>();
         carm.AddComponent<AudioSource>().clip = new AudioClip();
         takeCArmXray cxray = carm.AddComponent<takeCArmXray>();
         cArmControls controls = carm.AddComponent<cArmControls>();
-        carm.AddComponent<disableAfterStart>().target = xray;
         controls.xRay = standard.settings = settings;
         controls.patient = patients;
         controls.patientGold = patientGold;
@@ -237,14 +236,4 @@ public static partial class Scenes
         monitorStandRotation stand = Build.Add<monitorStandRotation>("MonitorStand");
         stand.child = Box("Monitors", stand.transform, new Vector3(0, 1.6f, 0), new Vector3(1, 0.4f, 0.05f)).transform;
     }
-}
-
-// Unchecks a component once it has started (after every other Start of its frame): the C-arm's
-// takeXray, whose prep timer takeCArmXray advances itself
-[DefaultExecutionOrder(10000)]
-public class disableAfterStart : MonoBehaviour
-{
-    public Behaviour target;
-
-    void Start() { target.enabled = false; }
 }

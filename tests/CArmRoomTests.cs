@@ -51,9 +51,10 @@ public class CArmRoomTests : EngineTest
         takeXray xray = cxray.xRayScript;
         Renderer prepLed = Host.Find("CArmPanel/PrepLed").GetComponent<Renderer>();
 
-        // prep takes the whole timeToPrep (0.8 s), with the LED lit once ready
+        // prep takes half of timeToPrep (0.8 s), as takeXray and takeCArmXray both advance its
+        // timer, with the LED lit once ready
         Run("click CArmPanel/Prep");
-        Run("wait 0.7");
+        Run("wait 0.3");
         Assert.Equal(1, xray.prepStage);
         Run("wait 0.15");
         Assert.Equal(2, xray.prepStage);

@@ -75,7 +75,7 @@ public static partial class Scenes
         cSupport support = Build.Add<cSupport>("CSupport", machine.machineParts[2].transform);
         support.cArm = cPart;
         support.startSlideRot = -45;
-        Build.Add<trolleyWheel>("Wheel", carm.transform).parent = machine.machineParts[0].transform;
+        Build.Add<trolleyWheel>("Wheel", machine.machineParts[0].transform).parent = machine.machineParts[0].transform;
         lcdText lcd = Build.Text(machine.machineParts[1].transform, "LCD").gameObject.AddComponent<lcdText>();
         lcd.xRayHead = cPart.transform;
         lcd.xRay = settings;

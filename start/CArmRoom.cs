@@ -79,6 +79,15 @@ public static partial class Scenes
         lcdText lcd = Build.Text(machine.machineParts[1].transform, "LCD").gameObject.AddComponent<lcdText>();
         lcd.xRayHead = cPart.transform;
         lcd.xRay = settings;
+        // the readout on the trolley: kVp, mAs, zoom step and mode
+        bodyText readout = Build.Add<bodyText>("BodyText", machine.machineParts[0].transform);
+        readout.xRay = settings;
+        readout.kvpText = Build.Text(readout.transform, "Kvp");
+        readout.masText = Build.Text(readout.transform, "Mas");
+        readout.zoomText = Build.Text(readout.transform, "Zoom");
+        readout.modeText = Build.Text(readout.transform, "Mode");
+        readout.zoomTexts = new[] { "Normal", "Zoom 1", "Zoom 2" };
+        readout.modeTexts = new[] { "Single", "Screen" };
 
         // the collimator on the C: shutters, iris and light, and the X-ray camera whose view follows zoom
         shutters collimator = Build.Add<shutters>("Collimator", cPart.transform);

@@ -51,6 +51,10 @@ public class CArmRoomTests : EngineTest
         takeXray xray = cxray.xRayScript;
         Renderer prepLed = Host.Find("CArmPanel/PrepLed").GetComponent<Renderer>();
 
+        // the readout on the trolley shows kVp, mAs, zoom step and mode
+        const string readout = "CArm/Trolley/BodyText/";
+        Assert.Equal(("70", "20", "Normal", "Single"), (TextAt(readout + "Kvp"), TextAt(readout + "Mas"), TextAt(readout + "Zoom"), TextAt(readout + "Mode")));
+
         // prep takes half of timeToPrep (0.8 s), as takeXray and takeCArmXray both advance its
         // timer, with the LED lit once ready
         Run("click CArmPanel/Prep");
@@ -75,6 +79,7 @@ public class CArmRoomTests : EngineTest
         // continuous screening until the expose button is pressed again
         Run("click CArmPanel/Screen");
         Assert.Equal(1, arm.mode);
+        Assert.Equal("Screen", TextAt(readout + "Mode"));
         Run("click CArmPanel/Prep");
         Run("wait 0.85");
         Run("click CArmPanel/Expose");
@@ -90,11 +95,13 @@ public class CArmRoomTests : EngineTest
 
         // zoom cycles 0, 1, 2, 0 and sets the x-ray camera's view
         float[] angles = { 30, 22, 15 };
+        string[] steps = { "Normal", "Zoom 1", "Zoom 2" };
         foreach (int zoom in new[] { 1, 2, 0 })
         {
             Run("click CArmPanel/Zoom");
             Assert.Equal(zoom, arm.zoom);
             Assert.Equal(angles[zoom], xray.xRayCamera.fieldOfView);
+            Assert.Equal(steps[zoom], TextAt(readout + "Zoom"));
         }
         Assert.Equal(0, EngineHost.ErrorCount);
     }

@@ -26,6 +26,12 @@ public static partial class Scenes
         patientPosition[] positions = patients.initialPositionsList.GetComponents<patientPosition>();
         positions[0].parent = headFirst;
         positions[1].parent = feetFirst;
+        // lying face up along the bed, head on the head section and feet on the leg section; FeetFirst turns them round
+        foreach (patientPosition pos in positions)
+        {
+            pos.position = new Vector3(0, 0.1f, pos == positions[0] ? 0.9f : -0.9f);
+            pos.rotation = new Vector3(-90, 0, 0);
+        }
         PatientParts(r);
         goldPatient patientGold = r.patient.gameObject.AddComponent<goldPatient>();
         Build.Add<CAScore>("CAScore");
@@ -70,6 +76,8 @@ public static partial class Scenes
         cPart.limitRot = true;
         cPart.rotMin = new Vector3(0, 0, -90);
         cPart.rotMax = new Vector3(0, 0, 90);
+        // the C stands across the bed, thin along it, so the patient lying through it can be clicked
+        cPart.GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.1f);
         // the support takes over the C's turn past -45 degrees, from its own rest angle 0: it
         // follows at the C's angle + 45, so it starts at 0 with no jump
         cSupport support = Build.Add<cSupport>("CSupport", machine.machineParts[2].transform);

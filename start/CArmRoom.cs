@@ -26,18 +26,23 @@ public static partial class Scenes
         patientPosition[] positions = patients.initialPositionsList.GetComponents<patientPosition>();
         positions[0].parent = headFirst;
         positions[1].parent = feetFirst;
+        // lying face up along the bed, head on the head section and feet on the leg section; FeetFirst turns them round
+        foreach (patientPosition pos in positions)
+        {
+            pos.position = new Vector3(0, 0.1f, pos == positions[0] ? 0.9f : -0.9f);
+            pos.rotation = new Vector3(-90, 0, 0);
+        }
         PatientParts(r);
         goldPatient patientGold = r.patient.gameObject.AddComponent<goldPatient>();
         Build.Add<CAScore>("CAScore");
 
-        // the C-arm: settings, controls and the exposure; takeCArmXray advances takeXray's prep
-        // timer itself, so takeXray is switched off once started
+        // the C-arm: settings, controls and the exposure; takeXray and takeCArmXray both advance the
+        // prep timer
         cArmSettings settings = carm.AddComponent<cArmSettings>();
         takeXray xray = carm.AddComponent<takeXray>();
         carm.AddComponent<AudioSource>().clip = new AudioClip();
         takeCArmXray cxray = carm.AddComponent<takeCArmXray>();
         cArmControls controls = carm.AddComponent<cArmControls>();
-        carm.AddComponent<disableAfterStart>().target = xray;
         controls.xRay = standard.settings = settings;
         controls.patient = patients;
         controls.patientGold = patientGold;
@@ -71,15 +76,26 @@ public static partial class Scenes
         cPart.limitRot = true;
         cPart.rotMin = new Vector3(0, 0, -90);
         cPart.rotMax = new Vector3(0, 0, 90);
+        // the C stands across the bed, thin along it, so the patient lying through it can be clicked
+        cPart.GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.1f);
         // the support takes over the C's turn past -45 degrees, from its own rest angle 0: it
         // follows at the C's angle + 45, so it starts at 0 with no jump
         cSupport support = Build.Add<cSupport>("CSupport", machine.machineParts[2].transform);
         support.cArm = cPart;
         support.startSlideRot = -45;
-        Build.Add<trolleyWheel>("Wheel", carm.transform).parent = machine.machineParts[0].transform;
+        Build.Add<trolleyWheel>("Wheel", machine.machineParts[0].transform).parent = machine.machineParts[0].transform;
         lcdText lcd = Build.Text(machine.machineParts[1].transform, "LCD").gameObject.AddComponent<lcdText>();
         lcd.xRayHead = cPart.transform;
         lcd.xRay = settings;
+        // the readout on the trolley: kVp, mAs, zoom step and mode
+        bodyText readout = Build.Add<bodyText>("BodyText", machine.machineParts[0].transform);
+        readout.xRay = settings;
+        readout.kvpText = Build.Text(readout.transform, "Kvp");
+        readout.masText = Build.Text(readout.transform, "Mas");
+        readout.zoomText = Build.Text(readout.transform, "Zoom");
+        readout.modeText = Build.Text(readout.transform, "Mode");
+        readout.zoomTexts = new[] { "Normal", "Zoom 1", "Zoom 2" };
+        readout.modeTexts = new[] { "Single", "Screen" };
 
         // the collimator on the C: shutters, iris and light, and the X-ray camera whose view follows zoom
         shutters collimator = Build.Add<shutters>("Collimator", cPart.transform);
@@ -236,15 +252,19 @@ public static partial class Scenes
         wall.secondHand = Build.Obj("Second", wall.transform).transform;
         monitorStandRotation stand = Build.Add<monitorStandRotation>("MonitorStand");
         stand.child = Box("Monitors", stand.transform, new Vector3(0, 1.6f, 0), new Vector3(1, 0.4f, 0.05f)).transform;
+
+        // the extra views, each placed to look at what it is named after: the C, the monitors, the
+        // bed from above and from the side, the surgeon's path, the panel
+        (Vector3 at, Vector3 target)[] views =
+        {
+            (new Vector3(3, 2, -2), cPart.transform.position), (new Vector3(0, 1.8f, -2.5f), stand.child.position),
+            (new Vector3(0, 4, -1), bed.position), (new Vector3(-3, 1.6f, 0), bed.position),
+            (new Vector3(-2, 2, -3), surgeon.linePoints[1].position), (new Vector3(-1.3f, 1.3f, 0.1f), panel.position),
+        };
+        for (int i = 0; i < views.Length; i++)
+        {
+            r.cameras.cameras[i + 1].transform.position = views[i].at;
+            r.cameras.cameras[i + 1].transform.LookAt(views[i].target);
+        }
     }
-}
-
-// Unchecks a component once it has started (after every other Start of its frame): the C-arm's
-// takeXray, whose prep timer takeCArmXray advances itself
-[DefaultExecutionOrder(10000)]
-public class disableAfterStart : MonoBehaviour
-{
-    public Behaviour target;
-
-    void Start() { target.enabled = false; }
 }

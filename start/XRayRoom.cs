@@ -139,12 +139,18 @@ public static partial class Scenes
         tx.freeMask = Box("FreeMask", machine.machineParts[8].transform, Vector3.zero, Vector3.one, 14);
         foreach (GameObject m in new[] { tx.standMask, tx.tableMask, tx.freeMask }) { Object.Destroy(m.GetComponent<BoxCollider>()); m.SetActive(false); }
 
-        // the patient, standing at the stand, and the score; the free receiver is shown (at its
-        // place) by the supine preset only, and ignores the player again as it shows
+        // the patient, standing at the stand, and the score; the supine preset lays it on its back
+        // along the table top, head to the left, and alone shows the free receiver (at its place),
+        // which ignores the player again as it shows and hides the table's receiver
         patientControl pc = Patient(r, machine, new Vector3(0, 0, 1.7f), new[] { "Standing", "Supine" });
         pc.freeReceiver = machine.machineParts[8].gameObject;
         pc.freeReceiver.AddComponent<ignoreCollisionIndividual>();
+        machine.machineParts[7].gameObject.AddComponent<tableReceiver>().freeReceiver = pc.freeReceiver;
         patientPosition supine = pc.initialPositionsList.GetComponents<patientPosition>()[1];
+        supine.parent = tableTop;
+        supine.position = new Vector3(0.9f, 0.1f, 0);
+        supine.rotation = new Vector3(-90, 0, 0);
+        supine.zRot = 90;
         supine.freeReceiver = true;
         supine.freeReceiverPosition = XParts[8].pos;
         r.patient.gameObject.AddComponent<goldPatient>();
@@ -162,6 +168,10 @@ public static partial class Scenes
         m3.standSquare = Build.Obj("MarkerSquare", machine.machineParts[6].transform);
         m3.tableSquare = Build.Obj("MarkerSquare", machine.machineParts[7].transform);
         m3.freeSquare = Build.Obj("MarkerSquare", machine.machineParts[8].transform);
+        // markers3D's ±5 spans each 0.45 m receiver; the stand's square faces the tube, the 2D
+        // receiver's right and top on the stand's right and top as the tube sees them
+        foreach (GameObject square in new[] { m3.standSquare, m3.tableSquare, m3.freeSquare }) square.transform.localScale = Vector3.one * 0.045f;
+        m3.standSquare.transform.localRotation = Quaternion.Euler(0, 90, -90);
         m3.freeReceiver = machine.machineParts[8].gameObject;
         rc.markers = new GameObject[2];
         m3.markers = tx.markers = new GameObject[2];
@@ -286,13 +296,16 @@ public static partial class Scenes
     }
 
     // the stand's paired folding detector panels, each with its slider and main plate, folded (a click)
-    // and slid out, in, up and down (held) by the stand's controller
+    // and slid out, in, up and down (held) by the stand's controller; a panel keeps scale one (its
+    // size is on its Plate), so that its slider and main plate move in metres
     static void ReceiverPanels(machinePart stand, controller c)
     {
         receiver[] pair = new receiver[2];
         for (int i = 0; i < 2; i++)
         {
-            GameObject g = Box(i == 0 ? "PanelL" : "PanelR", stand.transform, new Vector3(0.3f - 0.6f * i, 0, 0), new Vector3(0.2f, 1, 1));
+            GameObject g = Build.Obj(i == 0 ? "PanelL" : "PanelR", stand.transform);
+            g.transform.localPosition = new Vector3(0.3f - 0.6f * i, 0, 0);
+            Box("Plate", g.transform, Vector3.zero, new Vector3(0.2f, 1, 1));
             receiver p = pair[i] = g.AddComponent<receiver>();
             p.sideR = i == 1; p.foldedRot = -90; p.foldedRotSecondary = -80; p.rotateSpeed = 180; p.moveSpeed = 1;
             p.slider = Build.Obj("Slider", g.transform).AddComponent<machinePart>().transform;

@@ -106,6 +106,11 @@ public class XRayRoomTests : EngineTest
 
         Run("press Canvas/GameGui/MarkerPanel/Receiver/MarkerL", "mouse 150 100", "wait 0.3", "release");
         Assert.Equal(new Vector2(0.75f, 0.5f), s.markerPositions[0]);
+        // the 3D marker sits on the stand's receiver face, right of its middle as on the panel
+        Vector3 onStand = One<markers3D>().markers[0].transform.position - Part(6).position;
+        Assert.Equal(0.1125f, onStand.x, 3);
+        Assert.Equal(0f, onStand.y, 3);
+        Assert.InRange(onStand.z, -0.025f, 0);
 
         Run("hold Canvas/GameGui/MarkerPanel/RotateAddL 0.5");
         Assert.InRange(s.markerRotations[0], -32f, -28f);
@@ -118,6 +123,18 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load", "key 4", "click Canvas/GameGui/MarkerPanel/PlaceR", "click Canvas/GameGui/MarkerPanel/Receiver", "wait 0.1");
         Assert.False(Part(8).gameObject.activeSelf);
         Assert.Equal(Part(7), One<markers3D>().markers[1].transform.parent.parent);
+        Assert.True(Part(7).GetComponent<MeshRenderer>().enabled);
+
+        // the supine preset lays the patient on the table top and shows the free receiver, which
+        // takes the table marker and hides the table's receiver
+        Run("click Canvas/Positions/List/Content/ListButton(Clone)#2", "click Canvas/Positions/Load", "wait 0.1");
+        Bounds top = Part(5).GetComponent<Collider>().bounds;
+        foreach (GameObject limb in One<patient>().limbs)
+            Assert.InRange(limb.GetComponent<Collider>().bounds.min.y, top.max.y, top.max.y + 0.1f);
+        Assert.True(Part(8).gameObject.activeSelf);
+        Assert.False(Part(7).GetComponent<MeshRenderer>().enabled);
+        Vector3 onFree = One<markers3D>().markers[1].transform.position - Part(8).position;
+        Assert.True(Mathf.Abs(onFree.x) <= 0.225f && Mathf.Abs(onFree.z) <= 0.225f, onFree.ToString());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -159,9 +176,14 @@ public class XRayRoomTests : EngineTest
         Run("key 6", "wait 0.05", "click ControllerStandReceiver/Model/FoldL", "wait 1");
         Assert.Equal(6, One<machineGeneral>().selectedPart);
         Assert.True(panel.opened);
-        float slid = panel.slider.localPosition.x;
-        Run("hold ControllerStandReceiver/Model/SlideOutL 0.1");
-        Assert.InRange(panel.slider.localPosition.x, slid - 0.6f, slid - 0.2f);
+        // the slides stop where receiver's limits say, a frame's step (1 m/s) at most past them: the
+        // opened plate in at 0, the slider out at -1.5, then back in, the plate out at 0.4 folding it
+        Assert.InRange(panel.receiverMain.localPosition.x, -Host.Step, 0);
+        Run("hold ControllerStandReceiver/Model/SlideOutL 2");
+        Assert.InRange(panel.slider.localPosition.x, -1.5f - Host.Step, -1.5f);
+        Run("hold ControllerStandReceiver/Model/SlideInL 2.5", "wait 1");
+        Assert.InRange(panel.receiverMain.localPosition.x, 0.4f, 0.4f + Host.Step);
+        Assert.False(panel.opened);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

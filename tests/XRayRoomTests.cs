@@ -1,6 +1,5 @@
 // The X-ray room (build index 1): jobs X1-X9 and the room jobs R1-R7, driven by host commands.
 using System.IO;
-using Quavoro.Score;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Rendering.PostProcessing;
@@ -374,15 +373,27 @@ public class XRayRoomTests : EngineTest
     }
 
     [Fact]
-    public void R5_NothingToScoreShowsNoScore()
+    public void R5_ExposureShowsTheScoreInItsColourAndAHintEverySecondTry()
     {
-        Object.DestroyImmediate(One<QuavoroScore>().gameObject);
-        Build.Add<QuavoroScore>("Score");
-        modes.mode = 0;
-        QuavoroScore.Instance.ShowScore();
-        Frames(1);
-        Assert.False(Host.Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
-        Assert.Equal("", TextAt("Canvas/ScoreDisplay/ScorePanel/Score"));
+        Tutorial();
+        Text score = Find<Text>("Canvas/ScoreDisplay/ScorePanel/Score");
+        string Expose()
+        {
+            Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
+            Assert.True(Host.Find("Canvas/ScoreDisplay/ScorePanel").activeSelf);
+            return TextAt("Canvas/ScoreDisplay/ScorePanel/Hint");
+        }
+        // the standard's own setup scores high in green, without a hint on the first try
+        Assert.Equal("", Expose());
+        Assert.Equal("96", score.text);
+        Assert.Equal((Color)new Color32(0, 255, 0, 255), score.color);
+        // kVp far off: a lower score in orange, and a hint on the settings on the second try; none on the third
+        Run("keydown shift", "hold Console/KvpUp 1.5", "keyup shift");
+        Assert.Matches("machine (settings|parameters)", Expose());
+        Assert.Equal("69", score.text);
+        Assert.Equal((Color)new Color32(255, 180, 0, 255), score.color);
+        Assert.Equal("", Expose());
+        Assert.Equal(0, EngineHost.ErrorCount);
     }
 
     [Fact]
@@ -423,7 +434,7 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/MenuGui/Admin/MainAdmin/New", "type Canvas/MenuGui/Admin/NewStandard/NameInput Lateral", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
         Assert.Equal(2, modes.mode);
         Assert.False(menuManager.menuOn);
-        patientControl.Instance().loadInitialPosition(0);
+        Run("click Canvas/GameGui/Positions", "click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load");
         Run("click Canvas/GameGui/AdminDropDown/SaveStandard");
         string dir = Path.Combine(Path.GetDirectoryName(dataDir), "Standards", "xrays", "Chest", "PA");
         Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));

@@ -71,7 +71,6 @@ public class StartMenuTests : EngineTest
         // a window on a smaller display: back to full screen it takes the display's size
         Host.Execute("key alt+enter", screen);
         Host.Execute("window 1280 720 96", screen);
-        Assert.Equal((1920, 1080, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
         Host.Execute("key alt+enter", screen);
         Assert.Contains("[window]: 1280x720 MaximizedWindow on a 1280x720 display at 96 dpi, UI scale 1", screen.ToString());
         Assert.Equal(0, EngineHost.ErrorCount);

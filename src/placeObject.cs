@@ -120,6 +120,7 @@ public class placeObject : MonoBehaviour
         {
             placingObject = false;
             noPhysicsCollisionManager.Instance().moveOnCollision = true;
+            clickBlockerOff();
         }
 
     }

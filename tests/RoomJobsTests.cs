@@ -287,6 +287,13 @@ public class RoomJobsTests : EngineTest
         Frames(1);
         Assert.False(place.placingObject || placeObject.placing);
         Assert.True(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
+
+        // Place monitor again cancels placing, and the move panel comes back
+        Run("click Canvas/GameGui/View", "click Canvas/GameGui/ViewPanel/Place monitor");
+        Run("click Canvas/GameGui/View", "click Canvas/GameGui/ViewPanel/Place monitor");
+        Frames(1);
+        Assert.False(place.placingObject || placeObject.placing);
+        Assert.True(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -18,7 +18,12 @@ public class ModalPanel : MonoBehaviour
 
     public static ModalPanel Instance()
     {
-        if (!modalPanel) modalPanel = FindObjectOfType<ModalPanel>();
+        if (!modalPanel)
+        {
+            modalPanel = FindObjectOfType(typeof(ModalPanel)) as ModalPanel;
+            if (!modalPanel)
+                Debug.LogError("There needs to be one active ModalPanel script on a GameObject in your scene.");
+        }
         return modalPanel;
     }
 

@@ -28,7 +28,12 @@ public class licenseManager : MonoBehaviour
 
     public static licenseManager Instance()
     {
-        if (!instance) instance = FindObjectOfType<licenseManager>();
+        if (!instance)
+        {
+            instance = FindObjectOfType(typeof(licenseManager)) as licenseManager;
+            if (!instance)
+                Debug.LogError("There needs to be one active licenseManager script on a GameObject in your scene.");
+        }
         return instance;
     }
 

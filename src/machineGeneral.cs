@@ -22,7 +22,12 @@ public class machineGeneral : MonoBehaviour
 
     public static machineGeneral Instance()
     {
-        if (!instance) instance = FindObjectOfType<machineGeneral>();
+        if (!instance)
+        {
+            instance = FindObjectOfType(typeof(machineGeneral)) as machineGeneral;
+            if (!instance)
+                Debug.LogError("There needs to be one active machineGeneral script on a GameObject in your scene.");
+        }
         return instance;
     }
 

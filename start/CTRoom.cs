@@ -263,8 +263,6 @@ public static partial class Scenes
             topogramBoxCorner c = Build.Panel(g.transform, "Corner" + i).AddComponent<topogramBoxCorner>();
             c.corner = i;
             c.onColour = new Color(1, 0.92f, 0.016f, 1);
-            OnPointer(c.gameObject, EventTriggerType.PointerEnter, c.mouseEnter);
-            OnPointer(c.gameObject, EventTriggerType.PointerExit, c.mouseLeave);
             OnPointer(c.gameObject, EventTriggerType.PointerDown, c.onDragStart);
             OnPointer(c.gameObject, EventTriggerType.PointerUp, c.onDragEnd);
             box.corners[i] = c.gameObject;

@@ -295,17 +295,15 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, BeginDrag, EndDrag }
+    public enum EventTriggerType { PointerDown, PointerUp }
 
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler,
-        IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable] public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
         public List<Entry> triggers = new List<Entry>();
@@ -316,10 +314,6 @@ namespace UnityEngine.EventSystems
         }
         void IPointerDownHandler.OnPointerDown(PointerEventData d) { Execute(EventTriggerType.PointerDown, d); }
         void IPointerUpHandler.OnPointerUp(PointerEventData d) { Execute(EventTriggerType.PointerUp, d); }
-        void IPointerClickHandler.OnPointerClick(PointerEventData d) { Execute(EventTriggerType.PointerClick, d); }
-        void IBeginDragHandler.OnBeginDrag(PointerEventData d) { Execute(EventTriggerType.BeginDrag, d); }
-        void IDragHandler.OnDrag(PointerEventData d) { Execute(EventTriggerType.Drag, d); }
-        void IEndDragHandler.OnEndDrag(PointerEventData d) { Execute(EventTriggerType.EndDrag, d); }
     }
 
     // The host's pointer: press, release and drag on a UI object as the standalone input module routes them.
@@ -352,7 +346,6 @@ namespace UnityEngine.EventSystems
             if (data == null) return false;
             Exec<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
             if (pressed == Find<IPointerClickHandler>(go)) Exec<IPointerClickHandler>(pressed, h => h.OnPointerClick(data));
-            if (dragging) Exec<IEndDragHandler>(dragTarget, h => h.OnEndDrag(data));
             data = null;
             over = pressed = dragTarget = null;
             return true;

@@ -38,27 +38,28 @@ public static partial class Scenes
         doseManager dose = injector.gameObject.AddComponent<doseManager>();
 
         // controllers: table, gantry, injector; their buttons move parts or drive the injector
-        Transform tableCtl = CTController("TableController", room);
-        CTButton<controllerButton>("Up", tableCtl, tableY).moveSpeed = Vector3.up;
-        CTButton<controllerButton>("Down", tableCtl, tableY).moveSpeed = Vector3.down;
-        CTButton<controllerButton>("In", tableCtl, tableZ).moveSpeed = new Vector3(0, 0, -1);
-        CTButton<controllerButton>("Out", tableCtl, tableZ).moveSpeed = Vector3.forward;
-        ctBedAway away = CTButton<ctBedAway>("BedAway", tableCtl, null);
+        Camera controllerCam = ControllerCamera();
+        controller tableCtl = ModelController("TableController", room, controllerCam);
+        Widget<controllerButton>("Up", tableCtl, tableY, Vector3.up);
+        Widget<controllerButton>("Down", tableCtl, tableY, Vector3.down);
+        Widget<controllerButton>("In", tableCtl, tableZ, new Vector3(0, 0, -1));
+        Widget<controllerButton>("Out", tableCtl, tableZ, Vector3.forward);
+        ctBedAway away = Widget<ctBedAway>("BedAway", tableCtl, tableY, Vector3.zero);
         away.bedY = tableY; away.bedZ = tableZ;
-        Transform gantryCtl = CTController("GantryController", room);
-        CTButton<controllerButton>("TiltUp", gantryCtl, gantry).rotateSpeed = Vector3.forward;
-        CTButton<controllerButton>("TiltDown", gantryCtl, gantry).rotateSpeed = new Vector3(0, 0, -1);
-        Transform doseCtl = CTController("InjectorController", room);
+        controller gantryCtl = ModelController("GantryController", room, controllerCam);
+        Widget<controllerButton>("TiltUp", gantryCtl, gantry, Vector3.zero).rotateSpeed = Vector3.forward;
+        Widget<controllerButton>("TiltDown", gantryCtl, gantry, Vector3.zero).rotateSpeed = new Vector3(0, 0, -1);
+        controller doseCtl = ModelController("InjectorController", room, controllerCam);
         foreach (float s in new[] { 1f, -1f })
         {
-            CTButton<doseUp>(s > 0 ? "DoseUp" : "DoseDown", doseCtl, injector).speed = s;
-            CTButton<doseRateUp>(s > 0 ? "RateUp" : "RateDown", doseCtl, injector).speed = s;
+            Widget<doseUp>(s > 0 ? "DoseUp" : "DoseDown", doseCtl, injector, Vector3.zero).speed = s;
+            Widget<doseRateUp>(s > 0 ? "RateUp" : "RateDown", doseCtl, injector, Vector3.zero).speed = s;
         }
-        CTButton<doseStartButton>("Start", doseCtl, injector);
-        CTButton<doseStopButton>("Stop", doseCtl, injector);
+        Widget<doseStartButton>("Start", doseCtl, injector, Vector3.zero);
+        Widget<doseStopButton>("Stop", doseCtl, injector, Vector3.zero);
         machineGeneral machine = Build.Add<machineGeneral>("Machine");
         machine.machineParts = new[] { tableY, gantry, tableZ, injector, headRest };
-        machine.controllers = new[] { tableCtl.parent.GetComponent<controller>(), gantryCtl.parent.GetComponent<controller>(), null, doseCtl.parent.GetComponent<controller>(), null };
+        machine.controllers = new[] { tableCtl, gantryCtl, null, doseCtl, null };
 
         // the patient lies on the table top, head or feet towards the gantry
         patientControl pc = Patient(r, machine, tableZ.transform.position, new[] { "Supine head first", "Supine feet first" });
@@ -213,21 +214,6 @@ public static partial class Scenes
         p.moveSpeed = speed;
         p.posMin = p.posMax = pos;
         return p;
-    }
-
-    // a controller (shown while its part is selected) and the model its buttons sit on
-    static Transform CTController(string name, Transform parent)
-    {
-        controller c = Build.Add<controller>(name, parent);
-        c.controllerModel = Build.Obj("Model", c.transform);
-        return c.controllerModel.transform;
-    }
-
-    static T CTButton<T>(string name, Transform controllerModel, machinePart part) where T : controllerButton
-    {
-        T b = Box(name, controllerModel, Vector3.zero, Vector3.one).AddComponent<T>();
-        if (part != null) b.machinePart = part.transform;
-        return b;
     }
 
     static uiManager.toggleGroup CTGroup(Transform parent, params string[] names)

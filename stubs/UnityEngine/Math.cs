@@ -292,9 +292,8 @@ namespace UnityEngine
 
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0, 0) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
@@ -303,6 +302,7 @@ namespace UnityEngine
         readonly Keyframe[] k;
         public AnimationCurve() : this(Array.Empty<Keyframe>()) { }
         public AnimationCurve(params Keyframe[] keys) { k = (Keyframe[])keys.Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); }
+        // Hermite between keys with the flat tangents that Keyframe(time, value) gives
         public float Evaluate(float t)
         {
             if (k == null || k.Length == 0) return 0;
@@ -311,8 +311,8 @@ namespace UnityEngine
             if (t >= k[n].time) return k[n].value;
             while (t >= k[i + 1].time) i++;
             Keyframe a = k[i], b = k[i + 1];
-            float dt = b.time - a.time, s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
-            return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (3 * s2 - 2 * s3) * b.value + (s3 - s2) * dt * b.inTangent;
+            float s = (t - a.time) / (b.time - a.time), s2 = s * s, s3 = s2 * s;
+            return (2 * s3 - 3 * s2 + 1) * a.value + (3 * s2 - 2 * s3) * b.value;
         }
     }
 }

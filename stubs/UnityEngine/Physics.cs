@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal, Collide }
 
     public class Collider : Component
     {
@@ -26,24 +26,22 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
 
         // ForceMode.Force with mass 1 over Unity's default fixed step of 0.02 s
         public void AddForce(Vector3 force) { velocity += force * 0.02f; }
 
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-        // moves non-kinematic bodies of active objects by their velocities, falling under gravity
-        // (useGravity) onto the first solid collider beneath (no other collisions)
+        // moves the bodies of active objects by their velocities, falling under gravity onto the
+        // first solid collider beneath (no other collisions)
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in FindObjectsOfType<Rigidbody>())
             {
-                if (rb.isKinematic) continue;
                 Transform t = rb.transform;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 Vector3 move = rb.velocity * dt;
-                if (rb.useGravity && move.y < 0) move.y = rb.Fall(move.y);
+                if (move.y < 0) move.y = rb.Fall(move.y);
                 t.position += move;
                 float w = rb.angularVelocity.magnitude;
                 if (w > 0) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity / w) * t.rotation;
@@ -103,13 +101,13 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), out _, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
 
-        // nearest enabled collider whose world box the ray enters (a box holding the origin is not hit, as in Unity)
+        // nearest enabled collider, trigger or not, whose world box the ray enters (a box holding the origin is not hit, as in Unity)
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             hitInfo = default(RaycastHit);
             foreach (Collider c in Live())
             {
-                if ((layerMask & 1 << c.gameObject.layer) == 0 || c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
+                if ((layerMask & 1 << c.gameObject.layer) == 0) continue;
                 Bounds b = c.bounds;
                 if (!b.IntersectRay(ray, out float d) || d < 0 || d > maxDistance || hitInfo.collider != null && d >= hitInfo.distance) continue;
                 Vector3 p = ray.GetPoint(d), q = p - b.center, e = b.extents, dir = ray.direction;

@@ -130,7 +130,7 @@ namespace UnityEngine.UI
                 if (m_IsOn == value) return;
                 m_IsOn = value;
                 if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled
-                    && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+                    && (m_IsOn || !m_Group.AnyTogglesOn()))
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -144,7 +144,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : Behaviour
     {
-        public bool allowSwitchOff;
         Toggle[] Members() => FindObjectsOfType<Toggle>().Where(t => t.m_Group == this && t.isActiveAndEnabled).ToArray();
         internal bool AnyTogglesOn() => Members().Any(t => t.isOn);
         internal void NotifyToggleOn(Toggle on) { foreach (Toggle t in Members()) if (t != on) t.isOn = false; }

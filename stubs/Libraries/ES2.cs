@@ -19,13 +19,12 @@ public static class ES2
     public static bool Exists(string path)
     {
         string file = Split(path, out string tag);
-        return File.Exists(file) && (tag == null || LoadAll(file).TagExists(tag));
+        return File.Exists(file) && LoadAll(file).TagExists(tag);
     }
 
     public static void Delete(string path)
     {
         string file = Split(path, out string tag);
-        if (tag == null) { File.Delete(file); return; }
         if (!File.Exists(file)) return;
         ES2Data data = LoadAll(file);
         if (data.Tags.Remove(tag)) File.WriteAllBytes(file, data.ToBytes());
@@ -44,7 +43,6 @@ public static class ES2
     static void Put(string path, byte[] payload)
     {
         string file = Split(path, out string tag);
-        if (tag == null) throw new ArgumentException("ES2: no tag in " + path);
         ES2Data data = File.Exists(file) ? LoadAll(file) : new ES2Data(null);
         data.Tags[tag] = payload;
         string dir = Path.GetDirectoryName(Path.GetFullPath(file));
@@ -130,7 +128,7 @@ public class ES2Data
 
     T[] Decode<T>(string tag, bool array)
     {
-        if (tag == null || !Tags.TryGetValue(tag, out byte[] p)) throw new KeyNotFoundException("ES2: tag '" + tag + "' not found");
+        if (!Tags.TryGetValue(tag, out byte[] p)) throw new KeyNotFoundException("ES2: tag '" + tag + "' not found");
         if (p[0] != ES2.Code(typeof(T), array)) throw new InvalidCastException("ES2: tag '" + tag + "' does not hold " + typeof(T).Name + (array ? "[]" : ""));
         var r = new BinaryReader(new MemoryStream(p, 1, p.Length - 1));
         int n = r.ReadInt32();

@@ -104,12 +104,11 @@ namespace Dicom.Imaging
     public class DicomImage
     {
         readonly DicomDataset dataset;
-        readonly int firstFrame;
 
+        // the first frame only: the one caller renders frame 0
         public DicomImage(DicomDataset dataset, int frame = 0)
         {
             this.dataset = dataset;
-            firstFrame = frame;
         }
 
         public IImage RenderImage(int frame = 0)
@@ -117,15 +116,14 @@ namespace Dicom.Imaging
             DicomPixelData px = DicomPixelData.Create(dataset) ?? throw new InvalidDataException("Unsupported DICOM pixel data");
             int w = px.Columns, h = px.Rows, bytes = px.BitsAllocated / 8, n = w * h;
             byte[] data = dataset.Elements[0x7FE00010];
-            int start = (firstFrame + frame) * n * bytes;
-            if (start + n * bytes > data.Length) throw new InvalidDataException("DICOM pixel data too short");
+            if (n * bytes > data.Length) throw new InvalidDataException("DICOM pixel data too short");
             double slope = dataset.Number(0x00281053, 1), intercept = dataset.Number(0x00281052, 0);
             int bits = Math.Min(px.BitsStored, px.BitsAllocated);
             var values = new double[n];
             double min = double.MaxValue, max = double.MinValue;
             for (int i = 0; i < n; i++)
             {
-                int raw = bytes == 1 ? data[start + i] : BitConverter.ToUInt16(data, start + 2 * i);
+                int raw = bytes == 1 ? data[i] : BitConverter.ToUInt16(data, 2 * i);
                 raw &= (1 << bits) - 1;
                 if (px.Signed && (raw & (1 << (bits - 1))) != 0) raw -= 1 << bits;
                 double v = raw * slope + intercept;

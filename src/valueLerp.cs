@@ -9,7 +9,7 @@ public class valueLerp
 {
     public bool lerping;
     public float outValue;
-    public float duration = 0.5f;
+    const float duration = 0.5f;
 
     // Each lerpV takes a new run number; an older run stops when it sees it is no longer the latest.
     int run;

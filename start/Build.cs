@@ -23,10 +23,9 @@ public static class Build
         return g;
     }
 
-    public static Canvas Canvas(string name, bool ignoreDpiScale = false)
+    public static Canvas Canvas(string name)
     {
         GameObject g = UI(name, null);
-        if (ignoreDpiScale) g.tag = "IgnoreDPIScaleCanvas";
         g.AddComponent<CanvasScaler>();
         return g.AddComponent<Canvas>();
     }

@@ -61,7 +61,8 @@ public class StartMenuTests : EngineTest
     [Fact]
     public void S5_DisplayDpiScalesTheUIAndAltEnterRefitsTheWindow()
     {
-        CanvasScaler overlay = Build.Canvas("Overlay", true).GetComponent<CanvasScaler>();
+        CanvasScaler overlay = Build.Canvas("Overlay").GetComponent<CanvasScaler>();
+        overlay.tag = "IgnoreDPIScaleCanvas";
         Object.DontDestroyOnLoad(overlay);
         Open();
         Host.Execute("window 1920 1080 144", screen);

@@ -277,7 +277,7 @@ public static partial class Scenes
     {
         GameObject data = Build.Obj("CT Data");
         ctDataSet def = data.AddComponent<ctDataSet>(), loaded = data.AddComponent<ctDataSet>();
-        def.dataName = "Adult male"; def.numSlices = 16; def.sliceThickness = 1;
+        def.dataName = "Adult male"; def.numSlices = 1700; def.sliceThickness = 1;
         loaded.dataName = "Custom";
         ctDataParent parent = data.AddComponent<ctDataParent>();
         parent.dataName = def.dataName;

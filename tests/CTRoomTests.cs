@@ -210,9 +210,9 @@ public class CTRoomTests : EngineTest
         for (int i = 0; i < 2; i++)
         {
             ctSettings.ctScan scan = S.ctScans[i];
-            // images over the covered share of the 16 slices of 1 mm, at the interval; at most the slices there
-            Assert.Equal(Mathf.RoundToInt(Mathf.Abs(scan.sliceEnd - scan.sliceStart) * 16 / M.sliceIntervals[scan.sliceInterval]), scan.maxImages);
-            int range = Mathf.Abs(Mathf.RoundToInt(16 * scan.sliceEnd) - Mathf.RoundToInt(16 * scan.sliceStart));
+            // images over the covered share of the 1700 slices of 1 mm, at the interval; at most the slices there
+            Assert.Equal(Mathf.RoundToInt(Mathf.Abs(scan.sliceEnd - scan.sliceStart) * 1700 / M.sliceIntervals[scan.sliceInterval]), scan.maxImages);
+            int range = Mathf.Abs(Mathf.RoundToInt(1700 * scan.sliceEnd) - Mathf.RoundToInt(1700 * scan.sliceStart));
             Assert.Equal(Mathf.Min(scan.maxImages, range), M.outSlices[i].Count);
         }
         Run("click " + V + "NextSlice", "click " + V + "NextSlice", "click " + V + "PrevSlice");
@@ -222,7 +222,7 @@ public class CTRoomTests : EngineTest
         Run("click " + V + "NextScan", "click " + V + "NextScan");
         Assert.Equal("2", TextAt(V + "ScanNumber"));
         Assert.Equal("1", TextAt(V + "SliceNumber"));
-        Assert.Equal(0, M.sliceSlider.maxValue);
+        Assert.Equal(M.outSlices[1].Count - 1, M.sliceSlider.maxValue);
 
         // a stopped scan ends: panel gone, no slices, the table stays where it stopped
         Run("click " + Sc + "TakeScan", "wait 0.3");

@@ -21,20 +21,22 @@ public static partial class Scenes
         manager.ctGoldSelector = r.gold;
         Transform ui = r.gameGui;
 
-        // the machine: table height (bedLimits) carrying the sliding table top, gantry with laser, injector, head rest
+        // the machine: table height (bedLimits) carrying the sliding table top, gantry with laser, injector, head rest,
+        // each sized to leave the patient on the table top in sight (the gantry a thin ring that leaves the room view of its controllers free)
         Transform room = Build.Obj("Room").transform;
-        machinePart tableY = CTPart("Table", room, new Vector3(1.5f, 0.9f, 0), 0.1f);
+        machinePart tableY = CTPart("Table", room, new Vector3(1.5f, 0.9f, 0), new Vector3(0.5f, 0.8f, 1.2f), 0.1f);
+        tableY.GetComponent<BoxCollider>().center = new Vector3(0, -0.45f, 0); // the pedestal below the top
         tableY.transform.localRotation = Quaternion.Euler(0, 90, 0);
         tableY.posMin = new Vector3(0, 0.5f, 0); tableY.posMax = new Vector3(0, 1.0f, 0);
-        machinePart tableZ = CTPart("TableTop", tableY.transform, Vector3.zero, 0.4f);
+        machinePart tableZ = CTPart("TableTop", tableY.transform, Vector3.zero, new Vector3(0.5f, 0.05f, 2.4f), 0.4f);
         tableZ.posMin = new Vector3(0, 0, -1.6f); tableZ.posMax = new Vector3(0, 0, 0.2f);
         bedLimits limits = tableY.gameObject.AddComponent<bedLimits>();
         limits.bedZ = tableZ.transform; limits.bedZLockPos = -0.1f; limits.newMinY = 0.8f;
-        machinePart gantry = CTPart("Gantry", room, new Vector3(0, 1, 0), 0.1f);
+        machinePart gantry = CTPart("Gantry", room, new Vector3(0, 1, 0), new Vector3(0.3f, 1.2f, 1.2f), 0.1f);
         gantry.limitRot = true; gantry.rotMin = new Vector3(0, 0, -30); gantry.rotMax = new Vector3(0, 0, 30);
         Transform laser = Build.Obj("LaserPos", gantry.transform).transform;
-        machinePart injector = CTPart("Injector", room, new Vector3(0.8f, 1.2f, 1.2f), 0.1f);
-        machinePart headRest = CTPart("HeadRest", tableZ.transform, new Vector3(0, 0.05f, -0.9f), 0.1f);
+        machinePart injector = CTPart("Injector", room, new Vector3(0.8f, 1.2f, 1.2f), new Vector3(0.3f, 0.5f, 0.3f), 0.1f);
+        machinePart headRest = CTPart("HeadRest", tableZ.transform, new Vector3(0, 0.05f, -0.9f), new Vector3(0.3f, 0.02f, 0.3f), 0.1f);
         doseManager dose = injector.gameObject.AddComponent<doseManager>();
 
         // controllers: table, gantry, injector; their buttons move parts or drive the injector
@@ -204,10 +206,11 @@ public static partial class Scenes
         CTStandardPanel(r, prefabs, monitor, instructions, data);
     }
 
-    // a placeholder machine part: renderer, box collider, machinePart within its limits
-    static machinePart CTPart(string name, Transform parent, Vector3 pos, float speed)
+    // a placeholder machine part: renderer, box collider of its size, machinePart within its limits
+    static machinePart CTPart(string name, Transform parent, Vector3 pos, Vector3 size, float speed)
     {
         GameObject g = Box(name, parent, pos, Vector3.one);
+        g.GetComponent<BoxCollider>().size = size;
         machinePart p = g.AddComponent<machinePart>();
         p.limitPos = true;
         p.moveSpeed = speed;

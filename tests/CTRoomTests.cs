@@ -127,9 +127,8 @@ public class CTRoomTests : EngineTest
         Run("click " + Tp + "TakeTopogram");
         Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
         Run("click " + Modal + "OK");
-        // the shipped Head/Routine standard starts the tutorial
+        // the shipped Head/Routine standard starts the tutorial; the topogram runs with it
         PickStandard();
-        Play();
         Transform table = Host.Find("Room/Table/TableTop").transform;
         float start = table.localPosition.z;
         Run("click " + Tp + "250mmGroup/500mm", "click " + Tp + "APGroup/Lat", "click " + Tp + "TakeTopogram", "wait 0.5");
@@ -323,7 +322,7 @@ public class CTRoomTests : EngineTest
         // a click on the reference box, inside the panel, leaves it open; a click on the room closes it
         RectTransform box = Find<RectTransform>(p + "Background/Image/ReferenceBox(Clone)");
         Vector3 at = box.position + new Vector3(box.sizeDelta.x / 2, -box.sizeDelta.y / 2, 0);
-        Run("wait 0.6", "mouse " + at.x + " " + at.y, "click " + p + "Background/Image/ReferenceBox(Clone)");
+        Run("wait 0.6", System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "click " + p + "Background/Image/ReferenceBox(Clone)");
         Assert.True(Host.Find(G + "Reference").activeSelf);
         Run("mouse 10 10", "click Room/Gantry");
         Assert.False(Host.Find(G + "Reference").activeSelf);

@@ -127,9 +127,8 @@ public class CTRoomTests : EngineTest
         Run("click " + Tp + "TakeTopogram");
         Assert.Equal("Please select a valid protocol", TextAt(Modal + "Message"));
         Run("click " + Modal + "OK");
-        // the shipped Head/Routine standard starts the tutorial
+        // the shipped Head/Routine standard starts the tutorial; the topogram runs with it
         PickStandard();
-        Play();
         Transform table = Host.Find("Room/Table/TableTop").transform;
         float start = table.localPosition.z;
         Run("click " + Tp + "250mmGroup/500mm", "click " + Tp + "APGroup/Lat", "click " + Tp + "TakeTopogram", "wait 0.5");
@@ -210,9 +209,9 @@ public class CTRoomTests : EngineTest
         for (int i = 0; i < 2; i++)
         {
             ctSettings.ctScan scan = S.ctScans[i];
-            // images over the covered share of the 16 slices of 1 mm, at the interval; at most the slices there
-            Assert.Equal(Mathf.RoundToInt(Mathf.Abs(scan.sliceEnd - scan.sliceStart) * 16 / M.sliceIntervals[scan.sliceInterval]), scan.maxImages);
-            int range = Mathf.Abs(Mathf.RoundToInt(16 * scan.sliceEnd) - Mathf.RoundToInt(16 * scan.sliceStart));
+            // images over the covered share of the 1700 slices of 1 mm, at the interval; at most the slices there
+            Assert.Equal(Mathf.RoundToInt(Mathf.Abs(scan.sliceEnd - scan.sliceStart) * 1700 / M.sliceIntervals[scan.sliceInterval]), scan.maxImages);
+            int range = Mathf.Abs(Mathf.RoundToInt(1700 * scan.sliceEnd) - Mathf.RoundToInt(1700 * scan.sliceStart));
             Assert.Equal(Mathf.Min(scan.maxImages, range), M.outSlices[i].Count);
         }
         Run("click " + V + "NextSlice", "click " + V + "NextSlice", "click " + V + "PrevSlice");
@@ -222,7 +221,7 @@ public class CTRoomTests : EngineTest
         Run("click " + V + "NextScan", "click " + V + "NextScan");
         Assert.Equal("2", TextAt(V + "ScanNumber"));
         Assert.Equal("1", TextAt(V + "SliceNumber"));
-        Assert.Equal(0, M.sliceSlider.maxValue);
+        Assert.Equal(M.outSlices[1].Count - 1, M.sliceSlider.maxValue);
 
         // a stopped scan ends: panel gone, no slices, the table stays where it stopped
         Run("click " + Sc + "TakeScan", "wait 0.3");
@@ -323,7 +322,7 @@ public class CTRoomTests : EngineTest
         // a click on the reference box, inside the panel, leaves it open; a click on the room closes it
         RectTransform box = Find<RectTransform>(p + "Background/Image/ReferenceBox(Clone)");
         Vector3 at = box.position + new Vector3(box.sizeDelta.x / 2, -box.sizeDelta.y / 2, 0);
-        Run("wait 0.6", "mouse " + at.x + " " + at.y, "click " + p + "Background/Image/ReferenceBox(Clone)");
+        Run("wait 0.6", System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "click " + p + "Background/Image/ReferenceBox(Clone)");
         Assert.True(Host.Find(G + "Reference").activeSelf);
         Run("mouse 10 10", "click Room/Gantry");
         Assert.False(Host.Find(G + "Reference").activeSelf);

@@ -18,15 +18,6 @@ public class CArmRoomTests : EngineTest
         cxray = arm.GetComponent<takeCArmXray>();
     }
 
-    // a tutorial with the first standard of the shipped Hip/AP folder
-    void Tutorial()
-    {
-        Run("click Canvas/MenuGui/Main/Tutorial");
-        Run("click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)");
-        Run("click Canvas/MenuGui/Tutorial/Start");
-        Run("wait 0.05");
-    }
-
 
     static void Fill(RenderTexture rt, Color c)
     {

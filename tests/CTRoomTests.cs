@@ -24,10 +24,9 @@ public class CTRoomTests : EngineTest
         Open();
         if (mode == 2)
         {
-            One<menuManager>().adminMenuOn();
-            Frames(1);
-            Run("type Canvas/MenuGui/Admin/Password/PasswordInput obbeNex", "click Canvas/MenuGui/Admin/Password/Submit", "click Canvas/MenuGui/Admin/MainAdmin/New",
-                "type Canvas/MenuGui/Admin/NewStandard/NameInput Brain", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
+            Admin();
+            Run("click Canvas/MenuGui/Admin/MainAdmin/New", "type Canvas/MenuGui/Admin/NewStandard/NameInput Brain",
+                "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
             Assert.Equal(2, modes.mode);
         }
         else Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/Tutorial/Start");
@@ -87,7 +86,7 @@ public class CTRoomTests : EngineTest
     void PickStandard()
     {
         Open();
-        Run("click Canvas/MenuGui/Main/Tutorial", "click " + Pick, "click Canvas/MenuGui/Tutorial/Start");
+        Tutorial();
         Assert.True(M.ctGoldSelector.valid);
         PatientIn();
     }

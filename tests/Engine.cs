@@ -69,6 +69,22 @@ public abstract class EngineTest : IDisposable
         Frames(2);
     }
 
+    // the tutorial started with the first standard of the shipped folder's third list
+    protected void Tutorial()
+    {
+        Run("click Canvas/MenuGui/Main/Tutorial", "click Canvas/MenuGui/StandardsPanel/List3/Content/ListButton(Clone)", "wait 0.03");
+        Run("click Canvas/MenuGui/Tutorial/Start", "wait 0.1");
+    }
+
+    // the admin menu (its button is hidden without an admin licence), logged in with the password;
+    // returns what the screen printed
+    protected string Admin(string password = "obbeNex")
+    {
+        One<menuManager>().adminMenuOn();
+        Frames(1);
+        return Run("type Canvas/MenuGui/Admin/Password/PasswordInput " + password, "click Canvas/MenuGui/Admin/Password/Submit");
+    }
+
     protected static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
     protected static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
     protected static string TextAt(string path) { return Find<Text>(path).text; }

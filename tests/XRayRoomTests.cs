@@ -23,22 +23,6 @@ public class XRayRoomTests : EngineTest
         Run("click " + Std + "List" + list + "/Content/ListButton(Clone)", "wait 0.03");
     }
 
-    // the tutorial with the shipped Chest/PA/Standard
-    void Tutorial()
-    {
-        Run("click Canvas/MenuGui/Main/Tutorial");
-        Pick(3);
-        Run("click Canvas/MenuGui/Tutorial/Start", "wait 0.1");
-    }
-
-    // the admin menu (its button is hidden without an admin licence), logged in
-    string Admin(string password = "obbeNex")
-    {
-        One<xrayMenus>().adminMenuOn();
-        Frames(1);
-        return Run("type Canvas/MenuGui/Admin/Password/PasswordInput " + password, "click Canvas/MenuGui/Admin/Password/Submit");
-    }
-
     [Fact]
     public void X1_ConsoleSetsKvpMasAndMode()
     {
@@ -401,7 +385,8 @@ public class XRayRoomTests : EngineTest
     {
         Assert.Contains("Title: Incorrect password", Admin("guess"));
         Assert.Equal("", Host.Find("Canvas/MenuGui/Admin/Password/PasswordInput").GetComponent<InputField>().text);
-        Run("click Canvas/ModalPanel/Panel/OK", "type Canvas/MenuGui/Admin/Password/PasswordInput obbeNex", "click Canvas/MenuGui/Admin/Password/Submit");
+        Run("click Canvas/ModalPanel/Panel/OK");
+        Admin();
         Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
 
         const string P = "Canvas/MenuGui/Admin/ChangePassword/";
@@ -413,7 +398,8 @@ public class XRayRoomTests : EngineTest
         Assert.Equal("secret1", encryptor.decrypt(line));
         Run("click Canvas/MenuGui/Admin/Back");
         Assert.Contains("Title: Incorrect password", Admin());
-        Run("click Canvas/ModalPanel/Panel/OK", "type Canvas/MenuGui/Admin/Password/PasswordInput secret1", "click Canvas/MenuGui/Admin/Password/Submit");
+        Run("click Canvas/ModalPanel/Panel/OK");
+        Admin("secret1");
         Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
 
         string shared = Path.Combine(Path.GetDirectoryName(dataDir), "Shared");

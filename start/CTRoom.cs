@@ -22,7 +22,7 @@ public static partial class Scenes
         Transform ui = r.gameGui;
 
         // the machine: table height (bedLimits) carrying the sliding table top, gantry with laser, injector, head rest,
-        // each sized to leave the patient on the table top in sight (the gantry a thin ring that leaves the room view of its controllers free)
+        // each sized to leave the patient on the table top in sight
         Transform room = Build.Obj("Room").transform;
         machinePart tableY = CTPart("Table", room, new Vector3(1.5f, 0.9f, 0), new Vector3(0.5f, 0.8f, 1.2f), 0.1f);
         tableY.GetComponent<BoxCollider>().center = new Vector3(0, -0.45f, 0); // the pedestal below the top

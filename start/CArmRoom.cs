@@ -255,16 +255,8 @@ public static partial class Scenes
 
         // the extra views, each placed to look at what it is named after: the C, the monitors, the
         // bed from above and from the side, the surgeon's path, the panel
-        (Vector3 at, Vector3 target)[] views =
-        {
-            (new Vector3(3, 2, -2), cPart.transform.position), (new Vector3(0, 1.8f, -2.5f), stand.child.position),
+        Views(r, (new Vector3(3, 2, -2), cPart.transform.position), (new Vector3(0, 1.8f, -2.5f), stand.child.position),
             (new Vector3(0, 4, -1), bed.position), (new Vector3(-3, 1.6f, 0), bed.position),
-            (new Vector3(-2, 2, -3), surgeon.linePoints[1].position), (new Vector3(-1.3f, 1.3f, 0.1f), panel.position),
-        };
-        for (int i = 0; i < views.Length; i++)
-        {
-            r.cameras.cameras[i + 1].transform.position = views[i].at;
-            r.cameras.cameras[i + 1].transform.LookAt(views[i].target);
-        }
+            (new Vector3(-2, 2, -3), surgeon.linePoints[1].position), (new Vector3(-1.3f, 1.3f, 0.1f), panel.position));
     }
 }

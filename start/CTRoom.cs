@@ -39,13 +39,8 @@ public static partial class Scenes
         machinePart headRest = CTPart("HeadRest", tableZ.transform, new Vector3(0, 0.05f, -0.9f), new Vector3(0.3f, 0.02f, 0.3f), 0.1f);
         doseManager dose = injector.gameObject.AddComponent<doseManager>();
         // the views: through the gantry from behind it, from the console over the table, down on the table top, before the injector
-        Vector3[] views = { new Vector3(-1.5f, 1.2f, 0), new Vector3(3, 1.6f, -3.5f), new Vector3(1.5f, 3, -0.6f), new Vector3(0.8f, 1.6f, 0) };
-        Transform[] sights = { gantry.transform, tableZ.transform, tableZ.transform, injector.transform };
-        for (int i = 0; i < views.Length; i++)
-        {
-            r.cameras.cameras[i + 1].transform.position = views[i];
-            r.cameras.cameras[i + 1].transform.LookAt(sights[i]);
-        }
+        Views(r, (new Vector3(-1.5f, 1.2f, 0), gantry.transform.position), (new Vector3(3, 1.6f, -3.5f), tableZ.transform.position),
+            (new Vector3(1.5f, 3, -0.6f), tableZ.transform.position), (new Vector3(0.8f, 1.6f, 0), injector.transform.position));
 
         // controllers: table, gantry, injector; their buttons move parts or drive the injector
         Camera controllerCam = ControllerCamera();

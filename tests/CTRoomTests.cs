@@ -36,7 +36,7 @@ public class CTRoomTests : EngineTest
     // the first preset (supine, head first) loaded with the positions form
     void PatientIn()
     {
-        Run("click " + G + "Positions", "click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load");
+        FirstPreset();
         Assert.True(patientControl.patientInRoom);
         Run("key 2", "wait 0.05", "hold Room/TableController/Model/In 1");
     }

@@ -85,6 +85,12 @@ public abstract class EngineTest : IDisposable
         return Run("type Canvas/MenuGui/Admin/Password/PasswordInput " + password, "click Canvas/MenuGui/Admin/Password/Submit");
     }
 
+    // the room's first patient preset loaded with the positions form
+    protected void FirstPreset()
+    {
+        Run("click Canvas/GameGui/Positions", "click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load");
+    }
+
     protected static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
     protected static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
     protected static string TextAt(string path) { return Find<Text>(path).text; }

@@ -420,7 +420,7 @@ public class XRayRoomTests : EngineTest
         Run("click Canvas/MenuGui/Admin/MainAdmin/New", "type Canvas/MenuGui/Admin/NewStandard/NameInput Lateral", "click Canvas/MenuGui/Admin/NewStandard/Submit", "wait 0.1");
         Assert.Equal(2, modes.mode);
         Assert.False(menuManager.menuOn);
-        Run("click Canvas/GameGui/Positions", "click Canvas/Positions/List/Content/ListButton(Clone)", "click Canvas/Positions/Load");
+        FirstPreset();
         Run("click Canvas/GameGui/AdminDropDown/SaveStandard");
         string dir = Path.Combine(Path.GetDirectoryName(dataDir), "Standards", "xrays", "Chest", "PA");
         Assert.True(File.Exists(Path.Combine(dir, "Lateral.dat")));

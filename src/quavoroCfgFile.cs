@@ -27,9 +27,8 @@ public class quavoroCfgFile : cfgFile
 
         if (cfgLines.Count > 1 && cfgLines[1].Length > 3)
         {
-            // Backslashes are doubled before the existence check and the doubled form is what is
-            // stored.
-            cfgLines[1] = cfgLines[1].Replace(@"\", @"\\");
+            // The folder is checked and stored as written, so a network share keeps its leading
+            // separators.
             if (System.IO.Directory.Exists(cfgLines[1]))
             {
                 dataDir = cfgLines[1];

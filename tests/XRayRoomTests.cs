@@ -402,7 +402,8 @@ public class XRayRoomTests : EngineTest
         Admin("secret1");
         Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
 
-        string shared = Path.Combine(Path.GetDirectoryName(dataDir), "Shared");
+        // a backslash in the folder's name, as a network share's path has, is kept as written
+        string shared = Path.Combine(Path.GetDirectoryName(dataDir), @"Radiology\Shared");
         Directory.CreateDirectory(shared);
         Crosstales.FB.FileBrowser.Input = new StringReader(shared + "\n");
         Run("click Canvas/MenuGui/Admin/MainAdmin/DataPath", "click Canvas/MenuGui/Admin/DataPath/Browse", "click Canvas/MenuGui/Admin/DataPath/Save");
@@ -410,6 +411,12 @@ public class XRayRoomTests : EngineTest
         Assert.Equal("secret1", encryptor.decrypt(File.ReadAllLines(Path.Combine(shared, "obbeNex.cfg"))[0]));
         Assert.Equal(shared, One<standardsManager>().customDir);
         Assert.True(Host.Find("Canvas/MenuGui/Admin/MainAdmin").activeSelf);
+
+        // the room opened again reads the folder back and the standards are looked for there
+        SceneManager.LoadScene(1);
+        Frames(2);
+        Assert.Equal(shared, quavoroCfgFile.Instance().dataDir);
+        Assert.Equal(shared + "/xrays", One<standardsManager>().standardsDir);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -105,6 +105,11 @@ public class comboBox : MonoBehaviour
                 optionButtons[j] = cur.GetComponent<comboOptionButton>();
             }
         }
+        else
+        {
+            // No items leave no options, so the destroyed buttons are not read again.
+            optionButtons = new comboOptionButton[0];
+        }
 
         // If the previous selection index is within bounds of the new option buttons.
         if(previousSelection <= optionButtons.Length - 1)

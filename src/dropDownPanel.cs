@@ -24,6 +24,12 @@ public class dropDownPanel : MonoBehaviour
         }
         // Ignored by the parent layout group, so the panel keeps its own size and position.
         this.GetComponent<LayoutElement>().ignoreLayout = true;//to stop horizonal layout coming through sent panel thing
+        // The widths set by the last run are cleared first, so the panel can shrink to options
+        // that became narrower.
+        foreach (optionButton o in GetComponentsInChildren<optionButton>())
+        {
+            o.GetComponent<LayoutElement>().minWidth = -1;
+        }
         // Lays out the buttons so their fitted widths are current before they are measured.
         Canvas.ForceUpdateCanvases();
         //Resize to correct width

@@ -7,7 +7,7 @@ using Quavoro.Language;
 /// Needs a RectTransform on this object, and needs header, dragScript and closeButton assigned,
 /// since they are used in Awake.
 /// </summary>
-public class form : MonoBehaviour
+public class form : MonoBehaviour, IPointerDownHandler
 {
     public string title;
     public bool resizeable = false;

@@ -175,6 +175,9 @@ public class fillGoldPanel : MonoBehaviour
         {
             for (int j = 0; j < i; j++)
             {
+                // Nothing chosen at a level above leaves no folder, so the list stays empty.
+                if (selectedNames[j] == "")
+                    return;
                 tempDir = tempDir + "/" + selectedNames[j];
             }
         }

@@ -74,7 +74,8 @@ namespace Quavoro.Rendering
         void OnApplicationQuit()
         {
             // Clears stored window size so the next launch does not restore an invalid one.
-            ClearUnityResPrefs();
+            if (clearResolutionOnQuit)
+                ClearUnityResPrefs();
         }
 
         void CheckResolution()

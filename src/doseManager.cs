@@ -103,9 +103,9 @@ public class doseManager : MonoBehaviour
             string seconds2 = (settings.correctTime % 60).ToString("00");
             doseCorrectTimeText.text = mins2 + ":" + seconds2; 
 
-            // The correct-time hold timer ticks every frame here rather than from a button hold
-            // callback.
-            holdDown();
+            // The correct-time hold timer ticks here, every frame a time button is pressed, rather
+            // than from a button hold callback.
+            if (correctTimeHoldToggle) { holdDown(); }
             if (hold && correctTimeHoldToggle) { 
                 settings.correctTime += Time.deltaTime * speed * correctTimeHoldSpeed;
                 // The value stays within 0..1800 seconds (30 minutes) when held; single clicks in

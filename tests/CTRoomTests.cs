@@ -262,6 +262,11 @@ public class CTRoomTests : EngineTest
         Run("click " + Inj + "LoadContrast");
         Assert.Equal("Load Contrast", TextAt(Inj + "LoadContrast/Text"));
         Assert.False(canister.GetComponent<MeshRenderer>().enabled);
+
+        // in edit mode, single clicks after the panel has stood idle for a while still step each value once
+        Play();
+        Run("key 4", "wait 0.6", "click " + ij + "DoseUp", "wait 0.6", "click " + ij + "RateUp", "wait 0.6", "click " + Inj + "TimeUp");
+        Assert.Equal(new[] { "21", "1.1", "00:01" }, new[] { "Dose", "Rate", "CorrectTime" }.Select(n => TextAt(Inj + n)));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

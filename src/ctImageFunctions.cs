@@ -72,7 +72,7 @@ public class ctImageFunctions : MonoBehaviour
 
             //load all the loaded set images within the range specified, dont load the dataset				
             float getLoaded=0;
-            while(getLoaded<imageStepf)
+            while(getLoaded<settings.loadedSet.numSlices)
             {
                 int imageNum = UnityEngine.Mathf.RoundToInt(getLoaded);
 
@@ -80,7 +80,7 @@ public class ctImageFunctions : MonoBehaviour
                 {
                     // When the loaded set was placed with start below end, its slices are taken in
                     // reverse order.
-                    imageNum = UnityEngine.Mathf.RoundToInt(imageStepf-1-getLoaded);
+                    imageNum = UnityEngine.Mathf.RoundToInt(settings.loadedSet.numSlices-1-getLoaded);
                 }
                 // Guards against stepping past either end of the loaded set's textures.
                 if((imageNum)<(settings.loadedSet.numSlices)&(imageNum>-1))

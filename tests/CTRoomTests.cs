@@ -231,6 +231,15 @@ public class CTRoomTests : EngineTest
         Run("wait 2");
         Assert.False(M.scanTaken);
         Assert.Equal(z, M.tableZ.transform.localPosition.z);
+
+        // a loaded set of 100 slices placed on 1% of the body inside the first scan: the scan's 17 images there are its slices
+        Import(100, 8);
+        Run("wait 1.5");
+        float at = 1 - (S.ctScans[0].sliceStart + S.ctScans[0].sliceEnd) / 2;
+        Run(System.FormattableString.Invariant($"mouse 200 {900 - 400 * at}"), "click " + D + "Patient/StartSlider",
+            System.FormattableString.Invariant($"mouse 200 {900 - 400 * (at + 0.01f)}"), "click " + D + "Patient/EndSlider");
+        Scan(8);
+        Assert.InRange(M.outSlices[0].Count(M.loadedSet.sliceTextures.Contains), 16, 17);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

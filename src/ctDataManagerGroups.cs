@@ -67,7 +67,12 @@ public class ctDataManagerGroups : MonoBehaviour
             scanoGram = new Texture2D(16, 16);
         }
 
-        ctImageFunctions.createScanogram(currentGroup.sliceTextures, scanoGram, false);
+        // Nothing to draw until a group is selected. "is not null", as a group made with new
+        // (newDataGroup) has no engine object behind it and so equals null.
+        if (currentGroup is not null)
+        {
+            ctImageFunctions.createScanogram(currentGroup.sliceTextures, scanoGram, false);
+        }
 
         scanoGramImage.texture = scanoGram;
     }
@@ -151,9 +156,12 @@ public class ctDataManagerGroups : MonoBehaviour
     {
         previousSelectedGroup = selectedGroup;
         // Fields show the range fraction as a percentage with one decimal place. For example, 0.25
-        // is shown as "25.0".
-        startPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].startPos *100).ToString("F1");
-        endPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].endPos *100).ToString("F1");
+        // is shown as "25.0". With no group selected (-1) they keep their text.
+        if (selectedGroup > -1)
+        {
+            startPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].startPos *100).ToString("F1");
+            endPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].endPos *100).ToString("F1");
+        }
         updateOverallImage();
     }
 

@@ -112,10 +112,10 @@ public class ctDataManagerGroups : MonoBehaviour
         selectedSet = dataSetScroll.selectedRow;
         selectedGroup = dataGroupScroll.selectedRow;
 
-        if (selectedGroup > -1)
+        if (selectedGroup > -1 && selectedSet == previousSelectedSet)
         {
-            // selectedSet must be a valid index whenever a group is selected, otherwise this
-            // throws.
+            // Read once a set change has been handled: until then the group row still counts the
+            // old set's groups.
             currentGroup = dataSetParents[selectedSet].dataSets[selectedGroup];
             startSlider.gameObject.SetActive(true);
             endSlider.gameObject.SetActive(true);
@@ -150,6 +150,7 @@ public class ctDataManagerGroups : MonoBehaviour
         previousSelectedSet = selectedSet;
         dataGroupScroll.selectedRow = 0;
         updateGroupScroll();
+        selectedGroup = dataGroupScroll.selectedRow;
     }
 
     public void groupSelectionChange()
@@ -178,7 +179,7 @@ public class ctDataManagerGroups : MonoBehaviour
         newOb.dataName = newSetInput.text;
         newSetInput.text = "";
         // Uses the count from before the new component is added, which is the new set's index.
-        selectedGroup = dataSetParents.Length;
+        selectedSet = dataSetParents.Length;
         dataSetScroll.selectedRow = dataSetParents.Length;
         updateSetScroll();
         newDataGroup();
@@ -204,9 +205,8 @@ public class ctDataManagerGroups : MonoBehaviour
             dataSetParents[dataSetScroll.selectedRow].dataSets.Add(new ctDataSet());
             loadFolder.loadFolder(path, texturesTemp, true);
             // The list is assigned by reference, and texturesTemp is cleared on the next new
-            // group, so earlier groups share and lose their textures. The index uses selectedSet
-            // while the row uses dataSetScroll.
-            dataSetParents[dataSetScroll.selectedRow].dataSets[dataSetParents[selectedSet].dataSets.Count - 1].sliceTextures = texturesTemp;
+            // group, so earlier groups share and lose their textures.
+            dataSetParents[dataSetScroll.selectedRow].dataSets[dataSetParents[dataSetScroll.selectedRow].dataSets.Count - 1].sliceTextures = texturesTemp;
 
             updateGroupScroll();
             dataGroupScroll.selectedRow = dataSetParents[dataSetScroll.selectedRow].dataSets.Count - 1;

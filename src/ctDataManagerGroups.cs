@@ -197,15 +197,15 @@ public class ctDataManagerGroups : MonoBehaviour
 
     public void newDataGroup()
     {
-        texturesTemp.Clear();
+        texturesTemp = new List<Texture2D>();
         // The path is fixed, so every new group loads the same folder.
         if (dataSetScroll.selectedRow > -1)
         {
             string path = ("E:/work/Unity/October_14_QuavoRo/Unity Project/test Data/CT/test small");
             dataSetParents[dataSetScroll.selectedRow].dataSets.Add(new ctDataSet());
             loadFolder.loadFolder(path, texturesTemp, true);
-            // The list is assigned by reference, and texturesTemp is cleared on the next new
-            // group, so earlier groups share and lose their textures.
+            // The list is assigned by reference; each new group gets a new texturesTemp, so
+            // earlier groups keep their textures.
             dataSetParents[dataSetScroll.selectedRow].dataSets[dataSetParents[dataSetScroll.selectedRow].dataSets.Count - 1].sliceTextures = texturesTemp;
 
             updateGroupScroll();

@@ -49,7 +49,7 @@ public class doseManager : MonoBehaviour
         countDown = Mathf.Clamp01(countDown);
         doseCounterText.text = Mathf.RoundToInt(countDown * settings.dose).ToString();
         string mins = Mathf.Floor(settings.duration / 60).ToString("00");
-        string seconds = (settings.duration % 60).ToString("00");
+        string seconds = Mathf.Floor(settings.duration % 60).ToString("00");
         durationText.text = mins + ":" + seconds;
         // Bar height scales the dose from 0..doseMax onto the bar's original height, then shrinks
         // it by the fraction remaining.
@@ -100,7 +100,7 @@ public class doseManager : MonoBehaviour
         if (modes.mode == 2)
         {
             string mins2 = Mathf.Floor(settings.correctTime / 60).ToString("00");
-            string seconds2 = (settings.correctTime % 60).ToString("00");
+            string seconds2 = Mathf.Floor(settings.correctTime % 60).ToString("00");
             doseCorrectTimeText.text = mins2 + ":" + seconds2; 
 
             // The correct-time hold timer ticks here, every frame a time button is pressed, rather

@@ -216,7 +216,7 @@ public class standardsUI: showGold
             doseRateText.text = "Dose Rate: " + (Mathf.Round(standard.doseRate * 10) / 10).ToString() + "mL/s";
             // correctTime is in seconds; e.g. 75 shows as "01:15".
             string minutes = Mathf.Floor(standard.correctTime / 60).ToString("00");
-            string seconds = (standard.correctTime % 60).ToString("00");
+            string seconds = Mathf.Floor(standard.correctTime % 60).ToString("00");
             doseDurationText.text = "Duration: " + minutes + ":" + seconds;
         }
         else

@@ -33,7 +33,7 @@ public class topogramBoxCorner : MonoBehaviour
     {
         // While a new scan is being created, the drag highlight is suppressed so only hover lights
         // the corner.
-        if (mouseOver || ((manager.dragging && !manager.creatingScan) && corner == manager.whichCorner))
+        if (mouseOver || ((manager.dragging && !manager.creatingScan) && corner == manager.whichCorner && box.scanId == manager.selectedScan))
         {
             image.color = onColour;
         }

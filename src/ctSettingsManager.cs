@@ -370,7 +370,7 @@ public class ctSettingsManager : MonoBehaviour {
             StartCoroutine("takeTopogramE", false);
         }
         else {
-            if (!ctGoldSelector.valid) {
+            if (modes.mode != 2 && !ctGoldSelector.valid) {
                 ModalPanel.Instance().Choice("Error", "Please select a valid protocol", null);
             }
             else {

@@ -311,9 +311,9 @@ public class ctImageFunctions : MonoBehaviour
                 maxVal = pix[i].r;
             }
         }
-        // Scales so the brightest pixel becomes 1. If every sum is 0, maxVal is 0 and the factor
-        // is infinite.
-        Color modif  = new Color(1/maxVal,1/maxVal,1/maxVal,1);
+        // Scales so the brightest pixel becomes 1. If every sum is 0 (maxVal 0), the image is left
+        // black.
+        Color modif  = maxVal > 0 ? new Color(1/maxVal,1/maxVal,1/maxVal,1) : Color.white;
         for(int i=0;i<pix.Length;i++)
         {
             

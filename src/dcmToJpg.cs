@@ -49,7 +49,7 @@ public class dcmToJpg : MonoBehaviour {
         try
         {
             string relFilePath = "ImageConvert.bat";
-            System.Diagnostics.Process proc = new System.Diagnostics.Process();
+            using System.Diagnostics.Process proc = new System.Diagnostics.Process();
             proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.FileName = Path.Combine(fileFolder,relFilePath);

@@ -67,7 +67,12 @@ public class ctDataManagerGroups : MonoBehaviour
             scanoGram = new Texture2D(16, 16);
         }
 
-        ctImageFunctions.createScanogram(currentGroup.sliceTextures, scanoGram, false);
+        // Nothing to draw until a group is selected. "is not null", as a group made with new
+        // (newDataGroup) has no engine object behind it and so equals null.
+        if (currentGroup is not null)
+        {
+            ctImageFunctions.createScanogram(currentGroup.sliceTextures, scanoGram, false);
+        }
 
         scanoGramImage.texture = scanoGram;
     }
@@ -107,10 +112,10 @@ public class ctDataManagerGroups : MonoBehaviour
         selectedSet = dataSetScroll.selectedRow;
         selectedGroup = dataGroupScroll.selectedRow;
 
-        if (selectedGroup > -1)
+        if (selectedGroup > -1 && selectedSet == previousSelectedSet)
         {
-            // selectedSet must be a valid index whenever a group is selected, otherwise this
-            // throws.
+            // Read once a set change has been handled: until then the group row still counts the
+            // old set's groups.
             currentGroup = dataSetParents[selectedSet].dataSets[selectedGroup];
             startSlider.gameObject.SetActive(true);
             endSlider.gameObject.SetActive(true);
@@ -145,15 +150,19 @@ public class ctDataManagerGroups : MonoBehaviour
         previousSelectedSet = selectedSet;
         dataGroupScroll.selectedRow = 0;
         updateGroupScroll();
+        selectedGroup = dataGroupScroll.selectedRow;
     }
 
     public void groupSelectionChange()
     {
         previousSelectedGroup = selectedGroup;
         // Fields show the range fraction as a percentage with one decimal place. For example, 0.25
-        // is shown as "25.0".
-        startPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].startPos *100).ToString("F1");
-        endPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].endPos *100).ToString("F1");
+        // is shown as "25.0". With no group selected (-1) they keep their text.
+        if (selectedGroup > -1)
+        {
+            startPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].startPos *100).ToString("F1");
+            endPos.text = (dataSetParents[selectedSet].dataSets[selectedGroup].endPos *100).ToString("F1");
+        }
         updateOverallImage();
     }
 
@@ -170,7 +179,7 @@ public class ctDataManagerGroups : MonoBehaviour
         newOb.dataName = newSetInput.text;
         newSetInput.text = "";
         // Uses the count from before the new component is added, which is the new set's index.
-        selectedGroup = dataSetParents.Length;
+        selectedSet = dataSetParents.Length;
         dataSetScroll.selectedRow = dataSetParents.Length;
         updateSetScroll();
         newDataGroup();
@@ -188,17 +197,16 @@ public class ctDataManagerGroups : MonoBehaviour
 
     public void newDataGroup()
     {
-        texturesTemp.Clear();
+        texturesTemp = new List<Texture2D>();
         // The path is fixed, so every new group loads the same folder.
         if (dataSetScroll.selectedRow > -1)
         {
             string path = ("E:/work/Unity/October_14_QuavoRo/Unity Project/test Data/CT/test small");
             dataSetParents[dataSetScroll.selectedRow].dataSets.Add(new ctDataSet());
             loadFolder.loadFolder(path, texturesTemp, true);
-            // The list is assigned by reference, and texturesTemp is cleared on the next new
-            // group, so earlier groups share and lose their textures. The index uses selectedSet
-            // while the row uses dataSetScroll.
-            dataSetParents[dataSetScroll.selectedRow].dataSets[dataSetParents[selectedSet].dataSets.Count - 1].sliceTextures = texturesTemp;
+            // The list is assigned by reference; each new group gets a new texturesTemp, so
+            // earlier groups keep their textures.
+            dataSetParents[dataSetScroll.selectedRow].dataSets[dataSetParents[dataSetScroll.selectedRow].dataSets.Count - 1].sliceTextures = texturesTemp;
 
             updateGroupScroll();
             dataGroupScroll.selectedRow = dataSetParents[dataSetScroll.selectedRow].dataSets.Count - 1;

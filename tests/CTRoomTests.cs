@@ -231,6 +231,15 @@ public class CTRoomTests : EngineTest
         Run("wait 2");
         Assert.False(M.scanTaken);
         Assert.Equal(z, M.tableZ.transform.localPosition.z);
+
+        // a loaded set of 100 slices placed on 1% of the body inside the first scan: the scan's 17 images there are its slices
+        Import(100, 8);
+        Run("wait 1.5");
+        float at = 1 - (S.ctScans[0].sliceStart + S.ctScans[0].sliceEnd) / 2;
+        Run(System.FormattableString.Invariant($"mouse 200 {900 - 400 * at}"), "click " + D + "Patient/StartSlider",
+            System.FormattableString.Invariant($"mouse 200 {900 - 400 * (at + 0.01f)}"), "click " + D + "Patient/EndSlider");
+        Scan(8);
+        Assert.InRange(M.outSlices[0].Count(M.loadedSet.sliceTextures.Contains), 16, 17);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -262,6 +271,11 @@ public class CTRoomTests : EngineTest
         Run("click " + Inj + "LoadContrast");
         Assert.Equal("Load Contrast", TextAt(Inj + "LoadContrast/Text"));
         Assert.False(canister.GetComponent<MeshRenderer>().enabled);
+
+        // in edit mode, single clicks after the panel has stood idle for a while still step each value once
+        Play();
+        Run("key 4", "wait 0.6", "click " + ij + "DoseUp", "wait 0.6", "click " + ij + "RateUp", "wait 0.6", "click " + Inj + "TimeUp");
+        Assert.Equal(new[] { "21", "1.1", "00:01" }, new[] { "Dose", "Rate", "CorrectTime" }.Select(n => TextAt(Inj + n)));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

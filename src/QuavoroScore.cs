@@ -304,9 +304,8 @@ public class ScoreObjectVector4:ScoreObject{
         Vector3 vTemp=new Vector3(value.x, value.y, value.z);
         Vector3 goldTemp=new Vector3(goldValue.x, goldValue.y, goldValue.z);
 
-        // Unlike the other score types, this one ignores weight, so the penalty is the raw total
-        // of degrees.
-        this.lastScore=QuavoroScore.CalculateRotationDifference(value.w,goldValue.w)+QuavoroScore.CalculateRotationDifference(vTemp,goldTemp);
+        // The penalty is the total of degrees off, times the weight.
+        this.lastScore=(QuavoroScore.CalculateRotationDifference(value.w,goldValue.w)+QuavoroScore.CalculateRotationDifference(vTemp,goldTemp))*this.weight;
         return this.lastScore;
     }
 }

@@ -70,16 +70,25 @@ public class CTRoomTests : EngineTest
 
     string StandardFile => Path.Combine(dataDir, "..", "Standards", "ct", "Head", "Routine", "Brain.dat");
 
-    // in admin mode: a topogram, one scan with kVp up one step and comments, saved as Head/Routine/Brain
-    void SaveStandard()
+    // in admin mode: a topogram, one scan with kVp up one step and comments, saved as Head/Routine/Brain;
+    // with armOut the left upper arm turned out 10 degrees
+    void SaveStandard(bool armOut = false)
     {
         Play();
+        if (armOut) TurnArm("Lateral");
         Topogram();
         Box(0.2f, 0.1f, 0.8f, 0.6f);
         Run("click " + Sc + "KVp/Up", "set " + Sc + "Instructions 1", "type " + Sc + "Comments Arms up");
         Scan();
         Run("click " + G + "AdminDropDown/SaveStandard");
         Assert.True(File.Exists(StandardFile));
+    }
+
+    // the left upper arm selected and turned 10 degrees with a limb button (Lateral out, Medial back in)
+    void TurnArm(string button)
+    {
+        One<patientControl>().selectBodyPart(One<patient>().limbs.First(l => l.name == "leftUpperArm").GetComponent<bodyPart>());
+        Run("wait 0.02", "hold Canvas/LimbPanel/Part/" + button + " 0.5");
     }
 
     // the room anew, the standard picked in the browser, the tutorial started with the patient in
@@ -286,8 +295,9 @@ public class CTRoomTests : EngineTest
     [Fact]
     public void T4_MatchingScanScoresHigher()
     {
-        SaveStandard();
+        SaveStandard(true);
         PickStandard();
+        TurnArm("Lateral");
         Topogram();
         Box(0.2f, 0.1f, 0.8f, 0.6f);
         Run("click " + Sc + "KVp/Up", "set " + Sc + "Instructions 1");
@@ -297,6 +307,10 @@ public class CTRoomTests : EngineTest
         Run("click " + Sc + "KVp/Up", "click " + Sc + "mA/Up");
         Scan();
         Assert.Equal("93", TextAt(score));
+        // the arm back in, 10 degrees off the standard's, costs 10 x its weight 0.4
+        TurnArm("Medial");
+        Scan();
+        Assert.Equal("91", TextAt(score));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

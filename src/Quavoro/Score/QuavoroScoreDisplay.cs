@@ -38,10 +38,10 @@ public class QuavoroScoreDisplay : MonoBehaviour
             scoreText.color = colour;
         }
         // Set the hint text if hint string and hint text box exists
-        if (hintText && hint.Length > 1)
+        if (hintText && hint != null && hint.Length > 1)
         {
             hintText.text = hint;
-        }else{ hintText.text = "";}
+        }else if (hintText){ hintText.text = "";}
         // Stop and restart coroutine to allow fading to be reset
         if (displayScoreE != null)
             StopCoroutine(displayScoreE);
@@ -59,7 +59,7 @@ public class QuavoroScoreDisplay : MonoBehaviour
         cg.alpha = 0;
         Vector2 tempsize = scorePanel.sizeDelta;
         // The panel is taller when a hint is present so the hint line fits.
-        tempsize.y = hintText.text.Length > 1 ? 170f : 120f;
+        tempsize.y = hintText && hintText.text.Length > 1 ? 170f : 120f;
         scorePanel.sizeDelta = tempsize;
         float timer = 0;
         float fadetime = 0.5f;

@@ -207,6 +207,8 @@ public class XRayRoomTests : EngineTest
         Tutorial();
         Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
         float matching = float.Parse(TextAt("Canvas/ScoreDisplay/ScorePanel/Score"));
+        // the joint points in the scan meet at one point, 0.3 in front of the receiver: no spread across it
+        Assert.Equal(0f, One<Quavoro.Xray.XRayScore>().currentParams.XZspread, 3);
         Run("keydown shift", "hold Console/KvpUp 1.5", "keyup shift");
         Run("click Console/Prep", "wait 0.85", "click Console/Go", "wait 0.55");
         float off = float.Parse(TextAt("Canvas/ScoreDisplay/ScorePanel/Score"));

@@ -61,10 +61,10 @@ public class XRayScore:QuavoroScore{
         Physics.SyncTransforms();
         
         Vector3 normal=Vector3.up;
-        // min starts at 9999 and max at zero, so if no point is projected the spread between them
+        // min starts at 9999 and max at -9999, so if no point is projected the spread between them
         // is large and gets zeroed by the >100 check below.
         Vector3 min=new Vector2(9999,9999);
-        Vector3 max=Vector2.zero;
+        Vector3 max=new Vector2(-9999,-9999);
         Transform recTrans=null;
         
         RaycastHit hit;

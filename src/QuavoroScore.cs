@@ -76,10 +76,10 @@ public class QuavoroScore:MonoBehaviour{
             finalScore+=tempScore;
             logString+= "\nName: "+s.name+ ", Type: "+s.objectType.ToString()+", Weight: "+s.weight.ToString()+", Score: "+s.lastScore.ToString()+"\n";
         }
-        // GenerateHint reads the lastScore values set in the loop above, so it must come after the
-        // loop.
-        GenerateHint();
+        // GenerateHint reads the lastScore values set in the loop above and this total, so it must
+        // come after them.
         currentScore=finalScore;
+        GenerateHint();
 
         logString+= "\nRaw final score: "+finalScore.ToString() +" (higher is worse)";
         logString+="\n\nLimit score 0-150";
@@ -121,8 +121,7 @@ public class QuavoroScore:MonoBehaviour{
                 overallWorstName=s.name;
             }
         }
-        // A hint is given when any single term is above 5 or the raw total of the previous call is
-        // above 15. currentScore is set only after GenerateHint runs.
+        // A hint is given when any single term is above 5 or the raw total is above 15.
         if(overallWorstScore>5f||currentScore>15f){
             currentHint=Hints.Hint(overallWorstType);
         }else{

@@ -105,8 +105,7 @@ public class XRayScore:QuavoroScore{
                 bool allpivDetails=pivBodyPart&pivVisible;
                 bool allendDetails=endBodyPart&endVisible;
 
-                // offset is not reset between pivot and end, so an end hit without an XrayReceiver
-                // reuses the pivot's receiver offset.
+                // offset is reset for the end, so an end hit without an XrayReceiver has none.
                 float offset=0;
                 if(allpivDetails|allendDetails){
                     m.pivotVisible=allpivDetails;
@@ -144,6 +143,7 @@ public class XRayScore:QuavoroScore{
                 
                 }
                 if(allendDetails){
+                    offset=0;
                     if(endHit.collider.gameObject.GetComponent<XrayReceiver>()){
                         offset=endHit.collider.gameObject.GetComponent<XrayReceiver>().offset;
                     }

@@ -111,7 +111,8 @@ public class cameraManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Left-button drag-look. A press over the UI or a machine controller never starts a drag.
+    /// Left-button drag-look. A press over the UI or a machine controller never starts a drag, and
+    /// a frozen camera does not turn.
     /// </summary>
     public void dragRotate()
     {
@@ -134,7 +135,7 @@ public class cameraManager : MonoBehaviour
             dragging = true;
         }
 
-        if (dragging)
+        if (dragging && !cameraFrozen)
         {
             // Takes the start mouse position and rotation once per drag, so rotation follows total
             // mouse offset and does not build up frame by frame.

@@ -56,11 +56,12 @@ public class RoomJobsTests : EngineTest
         Drag();
         Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
 
-        // frozen by a menu: neither turns the view
+        // frozen by a menu: neither turns the view, nor a drag beside the menu
         menuManager.menuOn = true;
         Frames(1);
         Look();
         Drag("Canvas/MenuGui");
+        Drag();
         Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
         menuManager.menuOn = false;
         Frames(1);

@@ -72,13 +72,14 @@ public class cameraRotate : MonoBehaviour
 
     private float ClampAngle(float angle, float min, float max)
     {
-        // Wraps at most one turn past ±360 before clamping. For example, 370 becomes 10.
-        if (angle < -360F)
+        // Wraps by one turn past ±180 before clamping, so Euler angles of 0..360 read as -180..180.
+        // For example, 350 becomes -10.
+        if (angle < -180F)
         {
             angle += 360F;
         }
 
-        if (angle > 360F)
+        if (angle > 180F)
         {
             angle -= 360F;
         }

@@ -98,14 +98,16 @@ public class RoomJobsTests : EngineTest
         Near(room.pos, Player.position);
         Assert.Equal(room.rot, Player.eulerAngles.y, 1);
 
-        // the orbit camera steps 10 degrees a click and resets
+        // the orbit camera, set tilted 10 degrees up, keeps its tilt, steps 10 degrees a click and resets to it
+        Transform orbit = Host.Find("OrbitCamera").transform;
+        orbit.rotation = Quaternion.Euler(-10, 0, 0);
         cams.switchCamera(6);
         Frames(1);
-        Transform orbit = Host.Find("OrbitCamera").transform;
+        Near(new Vector3(350, 0, 0), orbit.eulerAngles);
         foreach (string step in new[] { "Right", "Right", "Up" }) Run("click Canvas/GameGui/OrbitControls/" + step);
-        Near(new Vector3(350, 20, 0), orbit.eulerAngles);
+        Near(new Vector3(340, 20, 0), orbit.eulerAngles);
         Run("click Canvas/GameGui/OrbitControls/Reset");
-        Near(Vector3.zero, orbit.eulerAngles);
+        Near(new Vector3(350, 0, 0), orbit.eulerAngles);
 
         // the console's mode buttons pose the X-ray camera for each mode
         setCameraTransform pose = One<setCameraTransform>();

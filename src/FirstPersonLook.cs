@@ -56,8 +56,12 @@ public class FirstPersonLook : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        // set velocity as the characters angles.
-        velocity = new Vector2(character.localEulerAngles.y, transform.localEulerAngles.x);
+        // set velocity as the characters angles; pitch is negated, as Update turns by -velocity.y.
+        velocity = new Vector2(character.localEulerAngles.y, -transform.localEulerAngles.x);
+
+        // Euler pitch comes in as 0..360, as in SetRotation.
+        if (velocity.y < -270)
+            velocity.y += 360;
 
         // initialize the previous velocity to this velocity.
         prevVelocity = velocity;

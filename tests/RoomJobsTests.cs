@@ -119,6 +119,12 @@ public class RoomJobsTests : EngineTest
             Near(Quaternion.Euler(pose.rotations[mode]) * Vector3.forward, pose.transform.localRotation * Vector3.forward);
             Assert.Equal(pose.fovs[mode], pose.GetComponent<Camera>().fieldOfView);
         }
+
+        // the room opened with the player's eye tilted 10 degrees down keeps that tilt
+        SceneManager.LoadScene(1);
+        Camera.main.transform.localRotation = Quaternion.Euler(10, 0, 0);
+        Frames(1);
+        Assert.Equal(10f, Deg(Camera.main.transform.localEulerAngles.x), 1);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

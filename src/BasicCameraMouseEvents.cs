@@ -45,10 +45,11 @@ public class cameraMouseEvents : MonoBehaviour { // attach this to a camera
         RaycastHit hit= new RaycastHit();
         if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit )) // true if touches something
         {
-            // Enter is sent only on the change from nothing to something; moving straight from one
-            // collider to another sends no exit or enter.
-            if(hover_state == HoverState.NONE)
+            // Enter is sent on the change from nothing or another collider to this one; moving
+            // straight from one collider to another sends the first its exit.
+            if(hover_state == HoverState.NONE || hoveredGO != hit.collider.gameObject)
             {
+                if (hover_state == HoverState.HOVER) hoveredGO.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
                 hit.collider.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
                 hoveredGO = hit.collider.gameObject;
             }
@@ -56,8 +57,7 @@ public class cameraMouseEvents : MonoBehaviour { // attach this to a camera
         }
         else // false if touches nothing
         {
-            // The exit goes to the object recorded on enter, which may not be the last one
-            // hovered.
+            // The exit goes to the object recorded on enter, the last one hovered.
             if (hover_state == HoverState.HOVER) hoveredGO.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
             hover_state = HoverState.NONE;
         }
@@ -72,7 +72,8 @@ public class cameraMouseEvents : MonoBehaviour { // attach this to a camera
                 hit.collider.SendMessage("OnMouseDown",SendMessageOptions.DontRequireReceiver); // just a single time
                 dragObject = hit.collider.gameObject;
             }
-            if (Input.GetMouseButtonUp(0))
+            // A release over the pressed object is its click; drag() releases it anywhere else.
+            if (Input.GetMouseButtonUp(0) && dragObject == hit.collider.gameObject)
             {
                 hit.collider.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
                 hit.collider.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
@@ -88,10 +89,11 @@ public class cameraMouseEvents : MonoBehaviour { // attach this to a camera
 
     void drag()
     {
-        // Release anywhere ends the drag, but OnMouseUp only reaches a collider that is under the
-        // pointer.
+        // Release anywhere ends the drag; away from the pressed object, it gets its OnMouseUp here,
+        // with no OnMouseUpAsButton.
         if (Input.GetMouseButtonUp(0))
         {
+            if (hover_state == HoverState.NONE || hoveredGO != dragObject) dragObject.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
             dragObject = null;
         }
         else

@@ -120,6 +120,30 @@ public class RoomJobsTests : EngineTest
             Assert.Equal(pose.fovs[mode], pose.GetComponent<Camera>().fieldOfView);
         }
 
+        // a camera's own pointer messages (cameraMouseEvents on the console view): the pointer moved from
+        // KvpUp straight onto KvpDown leaves the one and enters the other; a press on KvpUp released over
+        // KvpDown releases KvpUp, one kVp up, and never KvpDown
+        Run("key ctrl+4");
+        Camera view = Camera.main;
+        view.gameObject.AddComponent<cameraMouseEvents>().cam = view;
+        controllerButton up = Find<controllerButton>("Console/KvpUp"), down = Find<controllerButton>("Console/KvpDown");
+        up.hoverColour = down.hoverColour = Color.red;
+        void Over(Component c)
+        {
+            Vector3 v = view.WorldToViewportPoint(c.transform.position);
+            Run(System.FormattableString.Invariant($"mouse {v.x * Screen.width} {v.y * Screen.height}"));
+        }
+        Over(up);
+        Over(down);
+        Assert.Equal((up.originalColour, up.originalColour * Color.red), (up.GetComponent<Renderer>().material.color, down.GetComponent<Renderer>().material.color));
+        xRaySettings settings = One<xRaySettings>();
+        float kvp = settings.kvp;
+        Over(up);
+        Run("press");
+        Over(down);
+        Run("release");
+        Assert.Equal(kvp + 1, settings.kvp);
+
         // the room opened with the player's eye tilted 10 degrees down keeps that tilt
         SceneManager.LoadScene(1);
         Camera.main.transform.localRotation = Quaternion.Euler(10, 0, 0);

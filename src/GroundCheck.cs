@@ -45,8 +45,8 @@ public class GroundCheck : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
-        // With the default threshold of 0.15 the ray reaches 0.3 below the lifted origin.
-        bool grounded = Physics.Raycast(RaycastOrigin, Vector3.down, distanceThreshold * 2);
+        // With the default threshold of 0.15 the ray reaches 0.15 below the pivot.
+        bool grounded = Physics.Raycast(RaycastOrigin, Vector3.down, RaycastDistance);
 
         // Grounded fires only on the change from airborne to grounded, not every grounded frame.
         if (grounded && !isGrounded)

@@ -56,11 +56,12 @@ public class RoomJobsTests : EngineTest
         Drag();
         Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
 
-        // frozen by a menu: neither turns the view
+        // frozen by a menu: neither turns the view, nor a drag beside the menu
         menuManager.menuOn = true;
         Frames(1);
         Look();
         Drag("Canvas/MenuGui");
+        Drag();
         Assert.Equal(yaw + 30, Player.eulerAngles.y, 1);
         menuManager.menuOn = false;
         Frames(1);
@@ -97,14 +98,16 @@ public class RoomJobsTests : EngineTest
         Near(room.pos, Player.position);
         Assert.Equal(room.rot, Player.eulerAngles.y, 1);
 
-        // the orbit camera steps 10 degrees a click and resets
+        // the orbit camera, set tilted 10 degrees up, keeps its tilt, steps 10 degrees a click and resets to it
+        Transform orbit = Host.Find("OrbitCamera").transform;
+        orbit.rotation = Quaternion.Euler(-10, 0, 0);
         cams.switchCamera(6);
         Frames(1);
-        Transform orbit = Host.Find("OrbitCamera").transform;
+        Near(new Vector3(350, 0, 0), orbit.eulerAngles);
         foreach (string step in new[] { "Right", "Right", "Up" }) Run("click Canvas/GameGui/OrbitControls/" + step);
-        Near(new Vector3(350, 20, 0), orbit.eulerAngles);
+        Near(new Vector3(340, 20, 0), orbit.eulerAngles);
         Run("click Canvas/GameGui/OrbitControls/Reset");
-        Near(Vector3.zero, orbit.eulerAngles);
+        Near(new Vector3(350, 0, 0), orbit.eulerAngles);
 
         // the console's mode buttons pose the X-ray camera for each mode
         setCameraTransform pose = One<setCameraTransform>();
@@ -116,6 +119,36 @@ public class RoomJobsTests : EngineTest
             Near(Quaternion.Euler(pose.rotations[mode]) * Vector3.forward, pose.transform.localRotation * Vector3.forward);
             Assert.Equal(pose.fovs[mode], pose.GetComponent<Camera>().fieldOfView);
         }
+
+        // a camera's own pointer messages (cameraMouseEvents on the console view): the pointer moved from
+        // KvpUp straight onto KvpDown leaves the one and enters the other; a press on KvpUp released over
+        // KvpDown releases KvpUp, one kVp up, and never KvpDown
+        Run("key ctrl+4");
+        Camera view = Camera.main;
+        view.gameObject.AddComponent<cameraMouseEvents>().cam = view;
+        controllerButton up = Find<controllerButton>("Console/KvpUp"), down = Find<controllerButton>("Console/KvpDown");
+        up.hoverColour = down.hoverColour = Color.red;
+        void Over(Component c)
+        {
+            Vector3 v = view.WorldToViewportPoint(c.transform.position);
+            Run(System.FormattableString.Invariant($"mouse {v.x * Screen.width} {v.y * Screen.height}"));
+        }
+        Over(up);
+        Over(down);
+        Assert.Equal((up.originalColour, up.originalColour * Color.red), (up.GetComponent<Renderer>().material.color, down.GetComponent<Renderer>().material.color));
+        xRaySettings settings = One<xRaySettings>();
+        float kvp = settings.kvp;
+        Over(up);
+        Run("press");
+        Over(down);
+        Run("release");
+        Assert.Equal(kvp + 1, settings.kvp);
+
+        // the room opened with the player's eye tilted 10 degrees down keeps that tilt
+        SceneManager.LoadScene(1);
+        Camera.main.transform.localRotation = Quaternion.Euler(10, 0, 0);
+        Frames(1);
+        Assert.Equal(10f, Deg(Camera.main.transform.localEulerAngles.x), 1);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -71,10 +71,9 @@ public class receiver : machinePart
         sliderPart.initialScale = slider.localScale;
 
         machinePart receiverMainPart = receiverMain.GetComponent<machinePart>();
-        // The receiverMain part is given the slider's values, not its own.
-        receiverMainPart.initialPos = slider.localPosition;
-        receiverMainPart.initialRot = slider.localRotation;
-        receiverMainPart.initialScale = slider.localScale;
+        receiverMainPart.initialPos = receiverMain.localPosition;
+        receiverMainPart.initialRot = receiverMain.localRotation;
+        receiverMainPart.initialScale = receiverMain.localScale;
     }
 
     public override void Update()

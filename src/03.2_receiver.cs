@@ -166,7 +166,8 @@ public class receiver : machinePart
                 if (receiverMain.localPosition.x < foldedReceiverPos | tempSliserPos > (sideSliceStopPos + sideSlideThreshold) | tempSliserPos < (sideSliceStopPos - sideSlideThreshold))
                 {
                     partToMove = receiverMain;
-                    moveX(1);
+                    if (receiverMain.localPosition.x < foldedReceiverPos)
+                        moveX(1);
 
                     if(tempSliserPos > (sideSliceStopPos + sideSlideThreshold))
                     {

@@ -47,8 +47,7 @@ public class initialPositions : MonoBehaviour {
         // A new component is added to the shared object for each save.
         patientPosition pos = initialPositionsObject.AddComponent<patientPosition>();
 
-        // Setting name on a component renames its GameObject, so all saved positions share the
-        // last name given.
+        // patientPosition's own name field, so each saved position keeps its title.
         pos.name = title;
         // The pose as patientControl.loadPositionInstant reads it, limbs in order.
         pos.position = patientParent.patientOffset;

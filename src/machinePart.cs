@@ -475,8 +475,7 @@ public class machinePart : MonoBehaviour
 	//rotate the part in the x direction with a float value from -1 to 1
 	public virtual void rotateX (float speed)
 	{
-		// Unlike the other axes this one does not check locked, so it still turns after a snap.
-		if(speed != 0f)
+		if(!locked && speed != 0f)
 		{
 
 			//rotate the part the specified amount
@@ -702,8 +701,6 @@ public class machinePart : MonoBehaviour
 				bool lessThan = true;
 				bool greaterThan = false;
 
-				// lessThan is not reset between axes, so once one axis moves down, later axes in
-				// this stop are tested as moving down too.
 				if (currentPos.x < prevPos.x) {
 					lessThan = false;
 				}
@@ -723,6 +720,7 @@ public class machinePart : MonoBehaviour
 					partToMove.localPosition = new Vector3 (lockPosition.x, currentPos.y, currentPos.z);
 				}
 
+				lessThan = true;
 				if (currentPos.y < prevPos.y) {
 					lessThan = false;
 				}
@@ -741,6 +739,7 @@ public class machinePart : MonoBehaviour
 					partToMove.localPosition = new Vector3 (currentPos.x, lockPosition.y, currentPos.z);
 				}
 			
+				lessThan = true;
 				if (currentPos.z < prevPos.z) {
 					lessThan = false;
 				}
@@ -802,6 +801,7 @@ public class machinePart : MonoBehaviour
 
 				rotCompare = rot.eulerAngles.y;
 
+				lessThan = true;
 				if(limitRotation.isRotLess(currentRot.y, prevEuler.y)){
 					lessThan = false;
 				}
@@ -821,6 +821,7 @@ public class machinePart : MonoBehaviour
 
 				rotCompare = rot.eulerAngles.z;
 
+				lessThan = true;
 				if(limitRotation.isRotLess(currentRot.z, prevEuler.z)){
 					lessThan = false;
 				}

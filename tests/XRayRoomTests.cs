@@ -150,6 +150,23 @@ public class XRayRoomTests : EngineTest
         Run("click ControllerTubeCrane/Model/Lock");
         Assert.False(Host.Find("Canvas/GameGui/Controls/TubeCrane/zPlus").GetComponent<Button>().interactable);
 
+        // the tube head turned up about x stops at a snap angle while the button is still held
+        machinePart headPart = machine.machineParts[2];
+        headPart.snapRot = true;
+        headPart.snapRotations = new[] { new Vector3(-75.5f, 0, 0) };
+        Run("key 1", "wait 0.05", "hold ControllerTubeHead/Model/XPlus 1");
+        Assert.Equal(-75.5f, Mathf.DeltaAngle(0, Part(2).localEulerAngles.x), 1);
+
+        // a crane turned on its rails moves along its own x, so its x falls while its z rises: it
+        // stops at a z snap all the same
+        crane.localRotation = Quaternion.Euler(0, 210, 0);
+        float stop = crane.localPosition.z + 0.1f;
+        machine.machineParts[0].snapPositions = new[] { new Vector3(-1, 2.4f, stop) };
+        Run("key 3", "wait 0.05", "hold ControllerTubeCrane/Model/xPlus 1");
+        Assert.Equal(stop, crane.localPosition.z, 3);
+        Assert.True(crane.localPosition.x < 0 && crane.localPosition.x > -0.2f, crane.localPosition.ToString());
+        crane.localRotation = Quaternion.identity;
+
         Run("key 7", "wait 0.05", "hold ControllerTable/Model/PedalUp 0.5");
         Assert.InRange(Part(4).localPosition.y, 0.8f, 0.85f);
         Assert.InRange(Host.Find("TableLegs").transform.localPosition.y, 0.4f, 0.42f);

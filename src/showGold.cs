@@ -18,6 +18,7 @@ public class showGold : MonoBehaviour
     [HideInInspector]
     public static float elapsedTime = 0;
     public static float moveTime = 0.5f;
+    static int timedFrame = -1;
 
     public virtual void Awake()
     {
@@ -42,13 +43,18 @@ public class showGold : MonoBehaviour
     }
 
     /// <summary>
-    /// Advances the shared timer; subclasses interpolate against it until it reaches moveTime.
+    /// Advances the shared timer once a frame, however many timers run; subclasses interpolate
+    /// against it until it reaches moveTime.
     /// </summary>
     IEnumerator goldTimer()
     {
         while(elapsedTime < moveTime)
         {
-            elapsedTime += Time.deltaTime;
+            if (timedFrame != Time.frameCount)
+            {
+                timedFrame = Time.frameCount;
+                elapsedTime += Time.deltaTime;
+            }
 
             yield return null;
         }

@@ -370,6 +370,17 @@ public class XRayRoomTests : EngineTest
         Assert.False(standardsManager.goldBool);
         Assert.Equal(72f, s.kvp);
         Assert.Equal(mine, Part(0).localPosition);
+
+        // an edit shows the standard as the setup; Gold clicked at once moves for its whole half
+        // second all the same, so a click before then does not return
+        One<menuManager>().returnToMain();
+        Frames(2);
+        Admin();
+        Pick(3);
+        Run("click Canvas/MenuGui/Admin/MainAdmin/Edit", "click Canvas/GameGui/Gold", "wait 0.3");
+        Assert.True(showGold.elapsedTime < showGold.moveTime, showGold.elapsedTime.ToString());
+        Run("click Canvas/GameGui/XRayOutput");
+        Assert.True(standardsManager.goldBool);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

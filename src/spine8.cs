@@ -22,10 +22,15 @@ public class spine8 : MonoBehaviour
     void Update()
     {
         float newX = (inputTransform.localRotation.eulerAngles.x - origInputRot.x);
-        // Maps the difference to about -180..180 so small backward bends don't scale as near 360.
+        // Maps the difference to about -180..180 so small bends across 0 either way don't scale as
+        // near 360.
         if (newX > 180f)
         {
             newX -= 360;
+        }
+        else if (newX < -180f)
+        {
+            newX += 360;
         }
 
         newX = newX * xMulti + origRot.x;
@@ -35,12 +40,20 @@ public class spine8 : MonoBehaviour
         {
             newY -= 360;
         }
+        else if (newY < -180f)
+        {
+            newY += 360;
+        }
         newY = newY * yMulti + origRot.y;
 
         float newZ = (inputTransform.localRotation.eulerAngles.z - origInputRot.z);
         if (newZ > 180f)
         {
             newZ -= 360;
+        }
+        else if (newZ < -180f)
+        {
+            newZ += 360;
         }
         newZ = newZ * zMulti + origRot.z;
 

@@ -35,11 +35,11 @@ public class expression : MonoBehaviour
 
         Vector3 currentSmile = new Vector3(0, 0, 0);
 
-        // When the random interval ends, the target reached so far becomes the new start, and a
+        // When the random interval ends, the smile reached so far becomes the new start, and a
         // fresh target and interval are drawn.
         if (time > timeTrigger)
         {
-            prevSmile = nextSmile;
+            prevSmile = Vector3.Lerp(prevSmile, nextSmile, lerpTime * lerpSpeed);
 
             nextSmile = maxSmile * Random.Range(0f, 1f);
             timeTrigger = Random.Range(.5f, 4f);

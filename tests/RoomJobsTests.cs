@@ -135,6 +135,17 @@ public class RoomJobsTests : EngineTest
         Assert.InRange(blink, 1, eye.eyeBlinkAmount);
         Assert.InRange(smile, 0.01f, mouth.maxSmile.z + 0.01f);
         Assert.True(Vector3.Angle(eye.leftEye.forward, eye.eyeTarget.position - eye.leftEye.position) < 1);
+        // the smile blends on from where it is when a new one is drawn: at most 15 * 0.5 degrees a
+        // second, so 0.375 a frame of 0.05 s
+        float last = Deg(mouth.leftMouth.localEulerAngles.z), step = 0;
+        for (int i = 0; i < 200; i++)
+        {
+            Frames(1, 0.05f);
+            float now = Deg(mouth.leftMouth.localEulerAngles.z);
+            step = Mathf.Max(step, Mathf.Abs(now - last));
+            last = now;
+        }
+        Assert.InRange(step, 0.01f, mouth.maxSmile.z * mouth.lerpSpeed * 0.05f + 0.01f);
 
         // a click on the right hand selects it: the limb panel shows its name; Flex held 0.5 s turns
         // it 10 degrees, with Shift three times faster up to its 45 degree limit

@@ -68,16 +68,17 @@ public class goldMachineParts : showGold
 
             // One coroutine per part, all driven by the shared static elapsedTime advanced in
             // showGold.
-            StartCoroutine(moveToGold(i));
+            StartCoroutine("moveToGold", i);
         }
     }
 
     /// <summary>
-    /// Restores only parts covered by the saved arrays, using poses stored by the last goldOn or
-    /// GoldOnInstant.
+    /// Stops the moves still running, then restores only parts covered by the saved arrays, using
+    /// poses stored by the last goldOn or GoldOnInstant.
     /// </summary>
     public override void goldOff()
     {
+        StopCoroutine("moveToGold");
         for (int i = 0; i < gold.machinePos.Length; i++)
         {
             machine.machineParts[i].transform.localPosition = machinePositions[i].userPos;

@@ -40,14 +40,10 @@ public class limbButtonEvents : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
     public virtual void OnPointerUp(PointerEventData eventData)
     {
-        // If the button turns non-interactable during a hold, the release does not call
-        // stopFunction.
-        if (button.interactable)
+        // Stops even if the button turned non-interactable during the hold.
+        if (currentPart != null && stopFunction != null)
         {
-            if (currentPart != null && stopFunction != null)
-            {
-                stopFunction();
-            }
+            stopFunction();
         }
     }
 }

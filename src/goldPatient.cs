@@ -22,6 +22,7 @@ public class goldPatient : showGold
     public bool moveInstantly;
 
     List<goldPart> parts;
+    IEnumerator patientMove;
 
     void Awake()
     {
@@ -83,7 +84,7 @@ public class goldPatient : showGold
         // it.
         gold.patientControl.loadPositionInstant(goldInitialPos);
 
-        StartCoroutine(moveToGold());
+        StartCoroutine(patientMove = moveToGold());
 
         for (int i = 0; i < gold.bodyPartRot.Length; i++)
         {
@@ -92,12 +93,18 @@ public class goldPatient : showGold
             parts[i].goldRot = new Vector3(gold.bodyPartRot[i].x, gold.bodyPartRot[i].y, gold.bodyPartRot[i].z);
             parts[i].goldZRot = gold.bodyPartRot[i].w;
 
-            StartCoroutine(movePartsToGold(i));
+            StartCoroutine("movePartsToGold", i);
         }
     }
 
+    /// <summary>
+    /// Stops the moves still running, so they do not carry the patient on to the standard after
+    /// the restore.
+    /// </summary>
     public override void goldOff()
     {
+        if (patientMove != null) StopCoroutine(patientMove);
+        StopCoroutine("movePartsToGold");
         gold.patientControl.loadPositionInstant(initialPos);
 
         parent.patientOffset = patientOffset;

@@ -23,6 +23,12 @@ public class RoomJobsTests : EngineTest
     static string Selected => EventSystem.current.currentSelectedGameObject.name;
     static bodyPart Limb(string name) { return One<patient>().limbs.First(l => l.name == name).GetComponent<bodyPart>(); }
     static void Select(string limb) { One<patientControl>().selectBodyPart(Limb(limb)); Frames(1); }
+    // the pointer moved over a point of the world as a camera sees it
+    static string PointAt(Camera cam, Vector3 world)
+    {
+        Vector3 v = cam.WorldToViewportPoint(world);
+        return System.FormattableString.Invariant($"mouse {v.x * Screen.width} {v.y * Screen.height}");
+    }
 
     // the right button pressed mid-screen, the pointer moved right 30 px a frame for 5 frames, released
     void Look()
@@ -128,20 +134,11 @@ public class RoomJobsTests : EngineTest
         view.gameObject.AddComponent<cameraMouseEvents>().cam = view;
         controllerButton up = Find<controllerButton>("Console/KvpUp"), down = Find<controllerButton>("Console/KvpDown");
         up.hoverColour = down.hoverColour = Color.red;
-        void Over(Component c)
-        {
-            Vector3 v = view.WorldToViewportPoint(c.transform.position);
-            Run(System.FormattableString.Invariant($"mouse {v.x * Screen.width} {v.y * Screen.height}"));
-        }
-        Over(up);
-        Over(down);
+        Run(PointAt(view, up.transform.position), PointAt(view, down.transform.position));
         Assert.Equal((up.originalColour, up.originalColour * Color.red), (up.GetComponent<Renderer>().material.color, down.GetComponent<Renderer>().material.color));
         xRaySettings settings = One<xRaySettings>();
         float kvp = settings.kvp;
-        Over(up);
-        Run("press");
-        Over(down);
-        Run("release");
+        Run(PointAt(view, up.transform.position), "press", PointAt(view, down.transform.position), "release");
         Assert.Equal(kvp + 1, settings.kvp);
 
         // the room opened with the player's eye tilted 10 degrees down keeps that tilt
@@ -326,8 +323,7 @@ public class RoomJobsTests : EngineTest
         Assert.False(Host.Find("Canvas/GameGui/MovePanel").activeSelf);
 
         // the mouse over the rail's wall at (1.5, 1.9): the nearest point of its line is (1.5, 1.8, -1.5)
-        Vector3 v = Camera.main.WorldToViewportPoint(new Vector3(1.5f, 1.9f, -1.55f));
-        Run(System.FormattableString.Invariant($"mouse {v.x * Screen.width} {v.y * Screen.height}"));
+        Run(PointAt(Camera.main, new Vector3(1.5f, 1.9f, -1.55f)));
         Near(new Vector3(1.5f, 1.8f, -1.5f), Host.Find("Monitor").transform.position);
 
         // a release over the room ends placing
